@@ -1,0 +1,6 @@
+[System.Serializable]
+public class Furniture
+{
+    public bool isBuild = false;
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+namespace GGEZ
+{
+    public enum ZoomDemoMode { Bubbling, Shimmering, Marching };
+}

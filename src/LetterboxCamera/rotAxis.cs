@@ -1,0 +1,5 @@
+using UnityEngine;
+namespace LetterboxCamera
+{
+    public enum rotAxis { xAxis, yAxis, zAxis }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+internal enum XRayType
+{
+    None,
+    Skull,
+    Chest,
+    Abdomen
+}
+
+public enum RoomRarity
+{
+    None,
+    Bronze,
+    Silver,
+    Gold
+}

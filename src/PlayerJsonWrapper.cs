@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+[System.Serializable]
+public class PlayerJsonWrapper
+{
+    public PlayerData playerData;
+}

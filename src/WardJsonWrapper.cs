@@ -1,0 +1,5 @@
+[System.Serializable]
+public class WardJsonWrapper
+{
+	public WardData wardData;
+}
