@@ -62,7 +62,7 @@ class DoctorTask {
     }
 
     private XRayType GenerateXrayType() {
-        int typeIndex = UnityEngine.Random.Range(0, 3);
+        int typeIndex = UnityEngine.Random.Range(1, 4);
         switch (typeIndex) {
             case (int) XRayType.Skull :
                 return XRayType.Skull;

@@ -179,7 +179,7 @@ public class FloorBuilderHandler : MonoBehaviour
             Destroy(floorDataHandler.rooms[FloorDataHandler.currentFloorSelected].GetComponent<TeachingRoomDataHandler>());
         }
 
-        floorDataHandler.TurnOnOrOffFloorLight(FloorDataHandler.currentFloorSelected, isTurningOn: true);
+        floorDataHandler.TurnOnOrOffFloorLight(FloorDataHandler.currentFloorSelected, isOn: true);
 
         List<Patient> patientDataList = floorDataHandler.patientSaveLoadData.patientData.patients;
 
@@ -338,7 +338,7 @@ public class FloorBuilderHandler : MonoBehaviour
         if (FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital)
         {
             // Staff data for a selected room
-            staffDisplayControlHandler.UpdateRoomStatusStaffUI(isForPatient:false);
+            staffDisplayControlHandler.UpdateRoomStatusStaffUI(isUpdating:false);
 
             roomStatusControlHandler.UpdateRoomStatusRoomUI();
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameSparks.Core;
 using TMPro;
 using BitBenderGames;
 using UnityEngine.UI;

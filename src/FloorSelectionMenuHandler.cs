@@ -191,15 +191,15 @@ public class FloorSelectionMenuHandler : MonoBehaviour
                 soundManager.PlayStaff2BonusSFX();
             }
 
-            if (room.roomName == "Break room"
-                || room.roomName == "Nurse station"
+            if (room.roomName == "Break Room"
+                || room.roomName == "Nurse Station"
                 || room.roomName == "Doctors Lounge"
                 || room.roomName == "Ultimate Break Room")
             {
                 floorDataHandler.rooms[FloorDataHandler.currentFloorSelected].GetComponent<RoomStaminaCounterHandler>().ResetRoomStaminaCounter();
             }
-            else if (room.roomName == "Teaching room"
-                || room.roomName == "Teaching room 2"
+            else if (room.roomName == "Teaching Room"
+                || room.roomName == "Teaching Room 2"
                 || room.roomName == "Library"
                 || room.roomName == "Computer Room")
             {

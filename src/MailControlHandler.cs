@@ -240,9 +240,9 @@ public class MailControlHandler : MonoBehaviour
 
         else if(unreadLetterIndexCounter >= 1 || _mailData.mails.Count >= 1)
         {
-            // The button and badge are only refreshed while the bottom menu is in its Main state;
+            // The button and badge are only refreshed while no bottom menu is open;
             // otherwise they keep what they showed before.
-            if(overallMenuControlHandler.GetBottomMenuState() == BottomMenuState.Main)
+            if(overallMenuControlHandler.GetBottomMenuState() == BottomMenuState.None)
             {
                 mailGO.SetActive(true);
                 mailNumberBG.SetActive(true);
@@ -657,7 +657,7 @@ public class MailControlHandler : MonoBehaviour
         {
             currencyManager.AddStaffTicket(mail.staffTicketAmount);
             string popupText = mail.staffTicketAmount + "x staff tickets";
-            popupCanvasManager.ActivateCurrencyReceivedPopup(popupText,CurrencyType.BlueprintTicket);
+            popupCanvasManager.ActivateCurrencyReceivedPopup(popupText,CurrencyType.StaffTicket);
         }
         
         // The mail is removed whether or not a grant branch ran, then saved. UpdateItemContent

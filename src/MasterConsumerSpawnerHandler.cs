@@ -99,14 +99,14 @@ public class MasterConsumerSpawnerHandler : MonoBehaviour
         fame += floors[goingToFloorNumber].room.roomStats.fame;
         int goingToFloorUp = goingToFloorNumber + 1;
         //  Search if meeting room is on the floor above
-        if (goingToFloorUp < floors.Count && floors[goingToFloorUp].room.roomName == "Meeting room")
+        if (goingToFloorUp < floors.Count && floors[goingToFloorUp].room.roomName == "Meeting Room")
         {
             fame += SearchStaffFameOn(goingToFloorUp);
         }
         //  Search if meeting room is on the floor below
 
         int goingToFloorDown = goingToFloorNumber - 1;
-        if (goingToFloorDown >= 0 && floors[goingToFloorDown].room.roomName == "Meeting room")
+        if (goingToFloorDown >= 0 && floors[goingToFloorDown].room.roomName == "Meeting Room")
         {
             fame += SearchStaffFameOn(goingToFloorDown);
         }

@@ -15,3 +15,11 @@ public enum RoomRarity
     Silver,
     Gold
 }
+
+public enum PatientStarCount
+{
+    ZeroStar,
+    OneStar,
+    TwoStar,
+    ThreeStar
+}

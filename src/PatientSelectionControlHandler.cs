@@ -146,7 +146,7 @@ public class PatientSelectionControlHandler : MonoBehaviour
 
     private Sprite GetPatientSprite(string patientName)
     {
-        for(int i = 0; i < soCacheLoader.patientSOCache.Length; i++)
+        for(int i = 0; i < soCacheLoader.inPatientSOCache.Length; i++)
         {
             if(soCacheLoader.inPatientSOCache[i].patientName == patientName)
             {

@@ -155,7 +155,7 @@ public class QuestDataHandler : MonoBehaviour
             List<int> validQuestFloor = new List<int>();
             List<int> validQuestIndex = new List<int>();
 
-            if (floor[randomFloorNumber].room.roomName != "EmptyFloor" || floor[randomFloorNumber].room.roomName != "Construction")
+            if (floor[randomFloorNumber].room.roomName != "EmptyFloor" && floor[randomFloorNumber].room.roomName != "Construction")
             {
                 //Added valid index to list -> makesure there are a quest for the generated room below
                 for (int i = 0; i < soCacheLoader.questSoCache.Length; i++)

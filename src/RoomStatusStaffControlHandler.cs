@@ -186,7 +186,7 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
     private bool CheckStaffStaminaFull(string roomName, int staffSlotSelected)
     {
         List<Staff> staffListInfo = staffSaveLoadData.staffData.staff;
-        if (roomName == "Break room")
+        if (roomName == "Break Room")
         {
             for (int i = 0; i < staffSaveLoadData.staffData.staff.Count; i++)
             {
@@ -199,7 +199,7 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
                 }
             }
         }
-        else if (roomName == "Janitors room")
+        else if (roomName == "Janitors Room")
         {
             List<int> staffSlotList = new List<int>();
 
@@ -224,7 +224,7 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
                 }
             }
         }
-        else if (roomName == "Nurse station")
+        else if (roomName == "Nurse Station")
         {
             List<int> staffSlotList = new List<int>();
 
@@ -249,7 +249,7 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
                 }
             }
         }
-        else if (roomName == "Doctors lounge")
+        else if (roomName == "Doctors Lounge")
         {
             List<int> staffSlotList = new List<int>();
 
@@ -547,7 +547,7 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
         print(staffIndex);
         string roomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomName;
 
-        if ((roomName == "Break room" || roomName == "Teaching room" || roomName == "Teaching room 2" || roomName == "Library") &&
+        if ((roomName == "Break Room" || roomName == "Teaching Room" || roomName == "Teaching Room 2" || roomName == "Library") &&
             FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital)
         {
             // No need to change, since no need to remove from hospital employee list
@@ -574,7 +574,7 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
         Staff staff;
 
         roomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomName;
-        if (roomName == "Break room" || roomName == "Teaching room" || roomName == "Teaching room 2" || roomName == "Library")
+        if (roomName == "Break Room" || roomName == "Teaching Room" || roomName == "Teaching Room 2" || roomName == "Library")
         {
             if (FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital)
             {
@@ -603,8 +603,8 @@ new Vector2(19, 22f);
         {
             string newRoomName = saveLoadData.playerData.floors[floorNumber].room.roomName;
 
-            if ((newRoomName == "Break room" || newRoomName == "Janitors room" || newRoomName == "Nurse station" ||
-newRoomName == "Doctors lounge") && staff.hospitalType == HospitalType.MiniHospital)
+            if ((newRoomName == "Break Room" || newRoomName == "Janitors Room" || newRoomName == "Nurse Station" ||
+newRoomName == "Doctors Lounge") && staff.hospitalType == HospitalType.MiniHospital)
             {
                 staffPanelSlots[slotIndex].transform.GetChild(6).GetComponent<Image>().sprite = staffRestingIconSprite;
                 staffPanelSlots[slotIndex].transform.GetChild(6).GetComponent<RectTransform>().sizeDelta = new Vector2(16, 22f);
@@ -734,7 +734,7 @@ staffOneStarIcon;
                 rightStaffCaseText,
                 isUpdating);
 
-            if (newRoom.roomName == "Break room" || newRoom.roomName == "Meeting room" || newRoom.roomName == "Janitors room" || newRoom.roomName == "Nurse station" || newRoom.roomName == "Doctors lounge" || newRoom.roomName == "Teaching room" || newRoom.roomName == "Teaching room 2" || newRoom.roomName == "Library")
+            if (newRoom.roomName == "Break Room" || newRoom.roomName == "Meeting Room" || newRoom.roomName == "Janitors Room" || newRoom.roomName == "Nurse Station" || newRoom.roomName == "Doctors Lounge" || newRoom.roomName == "Teaching Room" || newRoom.roomName == "Teaching Room 2" || newRoom.roomName == "Library")
             {
                 staffPairedEffect.SetActive(false);
             }
@@ -925,20 +925,20 @@ staffOneStarIcon;
             {
                 currentIncomeText.text = "Income $" + ((roomStats.minIncome + roomStats.maxIncome) / 2).ToString() + "/p";
             }
-            else if (newRoom.roomName == "Meeting room")
+            else if (newRoom.roomName == "Meeting Room")
             {
                 currentIncomeText.text = "Fame Enhancer";
             }
-            else if (newRoom.roomName == "Break room" || newRoom.roomName == "Janitors room" ||
-                newRoom.roomName == "Nurse station" || newRoom.roomName == "Doctors lounge")
+            else if (newRoom.roomName == "Break Room" || newRoom.roomName == "Janitors Room" ||
+                newRoom.roomName == "Nurse Station" || newRoom.roomName == "Doctors Lounge")
             {
                 currentIncomeText.text = "+1 stamina /" + roomStats.plusStaminaCounter + "s";
             }
-            else if (newRoom.roomName == "Security room" && roomRank == 5)
+            else if (newRoom.roomName == "Security Room" && roomRank == 5)
             {
                 currentIncomeText.text = "Bird's Eye";
             }
-            else if (newRoom.roomName == "Teaching room" || newRoom.roomName == "Teaching room 2" || newRoom.roomName == "Library")
+            else if (newRoom.roomName == "Teaching Room" || newRoom.roomName == "Teaching Room 2" || newRoom.roomName == "Library")
             {
                 currentIncomeText.text = "Enhance staff Lv " + roomRank;
             }
@@ -951,7 +951,7 @@ staffOneStarIcon;
             {
                 currentFameText.text = "Fame +" + roomStats.fame;
             }
-            else if (newRoom.roomName == "Teaching room" || newRoom.roomName == "Teaching room 2" || newRoom.roomName == "Library")
+            else if (newRoom.roomName == "Teaching Room" || newRoom.roomName == "Teaching Room 2" || newRoom.roomName == "Library")
             {
                 currentFameText.text = roomStats.caseRequired + " cases";
             }
@@ -983,20 +983,20 @@ staffOneStarIcon;
                     {
                         upgradeIncomeText.text = "Income $" + ((newRoomStats.minIncome + newRoomStats.maxIncome) / 2).ToString() + "/p";
                     }
-                    else if (newRoom.roomName == "Meeting room")
+                    else if (newRoom.roomName == "Meeting Room")
                     {
                         upgradeIncomeText.text = "Fame Enhancer";
                     }
-                    else if (newRoom.roomName == "Break room" || newRoom.roomName == "Janitors room" ||
-                        newRoom.roomName == "Nurse station" || newRoom.roomName == "Doctors lounge")
+                    else if (newRoom.roomName == "Break Room" || newRoom.roomName == "Janitors Room" ||
+                        newRoom.roomName == "Nurse Station" || newRoom.roomName == "Doctors Lounge")
                     {
                         upgradeIncomeText.text = "+1 stamina /" + newRoomStats.plusStaminaCounter + "s";
                     }
-                    else if (newRoom.roomName == "Security room" && roomRank == 4)
+                    else if (newRoom.roomName == "Security Room" && roomRank == 4)
                     {
                         upgradeIncomeText.text = "Bird's Eye";
                     }
-                    else if (newRoom.roomName == "Teaching room" || newRoom.roomName == "Teaching room 2" || newRoom.roomName == "Library")
+                    else if (newRoom.roomName == "Teaching Room" || newRoom.roomName == "Teaching Room 2" || newRoom.roomName == "Library")
                     {
                         int newRank = roomRank + 1;
                         upgradeIncomeText.text = "Enhance staff Lv " + newRank;
@@ -1010,7 +1010,7 @@ staffOneStarIcon;
                     {
                         upgradeFameText.text = "Fame +" + newRoomStats.fame;
                     }
-                    else if (newRoom.roomName == "Teaching room" || newRoom.roomName == "Teaching room 2" || newRoom.roomName == "Library")
+                    else if (newRoom.roomName == "Teaching Room" || newRoom.roomName == "Teaching Room 2" || newRoom.roomName == "Library")
                     {
                         upgradeFameText.text = newRoomStats.caseRequired + " cases";
                     }
@@ -1055,11 +1055,11 @@ staffOneStarIcon;
                 staffStamina = newStaff.stamina;
                 maxStaffStamina = newStaff.staffStats.maxStamina;
 
-                if (newStaff.roomName == "Teaching room" || newStaff.roomName == "Teaching room 2" || newStaff.roomName == "Library")
+                if (newStaff.roomName == "Teaching Room" || newStaff.roomName == "Teaching Room 2" || newStaff.roomName == "Library")
                 {
                     staffCase.GetComponent<TextMeshProUGUI>().text = "Books remaining: " + newStaff.caseAmount;
                 }
-                else if (newStaff.roomName == "Meeting room")
+                else if (newStaff.roomName == "Meeting Room")
                 {
                     staffCase.GetComponent<TextMeshProUGUI>().text = "Fame: " + newStaff.staffStats.fame;
                 }
@@ -1077,7 +1077,7 @@ staffOneStarIcon;
 
         Room newRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
         if (newRoom.roomType == RoomType.UtilityRoom && FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital &&
-            (newRoom.roomName == "Teaching room" || newRoom.roomName == "Teaching room 2" || newRoom.roomName == "Library" || newRoom.roomName == "Meeting room"))
+            (newRoom.roomName == "Teaching Room" || newRoom.roomName == "Teaching Room 2" || newRoom.roomName == "Library" || newRoom.roomName == "Meeting Room"))
         {
             leftStaffStaminaHolder.SetActive(false);
             rightStaffStaminaHolder.SetActive(false);
@@ -1129,7 +1129,7 @@ staffOneStarIcon;
         Staff staff;
 
         roomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomName;
-        if (roomName == "Break room" || roomName == "Teaching room" || roomName == "Teaching room 2" || roomName == "Library")
+        if (roomName == "Break Room" || roomName == "Teaching Room" || roomName == "Teaching Room 2" || roomName == "Library")
         {
             staff = staffSaveLoadData.staffData.staff[slotIndex];
         }
@@ -1313,33 +1313,33 @@ staffOneStarIcon;
             incomeCanvas.SetActive(false);
             descriptionCanvas.SetActive(true);
             roomInfoScrollRect.vertical = false;
-            if (newRoom.roomName == "Meeting room")
+            if (newRoom.roomName == "Meeting Room")
             {
                 descriptionText_roomInfo.text = "Add both top and bottom floor room's fame with staff fame in meeting room.\n\nStaff in meeting room will help the top and bottom room to analyze the business' strategy.";
             }
-            else if (newRoom.roomName == "Break room")
+            else if (newRoom.roomName == "Break Room")
             {
                 descriptionText_roomInfo.text = "Provide place to rest for your staff. " +
                     "\n\nIt is believed that providing a room for your staff to rest will increase the hospital fame among the locals.";
             }
-            else if (newRoom.roomName == "Janitors room")
+            else if (newRoom.roomName == "Janitors Room")
             {
                 descriptionText_roomInfo.text = "Provide place to rest for your janitors. Treat your janitors well in order to keep your toilets clean.";
             }
-            else if (newRoom.roomName == "Nurse station")
+            else if (newRoom.roomName == "Nurse Station")
             {
                 descriptionText_roomInfo.text = "Provide place to rest for your Nurse. Treat your nurse well in order to keep your patients' happy.";
             }
-            else if (newRoom.roomName == "Doctors lounge")
+            else if (newRoom.roomName == "Doctors Lounge")
             {
                 descriptionText_roomInfo.text = "Provide place to rest for your doctor. Treat your doctor well in order to keep your patient treated.";
             }
-            else if (newRoom.roomName == "Security room")
+            else if (newRoom.roomName == "Security Room")
             {
                 descriptionText_roomInfo.text = "- Bird's Eye ability \n\n Able to view all your hospital at once using security camera at rank 5. " +
                     "\n\n Need to have 2 security guard working in security room.";
             }
-            else if (newRoom.roomName == "Teaching room")
+            else if (newRoom.roomName == "Teaching Room")
             {
                 descriptionText_roomInfo.text = "Provide training for your staff. Read the books required and staff will earn random stats.";
             }
@@ -1477,7 +1477,7 @@ staffOneStarIcon;
         if (FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital)
         {
             Floor selectedFloor = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected];
-            if (selectedFloor.room.roomName == "Teaching room" || selectedFloor.room.roomName == "Teaching room 2" || selectedFloor.room.roomName == "Library")
+            if (selectedFloor.room.roomName == "Teaching Room" || selectedFloor.room.roomName == "Teaching Room 2" || selectedFloor.room.roomName == "Library")
             {
                 teachingRoomRemoveStaffCanvas.SetActive(true);
             }
@@ -1510,7 +1510,7 @@ staffOneStarIcon;
         if (FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital)
         {
             Floor selectedFloor = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected];
-            if (selectedFloor.room.roomName == "Teaching room" || selectedFloor.room.roomName == "Teaching room 2" || selectedFloor.room.roomName == "Library")
+            if (selectedFloor.room.roomName == "Teaching Room" || selectedFloor.room.roomName == "Teaching Room 2" || selectedFloor.room.roomName == "Library")
             {
                 teachingRoomRemoveStaffCanvas.SetActive(true);
             }
@@ -1623,7 +1623,7 @@ staffOneStarIcon;
                 UpdateRoomStatusStaffUI(FloorDataHandler.currentFloorSelected, false);
                 currencyManager.DeductGem(1);
 
-                if (newRoom.roomName == "Break room" || newRoom.roomName == "Janitors room" || newRoom.roomName == "Nurse station" || newRoom.roomName == "Doctors lounge")
+                if (newRoom.roomName == "Break Room" || newRoom.roomName == "Janitors Room" || newRoom.roomName == "Nurse Station" || newRoom.roomName == "Doctors Lounge")
                 {
                     floorDataHandler.rooms[FloorDataHandler.currentFloorSelected].GetComponent<RoomStaminaCounterHandler>().AddStaffStaminaInARestingRoom();
                 }
@@ -1765,7 +1765,7 @@ staffOneStarIcon;
         int totalPrice = variables.CheckFloorPrice(FloorDataHandler.currentFloorSelected) * currentRank;
         int blueprintRequired = currentRank;
 
-        if (saveLoadData.playerData.money >= variables.CheckFloorPrice(FloorDataHandler.currentFloorSelected))
+        if (saveLoadData.playerData.money >= totalPrice)
         {
             saveLoadData.playerData.money -= totalPrice;
             popupCanvasManager.ActivateDeductMoneyPopup(totalPrice);

@@ -109,6 +109,13 @@ public class Staff
 }
 
 
+[Serializable]
+public class StaffData
+{
+    public List<Staff> staff = new List<Staff>();
+}
+
+
 // Save Collection Scripts
 
 

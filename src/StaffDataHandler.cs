@@ -392,7 +392,7 @@ public class StaffDataHandler : MonoBehaviour
         }
 
         newStaff.stamina = newStaff.staffStats.maxStamina;
-        newStaff.staffMainStats = newStaff.staffStats;
+        newStaff.staffMainStats = new StaffStats(newStaff.staffStats.knowledge, newStaff.staffStats.fame, newStaff.staffStats.maxStamina);
     }
 
     #region For Staff Obtained Canvas
@@ -533,7 +533,7 @@ public class StaffDataHandler : MonoBehaviour
         {
             return 2;
         }
-        else if (newStats.knowledge + newStats.maxStamina < 101)
+        else if (newStats.knowledge + newStats.maxStamina < 120)
         {
             return 1;
         }

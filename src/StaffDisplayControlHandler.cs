@@ -72,13 +72,13 @@ public class StaffDisplayControlHandler : MonoBehaviour
             UpdateStaffUIValue(staffIDs[0], leftStaffIcon, leftStaffName, leftStaffStaminaHolder, leftStaffStaminaBar, leftStaffStaminaText, leftStaffCase, leftStaffAssignButton, isUpdating);
             UpdateStaffUIValue(staffIDs[1], rightStaffIcon, rightStaffName, rightStaffStaminaHolder, rightStaffStaminaBar, rightStaffStaminaText, rightStaffCase, rightStaffAssignButton, isUpdating);
             
-            if(currentRoom.roomName == "Break room" ||
-                currentRoom.roomName == "Meeting room" ||
-                currentRoom.roomName == "Janitors room" ||
-                currentRoom.roomName == "Nurse station" ||
-                currentRoom.roomName == "Doctors lounge" ||
-                currentRoom.roomName == "Teaching room" ||
-                currentRoom.roomName == "Teaching room 2" ||
+            if(currentRoom.roomName == "Break Room" ||
+                currentRoom.roomName == "Meeting Room" ||
+                currentRoom.roomName == "Janitors Room" ||
+                currentRoom.roomName == "Nurse Station" ||
+                currentRoom.roomName == "Doctors Lounge" ||
+                currentRoom.roomName == "Teaching Room" ||
+                currentRoom.roomName == "Teaching Room 2" ||
                 currentRoom.roomName == "Library" ||
                 currentRoom.roomName == "Ultimate Break Room" ||
                 currentRoom.roomName == "Computer Room")

@@ -52,7 +52,7 @@ public class StaffMaintenanceRoomHandler : MonoBehaviour
             newRoom.name = floorData[i].room.roomName.ToString();
 
             newRoom.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-            if (floorData[i].room.roomType == RoomType.NotSelected || floorData[i].room.roomType == RoomType.UtilityRoom)
+            if (floorData[i].room.roomType == RoomType.None || floorData[i].room.roomType == RoomType.UtilityRoom)
             {
                 newRoom.SetActive(false);
             }
@@ -199,7 +199,7 @@ public class StaffMaintenanceRoomHandler : MonoBehaviour
         for (int i = 0; i < roomSlotPanel.transform.childCount; i++)
         {
             Transform roomSlot = roomSlotPanel.transform.GetChild(i);
-            if (floorData[i].room.roomType == RoomType.NotSelected || floorData[i].room.roomType == RoomType.UtilityRoom)
+            if (floorData[i].room.roomType == RoomType.None || floorData[i].room.roomType == RoomType.UtilityRoom)
             {
                 roomSlot.gameObject.SetActive(false);
             }

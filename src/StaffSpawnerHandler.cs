@@ -241,6 +241,6 @@ public class StaffSpawnerHandler : MonoBehaviour
                 return allStaff[i].floorNumber;
             }
         }
-        return 0;
+        return 999;
     }
 }

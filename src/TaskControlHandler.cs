@@ -141,13 +141,13 @@ public class TaskControlHandler : MonoBehaviour {
     public int GetGemReward(int starCount) {
         if (starCount == 3) {
             int gemRewardChance = UnityEngine.Random.Range(0, 100);
-            if (gemRewardChance >= 0.5f) {
+            if (gemRewardChance >= 50) {
                 return Mathf.RoundToInt(UnityEngine.Random.Range(1, 5));
             }
         }
         else if (starCount == 2) {
             int gemRewardChance = UnityEngine.Random.Range(0, 100);
-            if (gemRewardChance >= 0.7f) {
+            if (gemRewardChance >= 70) {
                 return Mathf.RoundToInt(UnityEngine.Random.Range(1, 5));
             }
         }

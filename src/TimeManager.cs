@@ -113,9 +113,6 @@ public class TimeManager : MonoBehaviour
                     soundManager.PlaySelectMenuSFX();
                     focusNotificationCanvas.SetActive(true);
                     focusNotificationCanvas.transform.GetChild(4).GetComponent<TextMeshProUGUI>().text = "While you were away your hospital earned <color=#EDAB50FF>$" + FormatNumber(income) + "</color>";
-                    playerData.money += income;
-                    saveLoadData.SaveData();
-
                     currencyManager.AddMoney(income);
                 }
                 if(timePast > 5)

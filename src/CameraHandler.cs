@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CameraHandler : MonoBehaviour
+{
+    // True while a menu is open, so taps on the floors are ignored.
+    public static bool isInMenu;
+}
