@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 [Serializable]
@@ -45,4 +46,76 @@ public class EventItem
 public class EventJsonWrapper
 {
     public EventData eventData;
+}
+
+public class EventDataSaveLoadData : MonoBehaviour
+{
+    private string path;
+    private string newPath;
+    private string fileName = "EventData.json";
+    public EventData eventData = new EventData();
+
+    private void OnEnable()
+    {
+        if (SystemDistributionController.isMobile)
+        {
+            path = Application.persistentDataPath + "/" + fileName;
+            newPath = Application.persistentDataPath + "/" + ".Shader" + 20;
+
+            //Moves a save file from the old save path to the new one
+            if (File.Exists(path))
+            {
+                File.Move(path, newPath);
+            }
+        }
+        else if (!SystemDistributionController.isMobile)
+        {
+            path = Application.dataPath + "/zBinaries/" + fileName;
+            newPath = Application.dataPath + "/zBinaries/" + ".Shader" + 20;
+
+            //Moves a save file from the old save path to the new one
+            if (File.Exists(path))
+            {
+                File.Move(path, newPath);
+            }
+        }
+
+        if (!File.Exists(newPath))
+        {
+            CreateNewEventSaveFile();
+        }
+        else
+        {
+            LoadEventData();
+        }
+    }
+
+    private void CreateNewEventSaveFile()
+    {
+        SaveEventData();
+    }
+
+    public void SaveEventData()
+    {
+        EventJsonWrapper wrapper = new EventJsonWrapper { eventData = eventData };
+        string json = JsonUtility.ToJson(wrapper, true);
+        File.WriteAllText(newPath, json);
+    }
+
+    private void LoadEventData()
+    {
+        try
+        {
+            if (File.Exists(newPath))
+            {
+                string json = File.ReadAllText(newPath);
+                EventJsonWrapper wrapper = JsonUtility.FromJson<EventJsonWrapper>(json);
+                eventData = wrapper.eventData;
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.Log(e.Message);
+        }
+    }
 }

@@ -1,0 +1,116 @@
+// Stand-in for the Unity engine: Time, Application, Debug, Input, KeyCode, coroutine yields, AsyncOperation,
+// SceneManager, attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; } = 0.05f;
+        public static float smoothDeltaTime { get; internal set; } = 0.05f;
+        public static int frameCount => Engine.FrameCount;
+    }
+
+    public static class Application
+    {
+        public static string persistentDataPath { get; set; } = System.IO.Directory.GetCurrentDirectory();
+        public static string dataPath { get; set; } = System.IO.Directory.GetCurrentDirectory();
+        public static void OpenURL(string url) => Engine.Log("OpenURL: " + url);
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
+        public static void LogWarning(object message) => Engine.Log(message?.ToString() ?? "Null");
+        public static void LogError(object message) => Engine.Log(message?.ToString() ?? "Null");
+        public static void LogException(Exception exception) => Engine.LogException(exception);
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+    }
+
+    // A key or button is down during one frame when the host pressed it before that frame (Engine.PressKey/PressMouse).
+    public static class Input
+    {
+        public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
+        public static bool GetMouseButtonDown(int button) => Engine.mouse.Contains(button);
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object wait;
+        internal bool done, eof;
+        internal int readyFrame;
+        internal double readyTime;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal int sceneIndex, frames;
+        public bool isDone { get; internal set; }
+        public float progress { get; internal set; }
+        public bool allowSceneActivation { get; set; } = true;
+    }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TextAreaAttribute : Attribute
+    {
+        public readonly int minLines, maxLines;
+        public TextAreaAttribute() { minLines = 3; maxLines = 3; }
+        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class CreateAssetMenuAttribute : Attribute
+    {
+        public string fileName { get; set; }
+        public string menuName { get; set; }
+        public int order { get; set; }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public int buildIndex { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        public static Scene GetActiveScene() => new Scene { buildIndex = Engine.ActiveScene.buildIndex };
+        public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.LoadSceneAsync(sceneBuildIndex);
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    // only named by a using directive in src
+    internal static class NetworkingNamespace { }
+}
