@@ -295,13 +295,13 @@ public class MilestoneDataHandler : MonoBehaviour
         tutorialControlHandler.DisableFingerTap();
         tutorialControlHandler.DisableFingerTapUI();
 
+        // Read with the mail tutorial that follows the closing lines
+        mailControlHandler.GenerateHireStaffLetterAndReward();
+
         // The closing lines; when they end the tutorial sets isAtFinalSpeechBasicTutorial
         tutorialControlHandler.EnableTutorialSpeech(13, 15);
 
         overallMenuControlHandler.DisableOrEnableMenuButtons();
-
-        // Read with the mail tutorial that follows the closing lines
-        mailControlHandler.GenerateHireStaffLetterAndReward();
     }
 
     // StaffDataHandler gives the first hire to the receptionist and the second to a doctor

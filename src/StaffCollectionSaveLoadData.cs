@@ -47,7 +47,7 @@ public class StaffCollectionSaveLoadData : MonoBehaviour
         SaveStaffCollectionData();
     }
 
-    // Every staff member of the staff assets, locked
+    // Every staff member of the staff assets, locked, once each (Venus sits in two folders)
     private void InitializeStaffCollection()
     {
         staffCollectionData.staffCollections = new List<StaffCollection>();
@@ -56,8 +56,24 @@ public class StaffCollectionSaveLoadData : MonoBehaviour
 
         for (int i = 0; i < staffSOs.Length; i++)
         {
-            staffCollectionData.staffCollections.Add(new StaffCollection(staffSOs[i].staffName));
+            if (!IsInCollection(staffSOs[i].staffName))
+            {
+                staffCollectionData.staffCollections.Add(new StaffCollection(staffSOs[i].staffName));
+            }
         }
+    }
+
+    private bool IsInCollection(string staffName)
+    {
+        for (int i = 0; i < staffCollectionData.staffCollections.Count; i++)
+        {
+            if (staffCollectionData.staffCollections[i].staffName == staffName)
+            {
+                return true;
+            }
+        }
+
+        return false;
     }
 
     public void SaveStaffCollectionData()

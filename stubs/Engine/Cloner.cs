@@ -27,7 +27,7 @@ namespace UnityEngine
                 foreach (var t in chain)
                     foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (fi.IsNotSerialized || fi.IsInitOnly || fi.IsLiteral) continue;
+                        if (fi.IsDefined(typeof(NonSerializedAttribute)) || fi.IsInitOnly || fi.IsLiteral) continue;
                         bool engineType = t.Assembly == engine;
                         if (!engineType && !fi.IsPublic && fi.GetCustomAttribute<SerializeField>() == null) continue;
                         if (!engineType && !IsSerializable(fi.FieldType)) continue;
@@ -106,7 +106,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        public static Object Instantiate(Object original, Vector3? position, Transform parent)
+        public static Object Instantiate(Object original, Vector3? position)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
@@ -120,22 +120,12 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var root = CopyTree(srcRoot, map);
             foreach (var pair in map)
-                if (pair.Key is Component sc && !(pair.Key is Transform)) CopyFields(sc, pair.Value, map);
-                else if (pair.Key is Transform st) CopyFields(st, pair.Value, map);
+                if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
             root.name = srcRoot.name + "(Clone)";
-            if (parent != null)
-            {
-                root.transform.parentTr = parent;
-                parent.children.Add(root.transform);
-                root.transform.localPosition = srcRoot.transform.localPosition;
-            }
-            else
-            {
-                root.scene = Engine.ActiveScene;
-                Engine.ActiveScene.roots.Add(root);
-            }
-            root.transform.position = position ?? (parent != null ? root.transform.position : srcRoot.transform.position);
-            Engine.Sync(root);
+            root.scene = Engine.ActiveScene;              // a new root of the active scene
+            Engine.ActiveScene.roots.Add(root);
+            root.transform.position = position ?? srcRoot.transform.position;
+            Engine.Sync(root);                            // Awake/OnEnable now if active
             return map[original];
         }
 

@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;
     }
@@ -44,7 +43,7 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    // Keeps what it is given: Triggers lists every SetTrigger in order (ResetTrigger removes the last one),
+    // Keeps what it is given: Triggers lists every SetTrigger in order,
     // bools are read back with GetBool, CurrentClip is the clip name GetCurrentAnimatorClipInfo reports.
     public class Animator : Behaviour
     {
@@ -54,7 +53,6 @@ namespace UnityEngine
         public string CurrentClip = "";
 
         public void SetTrigger(string name) => Triggers.Add(name);
-        public void ResetTrigger(string name) { int i = Triggers.LastIndexOf(name); if (i >= 0) Triggers.RemoveAt(i); }
         public void SetBool(string name, bool value) => Bools[name] = value;
         public bool GetBool(string name) => Bools.TryGetValue(name, out var v) && v;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)

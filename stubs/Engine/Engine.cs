@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: the host-facing driver. UnityEngine.Engine is NOT a Unity API; it is how a
 // host program or a test plays the engine's part:
 //   Engine.Reset()                  forget every object, coroutine, queue, cache and input; empty loaded scene
-//                                   (buildIndex -1), time 0. Keeps the settings below (Log, SceneBuilder, paths...).
+//                                   (buildIndex -1), time 0, Random reseeded. Keeps the settings (Log, SceneBuilder,
+//                                   FixedDelta, ResourcesRoot, Application paths).
 //   Engine.Step()                   one frame of FixedDelta seconds: destroys requested outside a frame, posted
 //                                   actions, Start of new behaviours, Update, coroutines, LateUpdate, end-of-frame
 //                                   coroutines, destroys, async loads, pending scene load.
@@ -74,7 +75,6 @@ namespace UnityEngine
         }
 
         public static IReadOnlyList<GameObject> RootObjects => ActiveScene.roots.ToArray();
-        public static int ActiveSceneIndex => ActiveScene.buildIndex;
         public static void Post(Action action) => posted.Enqueue(action);
         public static void PressKey(KeyCode key) => nextKeys.Add(key);
         public static void PressMouse(int button) => nextMouse.Add(button);
@@ -372,7 +372,7 @@ namespace UnityEngine
         {
             op.frames++;
             if (op.frames == 1) op.progress = 0.9f;
-            if (op.frames >= 2 && op.allowSceneActivation)
+            if (op.frames >= 2)
             {
                 asyncOps.Remove(op);
                 LoadSceneNow(op.sceneIndex);

@@ -125,7 +125,7 @@ namespace UnityEngine
         }
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
+        internal static object FromJson(string json, Type type)
         {
             if (string.IsNullOrWhiteSpace(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             object o;
@@ -135,7 +135,7 @@ namespace UnityEngine
             return o;
         }
 
-        public static void FromJsonOverwrite(string json, object target)
+        internal static void FromJsonOverwrite(string json, object target)
         {
             if (target is Object uo) { Populate(JObject.Parse(json), uo, serializer); return; }
             using (var r = new JsonTextReader(new StringReader(json))) serializer.Populate(r, target);
@@ -157,7 +157,7 @@ namespace UnityEngine
         static string Folder => Path.Combine(Engine.ResourcesRoot, "Resources");
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path, Type type)
+        internal static Object Load(string path, Type type)
         {
             path = Normalize(path);
             if (cache.TryGetValue(path, out var o)) return type.IsInstanceOfType(o) ? o : null;

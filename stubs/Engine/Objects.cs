@@ -27,11 +27,9 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public static void Destroy(Object obj) => Engine.Destroy(obj);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Cloner.Instantiate(original, position, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-            => (T)Cloner.Instantiate(original, null, parent);
+            => (T)Cloner.Instantiate(original, position);
         public static T FindObjectOfType<T>() where T : Object => (T)Engine.FindObjectOfType(typeof(T));
     }
 
@@ -52,7 +50,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Engine.ActiveScene) { }
         internal GameObject(string name, Engine.SceneData scene)
         {
@@ -157,9 +154,7 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
@@ -180,8 +175,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, onEnabled, started, startQueued;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
         public static void print(object message) => Debug.Log(message);
     }

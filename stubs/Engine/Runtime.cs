@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 0.05f;
         public static float smoothDeltaTime { get; internal set; } = 0.05f;
-        public static int frameCount => Engine.FrameCount;
     }
 
     public static class Application
@@ -24,16 +23,12 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Engine.Log(message?.ToString() ?? "Null");
         public static void LogError(object message) => Engine.Log(message?.ToString() ?? "Null");
-        public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        None = 0, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
     }
 
     // A key or button is down during one frame when the host pressed it before that frame (Engine.PressKey/PressMouse).
@@ -69,7 +64,6 @@ namespace UnityEngine
         internal int sceneIndex, frames;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine: Transform and RectTransform. Every GameObject's transform is a RectTransform.
 // World position = parent's position + localPosition (no rotation or scale math).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTr;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -24,7 +23,6 @@ namespace UnityEngine
         public Quaternion rotation { get => localRotation; set => localRotation = value; }
 
         public Transform parent { get => parentTr; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
         public int childCount => children.Count;
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
@@ -84,24 +82,13 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Math.Clamp(index, 0, list.Count), this);
         }
-        public int GetSiblingIndex() => parentTr != null ? parentTr.children.IndexOf(this) : go.scene?.roots.IndexOf(go) ?? 0;
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public void Translate(Vector3 translation) => localPosition += translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchoredPosition;
-        public Vector2 offsetMin;
         public Vector2 offsetMax;
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
     }
 }
