@@ -1,17 +1,20 @@
 // The start: plays the engine's part (shared/DESIGN.md "The start"). It boots scene 0 with the data folder as the
 // game's save folder, follows the game's own scene loads, prints what the game logs and the exceptions it throws,
 // and reads commands from standard input, one a line:
-//   tap Type.Method [args]    a button or animation event on the scene's one Type (args: int, float, bool, enum,
-//                             string; the rest of the line for a last string parameter)
+//   tap Type.Method [args]    a button or animation event on the scene's one Type (the first, if several) (args:
+//                             int, float, bool, enum, string; the rest of the line for a last string parameter)
 //   tapfloor N / tapward N    tap hospital floor N / ward floor N (their IPointerClickHandler)
-//   click path                invoke the Button.onClick of the object at path (a root object's name, then child
-//                             names or indexes: blueprintSlotHolder/0)
-//   set path text             type text into the object's text (TMP input field and text)
-//   wait N                    run N seconds of frames
+//   click path                invoke the Button.onClick of the object at path (the rest of the line): a root
+//                             object's name, then child names or indexes, e.g. blueprintSlotHolder/0. Roots are
+//                             named after their component's type (floors, patientWardFloors, Game Data hold
+//                             several) or after the field that refers to them (see SceneBuilder)
+//   set path text             type text into the object's text (TMP input field and text); path without spaces
+//   wait N                    run N seconds of frames (at once)
+//   sleep N                   run frames for N seconds of real time (an outside server answers meanwhile)
 //   pause / resume            OnApplicationPause(true / false)
 //   quit
-// When standard input is a file or pipe, frames run only at boot (one second) and by wait; from a terminal the
-// frames run in real time between commands.
+// When standard input is a file or pipe, frames run only at boot (one second) and by wait and sleep; from a
+// terminal the frames run in real time between commands.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -29,12 +32,12 @@ namespace Host
 {
     public static class Program
     {
-        static SceneBuilder scene;
+        static SceneBuilder scene => SceneBuilder.Current;
 
         public static int Main(string[] args)
         {
             if (args.Length != 1) { Console.Error.WriteLine("usage: Host <data folder>"); return 2; }
-            scene = SceneBuilder.Boot(args[0], SceneBuilder.FindRepoRoot());
+            SceneBuilder.Boot(args[0], SceneBuilder.FindRepoRoot());
             Engine.Run(1f);
             if (Console.IsInputRedirected)
             {
@@ -48,9 +51,15 @@ namespace Host
             while (true)
             {
                 while (lines.TryDequeue(out var l)) if (!Command(l)) return 0;
-                Engine.Step();
-                Thread.Sleep((int)(Engine.FixedDelta * 1000));
+                RealTime(Engine.FixedDelta);
             }
+        }
+
+        // frames at the pace of the clock, so that an outside server's answer comes within them
+        static void RealTime(float seconds)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            do { Engine.Step(); Thread.Sleep((int)(Engine.FixedDelta * 1000)); } while (DateTime.UtcNow < end);
         }
 
         public static bool Command(string line)
@@ -66,7 +75,7 @@ namespace Host
                     case "tap": Tap(words[1], words.Skip(2).ToArray()); break;
                     case "tapfloor": TapChild(scene.Get<FloorDataHandler>(), int.Parse(words[1]), typeof(RoomTapControlHandler)); break;
                     case "tapward": TapChild(scene.Get<WardDataHandler>(), int.Parse(words[1]), typeof(WardTapControlHandler)); break;
-                    case "click": Object(words[1]).GetComponent<Button>().onClick.Invoke(); break;
+                    case "click": Click(Object(rest)); break;
                     case "set":
                         var go = Object(words[1]);
                         string text = rest.Substring(words[1].Length).Trim();
@@ -74,6 +83,7 @@ namespace Host
                         go.GetComponent<TMP_InputField>().text = text;
                         break;
                     case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+                    case "sleep": RealTime(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "pause": Engine.SendApplicationPause(true); break;
                     case "resume": Engine.SendApplicationPause(false); break;
                     case "quit": return false;
@@ -89,6 +99,13 @@ namespace Host
         static void Report(Exception e) => Engine.Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 
         static GameObject Object(string path) => scene.Find(path) ?? throw new ArgumentException("no object " + path);
+
+        // a hidden button takes no click
+        static void Click(GameObject go)
+        {
+            if (go.activeInHierarchy) go.GetComponent<Button>().onClick.Invoke();
+            else Console.WriteLine("not clicked: " + go.name + " is hidden");
+        }
 
         static void Tap(string target, string[] args)
         {

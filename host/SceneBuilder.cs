@@ -51,16 +51,19 @@ namespace Host
             new[] { "liftAnim", "LiftReSkinAnimation" },
         };
 
-        // other field names of those objects
+        // other field names of the same objects (or a path to one)
         static readonly Dictionary<string, string> Aliases = new Dictionary<string, string> {
-            { "wardRooms", "patientWardFloors" }, { "buildRoomCanvas", "buildRoomMenuCanvas" } };
+            { "wardRooms", "patientWardFloors" }, { "buildRoomCanvas", "buildRoomMenuCanvas" }, { "lift", "liftAnim" },
+            { "consumerTBDHolder", "TBDConsumerHolder" }, { "liftPageCanvas", "LiftPageCanvas" },
+            { "receptionPatientHolder", "floors/0/Patients" } };
 
         // asset arrays the code indexes, with the length it needs
         static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int> {
             { "TutorialControlHandler.staffSpeakingSprites", 20 }, { "SoundManager.BGMTracks", 3 },
             { "SoundManager.birdsSFX", 1 }, { "SoundManager.wallaSFX", 1 }, { "SoundManager.blueprintSelectSFX", 2 },
             { "DoctorTaskControlHandler.malePatientSprites", 3 }, { "DoctorTaskControlHandler.femalePatientSprites", 3 },
-            { "StaffWalkingAnimationShop.walkingSprites", 6 }, { "ConstructorHandler.constructors", 2 } };
+            { "StaffWalkingAnimationShop.walkingSprites", 6 }, { "ConstructorHandler.constructors", 2 },
+            { "StaffStatusHandler.staffPassiveButtons", 3 }, { "RoomStatusStaffControlHandler.staffPanelSlots", 52 } };
 
         readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
         readonly List<GameObject> assets = new List<GameObject>();
@@ -73,12 +76,22 @@ namespace Host
             dataFolder = Path.GetFullPath(dataFolder);
             Directory.CreateDirectory(Path.Combine(dataFolder, "zBinaries"));
             Engine.Reset();
+            ResetStatics();
             Application.persistentDataPath = Application.dataPath = dataFolder;
             Engine.ResourcesRoot = repoRoot;
             Current = new SceneBuilder(dataFolder, repoRoot);
             Engine.SceneBuilder = Current.Build;
             Engine.LoadScene(0);
             return Current;
+        }
+
+        // as at a fresh start of the program: the game's statics (and the touch asset's) hold their first values
+        static void ResetStatics()
+        {
+            var touch = typeof(BitBenderGames.TouchInputController).Assembly.GetTypes().Where(t => t.Namespace == "BitBenderGames");
+            foreach (var t in Game.GetTypes().Concat(touch).Where(t => !t.ContainsGenericParameters))
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         }
 
         // the folder holding Resources/ and Layouts/, upward from the working directory or this program
@@ -132,7 +145,7 @@ namespace Host
             titleOnly.Remove("SaveLoadData");
             return Game.GetTypes()
                 .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !PerObject.Contains(t.Name) && !titleOnly.Contains(t.Name))
-                .OrderBy(t => t.Name.EndsWith("SaveLoadData") ? 0 : 1).ThenBy(t => t.Name, StringComparer.Ordinal)
+                .OrderBy(t => t.Name == "SaveLoadData" ? 0 : t.Name.EndsWith("SaveLoadData") ? 1 : 2).ThenBy(t => t.Name, StringComparer.Ordinal)
                 .Select(t => t.Name);
         }
 
@@ -151,6 +164,7 @@ namespace Host
         GameObject Named(string name, bool field = true)
         {
             if (Aliases.TryGetValue(name, out var real)) name = real;
+            if (name.Contains('/')) return Find(name);
             if (named.TryGetValue(name, out var go) && go != null) return go;
             var file = Path.Combine(RepoRoot, "Layouts", name + ".json");
             if (File.Exists(file))
@@ -176,7 +190,7 @@ namespace Host
                 var et = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : null;
                 if (typeof(Object).IsAssignableFrom(t))
                 {
-                    if (f.GetValue(c) as Object == null) f.SetValue(c, Value(t, f.Name));
+                    if (f.GetValue(c) as Object == null) f.SetValue(c, Value(t, FieldName(c.GetType(), f.Name)));
                 }
                 else if (et != null && typeof(Object).IsAssignableFrom(et) && f.GetValue(c) is IList list && list.Count == 0)
                 {
@@ -190,6 +204,10 @@ namespace Host
                 }
             }
         }
+
+        // a layout named Type.field serves that type's field alone, where two panels share a field name
+        string FieldName(Type owner, string field)
+            => File.Exists(Path.Combine(RepoRoot, "Layouts", owner.Name + "." + field + ".json")) ? owner.Name + "." + field : field;
 
         object Value(Type t, string name)
         {
@@ -226,7 +244,7 @@ namespace Host
         {
             for (var t = type; t != null && t.Assembly == Game; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         yield return f;
         }
 

@@ -11,5 +11,7 @@ public class Floor
     {
         level = newLevel;
         room = newRoom;
+        // A new floor has no stats until a room is built on it
+        if (room.roomStats == null) room.roomStats = new RoomStats();
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: assets (Sprite, AudioClip, TextAsset, RuntimeAnimatorController, AnimationClip)
-// and engine components (SpriteRenderer, Animator, AudioSource, Canvas). Plain state except where noted.
+// and engine components (SpriteRenderer, Animator, AudioSource, ParticleSystem, Canvas). Plain state except where noted.
 using System;
 using System.Collections.Generic;
 
@@ -68,6 +68,21 @@ namespace UnityEngine
         public bool isPlaying => playing;
         public void Play() => playing = true;
         public void Stop() => playing = false;
+    }
+
+    // An effect the scene plays once: with stopAction Destroy its object is destroyed when it has played for duration
+    // seconds, as the engine's particle effects do. Laid out on effect prefabs (the room-building dust, the floor poof).
+    public class ParticleSystem : MonoBehaviour
+    {
+        public float duration = 2f;
+        public bool stopActionDestroy = true;
+        float played;
+
+        void Update()
+        {
+            played += Time.deltaTime;
+            if (stopActionDestroy && played >= duration) Destroy(gameObject);
+        }
     }
 
     public class Canvas : Behaviour
