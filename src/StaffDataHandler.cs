@@ -307,6 +307,7 @@ public class StaffDataHandler : MonoBehaviour
                 GenerateStatsForEmployee(newMisc, 60);
 
                 staffSaveLoadData.staffData.staff.Add(newMisc);
+                staffSaveLoadData.SaveEmployeeData();
             }
         }
     }
@@ -326,6 +327,7 @@ public class StaffDataHandler : MonoBehaviour
                 GenerateStatsForEmployee(newMisc, 9999);
 
                 staffSaveLoadData.staffData.staff.Add(newMisc);
+                staffSaveLoadData.SaveEmployeeData();
 
                 UpdateStaffCollectionData(staffCaches[i].staffName);
 

@@ -8,7 +8,7 @@
 //                                   coroutines, destroys, async loads, pending scene load.
 //   Engine.Run(float seconds)       Step until that much game time has passed.
 //   Engine.Post(Action)             thread-safe; runs on the game thread at the start of the next frame.
-//   Engine.Flush()                  outside a frame: carry out requested destroys and scene loads now.
+//   Engine.Flush()                  outside a frame: carry out requested destroys, scene loads and Starts now (before the next input).
 //   Engine.Batch(Action)            run the action with Awake/OnEnable held back until it returns (as a scene load).
 //   Engine.SceneBuilder             Action<int> that builds scene i (inside a Batch); called by SceneManager.LoadScene.
 //   Engine.LoadScene(int)           = SceneManager.LoadScene(int).
@@ -146,6 +146,8 @@ namespace UnityEngine
             if (InFrame) return;
             FlushDestroys();
             if (pendingScene is int s) { pendingScene = null; LoadSceneNow(s); }
+            RunStarts();
+            FlushDestroys();
         }
 
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.onEnabled && mb.started && mb.go.live;
