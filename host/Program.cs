@@ -9,6 +9,7 @@
 //                             named after their component's type (floors, patientWardFloors, Game Data hold
 //                             several) or after the field that refers to them (see SceneBuilder)
 //   set path text             type text into the object's text (TMP input field and text); path without spaces
+//   slide path value          drag the object's Slider to value (e.g. the settings' bgmSlider 0.25)
 //   wait N                    run N seconds of frames (at once)
 //   sleep N                   run frames for N seconds of real time (an outside server answers meanwhile)
 //   pause / resume            OnApplicationPause(true / false)
@@ -82,6 +83,7 @@ namespace Host
                         go.GetComponent<TextMeshProUGUI>().text = text;
                         go.GetComponent<TMP_InputField>().text = text;
                         break;
+                    case "slide": Object(words[1]).GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture); break;
                     case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "sleep": RealTime(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "pause": Engine.SendApplicationPause(true); break;

@@ -226,6 +226,8 @@ public class QuestDataHandler : MonoBehaviour
                     if (milestoneSaveLoadData.milestoneData.isFirstQuest == false)
                     {
                         mailControlHandler.GenerateFirstQuestLetter();
+                        milestoneSaveLoadData.milestoneData.isFirstQuest = true;
+                        milestoneSaveLoadData.SaveMilestoneData();
                         overallMenuControlHandler.DisableOrEnableMenuButtons();
                     }
                 }

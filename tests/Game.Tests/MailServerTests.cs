@@ -31,7 +31,7 @@ namespace Game.Tests
                     Thread.Sleep(100);
                     file = Directory.GetFiles(dir, "*.eml").FirstOrDefault();
                 }
-                Assert.NotNull(file);
+                Assert.True(file != null, "no message reached the SMTP stand-in");
                 string message = File.ReadAllText(file);
                 Assert.Contains("Subject: [Bug] Lift stuck", message);
                 Assert.Contains("The lift stops at floor 3.", message.Substring(message.IndexOf("\r\n\r\n")));
@@ -42,7 +42,7 @@ namespace Game.Tests
         // the README's way: the hosts entry for smtp.gmail.com and the stand-in's certificate among the trusted ones
         static void TrustMailHost(string pem)
         {
-            var script = Path.Combine(Scene?.RepoRoot ?? Host.SceneBuilder.FindRepoRoot(), "stubs", "Servers", "mail-host.sh");
+            var script = Path.Combine(Host.SceneBuilder.FindRepoRoot(), "stubs", "Servers", "mail-host.sh");
             var p = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + pem + "\"") { RedirectStandardOutput = true, RedirectStandardError = true });
             p.StandardOutput.ReadToEnd();
             string err = p.StandardError.ReadToEnd();
