@@ -247,7 +247,7 @@ public class BlueprintDataHandler : MonoBehaviour
         return blueprint;
     }
 
-    private void UpdateBlueprintCollection(string blueprintName)
+    public void UpdateBlueprintCollection(string blueprintName)
     {
         List<BlueprintCollection> blueprintCollections = blueprintCollectionSaveLoadData.blueprintCollectionData.blueprintCollections;
 

@@ -6,7 +6,7 @@ public class MilestoneDataHandler : MonoBehaviour
     [SerializeField] private MilestoneSaveLoadData milestoneSaveLoadData;
     [SerializeField] private SaveLoadData saveLoadData;
     [SerializeField] private StaffSaveLoadData staffSaveLoadData;
-    [SerializeField] private BlueprintCollectionSaveLoadData blueprintCollectionSaveLoadData;
+    [SerializeField] private BlueprintDataHandler blueprintDataHandler;
     [SerializeField] private SOCacheLoader soCacheLoader;
 
     [SerializeField] private CurrencyManager currencyManager;
@@ -180,7 +180,7 @@ public class MilestoneDataHandler : MonoBehaviour
                 if (roomBlueprints[i].blueprintName == reward.blueprint.blueprintName)
                 {
                     roomBlueprints[i].blueprintAmount += reward.blueprint.blueprintAmount;
-                    UpdateBlueprintCollection(roomBlueprints[i].blueprintName);
+                    blueprintDataHandler.UpdateBlueprintCollection(roomBlueprints[i].blueprintName);
                     saveLoadData.SaveData();
 
                     string popupText = reward.blueprint.blueprintAmount + "x " + reward.blueprint.blueprintName + " blueprints";
@@ -208,24 +208,6 @@ public class MilestoneDataHandler : MonoBehaviour
         {
             currencyManager.AddGem(reward.gem);
             popupCanvasManager.ActivateCurrencyReceivedPopup(FormatNumber(reward.gem) + " gems", CurrencyType.Gem);
-        }
-    }
-
-    private void UpdateBlueprintCollection(string blueprintName)
-    {
-        List<BlueprintCollection> blueprintCollections = blueprintCollectionSaveLoadData.blueprintCollectionData.blueprintCollections;
-
-        for (int i = 0; i < blueprintCollections.Count; i++)
-        {
-            if (blueprintCollections[i].blueprintName == blueprintName)
-            {
-                if (!blueprintCollections[i].isUnlocked)
-                {
-                    blueprintCollections[i].isUnlocked = true;
-                    blueprintCollectionSaveLoadData.SaveBlueprintCollectionData();
-                }
-                return;
-            }
         }
     }
     #endregion
