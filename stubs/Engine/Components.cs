@@ -1,13 +1,10 @@
 // Stand-in for the Unity engine: assets (Sprite, AudioClip, TextAsset, RuntimeAnimatorController, AnimationClip)
 // and engine components (SpriteRenderer, Animator, AudioSource, ParticleSystem, Canvas). Plain state except where noted.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Rect rect = new Rect(0, 0, 100, 100);
+        public Rect rect = new Rect { width = 100, height = 100 };
     }
 
     public class AudioClip : Object
@@ -48,13 +45,12 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        [NonSerialized] public List<string> Triggers = new List<string>();
-        [NonSerialized] public Dictionary<string, bool> Bools = new Dictionary<string, bool>();
+        [System.NonSerialized] public System.Collections.Generic.List<string> Triggers = new System.Collections.Generic.List<string>();
+        [System.NonSerialized] public System.Collections.Generic.Dictionary<string, bool> Bools = new System.Collections.Generic.Dictionary<string, bool>();
         public string CurrentClip = "";
 
         public void SetTrigger(string name) => Triggers.Add(name);
         public void SetBool(string name, bool value) => Bools[name] = value;
-        public bool GetBool(string name) => Bools.TryGetValue(name, out var v) && v;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
             => new[] { new AnimatorClipInfo { clip = new AnimationClip { name = CurrentClip } } };
     }
@@ -64,24 +60,21 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        [NonSerialized] bool playing;
-        public bool isPlaying => playing;
-        public void Play() => playing = true;
-        public void Stop() => playing = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
-    // An effect the scene plays once: with stopAction Destroy its object is destroyed when it has played for duration
-    // seconds, as the engine's particle effects do. Laid out on effect prefabs (the room-building dust, the floor poof).
+    // An effect the scene plays once: its object is destroyed when it has played for duration seconds, as the
+    // engine's particle effects with stopAction Destroy do. Laid out on effect prefabs (the room-building dust, the floor poof).
     public class ParticleSystem : MonoBehaviour
     {
         public float duration = 2f;
-        public bool stopActionDestroy = true;
         float played;
 
         void Update()
         {
             played += Time.deltaTime;
-            if (stopActionDestroy && played >= duration) Destroy(gameObject);
+            if (played >= duration) Destroy(gameObject);
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the host-facing driver. UnityEngine.Engine is NOT a Unity API; it is how a
 // host program or a test plays the engine's part:
-//   Engine.Reset()                  forget every object, coroutine, queue, cache and input; empty loaded scene
+//   Engine.Reset()                  forget every object, coroutine, queue and cache; empty loaded scene
 //                                   (buildIndex -1), time 0, Random reseeded. Keeps the settings (Log, SceneBuilder,
 //                                   FixedDelta, ResourcesRoot, Application paths).
 //   Engine.Step()                   one frame of FixedDelta seconds: destroys requested outside a frame, posted
@@ -9,15 +9,13 @@
 //   Engine.Run(float seconds)       Step until that much game time has passed.
 //   Engine.Post(Action)             thread-safe; runs on the game thread at the start of the next frame.
 //   Engine.Flush()                  outside a frame: carry out requested destroys, scene loads and Starts now (before the next input).
-//   Engine.Batch(Action)            run the action with Awake/OnEnable held back until it returns (as a scene load).
-//   Engine.SceneBuilder             Action<int> that builds scene i (inside a Batch); called by SceneManager.LoadScene.
+//   Engine.SceneBuilder             Action<int> that builds scene i (Awake/OnEnable held back until it returns); called by SceneManager.LoadScene.
 //   Engine.LoadScene(int)           = SceneManager.LoadScene(int).
 //   Engine.CreateAsset(string)      a root GameObject outside every scene (a prefab): never live, gets no messages,
 //                                   survives scene loads; Instantiate copies it into the active scene.
 //   Engine.RootObjects              roots of the active scene, in order.
 //   Engine.SendApplicationPause(b)  OnApplicationPause(b) to every live behaviour.
-//   Engine.PressKey(KeyCode) / Engine.PressMouse(int)  down during the next frame only.
-//   Engine.Placeholder<T>(name)     the shared blank object of type T with that name (Sprite, AudioClip...; a
+//   Engine.Placeholder(type, name)  the shared blank object of that type and name (Sprite, AudioClip...; a
 //                                   GameObject or component type gets a new scene object), remade once destroyed.
 //   Engine.FixedDelta (0.05 s), Engine.Log (Console.WriteLine), Engine.ResourcesRoot (folder holding Resources/),
 //   Engine.FrameCount, Engine.InFrame. Application.persistentDataPath / dataPath are settable.
@@ -58,8 +56,6 @@ namespace UnityEngine
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<(Type, string), Object> placeholders = new Dictionary<(Type, string), Object>();
-        internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
-        internal static readonly HashSet<int> mouse = new HashSet<int>(), nextMouse = new HashSet<int>();
 
         public static void Reset()
         {
@@ -67,21 +63,17 @@ namespace UnityEngine
             pendingDestroy.Clear(); behaviours.Clear(); pendingStart.Clear(); coroutines.Clear(); asyncOps.Clear();
             while (posted.TryDequeue(out _)) { }
             placeholders.Clear(); Resources.ClearCache();
-            keys.Clear(); nextKeys.Clear(); mouse.Clear(); nextMouse.Clear();
             ActiveScene = new SceneData { buildIndex = -1, loaded = true };
             pendingScene = null; deferDepth = 0; InFrame = false; FrameCount = 0; now = 0;
-            Time.time = 0; Time.deltaTime = Time.smoothDeltaTime = FixedDelta;
+            Time.deltaTime = Time.smoothDeltaTime = FixedDelta;
             Random.InitState(Environment.TickCount);
         }
 
         public static IReadOnlyList<GameObject> RootObjects => ActiveScene.roots.ToArray();
         public static void Post(Action action) => posted.Enqueue(action);
-        public static void PressKey(KeyCode key) => nextKeys.Add(key);
-        public static void PressMouse(int button) => nextMouse.Add(button);
 
         public static GameObject CreateAsset(string name) => new GameObject(name, null);
 
-        public static T Placeholder<T>(string name) where T : Object => (T)Placeholder(typeof(T), name);
         public static Object Placeholder(Type type, string name)
         {
             if (!placeholders.TryGetValue((type, name), out var o) || o == null)
@@ -93,14 +85,6 @@ namespace UnityEngine
                 placeholders[(type, name)] = o;
             }
             return o;
-        }
-
-        public static void Batch(Action build)
-        {
-            deferDepth++;
-            try { build(); }
-            finally { deferDepth--; }
-            if (deferDepth == 0) foreach (var r in ActiveScene.roots.ToArray()) Sync(r);
         }
 
         // ---------------- frame loop ----------------
@@ -116,10 +100,7 @@ namespace UnityEngine
             InFrame = true;
             FrameCount++;
             now += FixedDelta;
-            Time.time = (float)now;
             Time.deltaTime = Time.smoothDeltaTime = FixedDelta;
-            keys.Clear(); keys.UnionWith(nextKeys); nextKeys.Clear();
-            mouse.Clear(); mouse.UnionWith(nextMouse); nextMouse.Clear();
             try
             {
                 FlushDestroys();
@@ -137,7 +118,6 @@ namespace UnityEngine
             finally
             {
                 InFrame = false;
-                keys.Clear(); mouse.Clear();
             }
         }
 

@@ -111,7 +111,6 @@ namespace UnityEngine
             MissingMemberHandling = MissingMemberHandling.Ignore,
         });
 
-        public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null) return "";

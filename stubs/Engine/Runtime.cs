@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 0.05f;
         public static float smoothDeltaTime { get; internal set; } = 0.05f;
     }
@@ -28,19 +27,17 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        B = 98, U = 117, X = 120,
     }
 
-    // A key or button is down during one frame when the host pressed it before that frame (Engine.PressKey/PressMouse).
+    // No key or button is ever down: the host presses none.
     public static class Input
     {
-        public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
-        public static bool GetMouseButtonDown(int button) => Engine.mouse.Contains(button);
+        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetMouseButtonDown(int button) => false;
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -51,15 +48,15 @@ namespace UnityEngine
         internal double readyTime;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal int sceneIndex, frames;
         public bool isDone { get; internal set; }
@@ -69,14 +66,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TextAreaAttribute : Attribute
     {
-        public readonly int minLines, maxLines;
-        public TextAreaAttribute() { minLines = 3; maxLines = 3; }
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+        public TextAreaAttribute(int minLines, int maxLines) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -84,7 +79,6 @@ namespace UnityEngine
     {
         public string fileName { get; set; }
         public string menuName { get; set; }
-        public int order { get; set; }
     }
 }
 
@@ -101,10 +95,4 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.LoadSceneAsync(sceneBuildIndex);
     }
-}
-
-namespace UnityEngine.Networking
-{
-    // only named by a using directive in src
-    internal static class NetworkingNamespace { }
 }

@@ -9,8 +9,7 @@ namespace BitBenderGames
 
     public static class MobileTouchCamera
     {
-        public static float CamPosMax { get; private set; }
-        public static void SetCamPosMax(float value) => CamPosMax = value;
+        public static void SetCamPosMax(float value) { }
     }
 }
 
@@ -19,7 +18,3 @@ namespace GameSparks
     public interface IGameSparksTimer { }
     public interface IGameSparksWebSocket { }
 }
-
-// only named by using directives in src
-namespace GameSparks.Api { internal static class ApiNamespace { } }
-namespace GameSparks.Core { internal static class CoreNamespace { } }

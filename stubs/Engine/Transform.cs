@@ -13,14 +13,12 @@ namespace UnityEngine
 
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
 
         public Vector3 position
         {
             get => parentTr == null ? localPosition : parentTr.position + localPosition;
             set => localPosition = parentTr == null ? value : value - parentTr.position;
         }
-        public Quaternion rotation { get => localRotation; set => localRotation = value; }
 
         public Transform parent { get => parentTr; set => SetParent(value, true); }
         public int childCount => children.Count;

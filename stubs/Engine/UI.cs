@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
@@ -17,7 +16,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public int ListenerCount => listeners.Count;
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 
@@ -25,7 +23,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public int ListenerCount => listeners.Count;
         public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
     }
 }
@@ -34,21 +31,17 @@ namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
     public class PointerEventData : BaseEventData { }
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public class UIBehaviour : MonoBehaviour { }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
 {
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
     }
@@ -56,10 +49,10 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        public Sprite highlightedSprite, pressedSprite, selectedSprite, disabledSprite;
+        public Sprite pressedSprite;
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
         public SpriteState spriteState;
@@ -90,16 +83,16 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : MonoBehaviour
     {
-        public bool vertical = true, horizontal = true;
+        public bool vertical = true;
         public float verticalNormalizedPosition, horizontalNormalizedPosition;
     }
 }
 
 namespace TMPro
 {
-    public class TMP_Text : UnityEngine.UI.MaskableGraphic
+    public class TMP_Text : UnityEngine.UI.Graphic
     {
         [SerializeField] string m_text = "";
         public float fontSize = 36f;
