@@ -17,6 +17,9 @@ namespace Game.Tests
         public static string Data => Scene.DataFolder;
         public static PlayerData Player => Get<SaveLoadData>().playerData;
 
+        // the game's world-time requests stay on this machine: a closed local port, unless a test runs the stand-in
+        static Play() => Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+
         // scene 0, then the title scene, waiting for the player's name
         public static SceneBuilder Start(string dataFolder = null, int seed = 1)
         {
