@@ -1,8 +1,7 @@
 using UnityEngine;
 
-public class ConsumerMovementController : MonoBehaviour
+public class ConsumerMovementController : HoomanMovementController
 {
-    public float movementSpeed;
     public string roomName;
     public int floorNumber;
 
@@ -11,35 +10,19 @@ public class ConsumerMovementController : MonoBehaviour
     float exitCounter;
     bool isLeaving = false;
 
-    [SerializeField] float animationSpeed = 0.1f;
-    float animCounter;
-    int frame;
-
-    SpriteRenderer spr;
-    Sprite standingSprite;
-    Sprite[] walkingSprites;
-
-    Vector3 MovingDirection;
-    bool moveOrNot = true;
-    float moveCounter;
-    float moveCounterCache = 2;
-
     // Consumers come in and leave by the floor's door (x -1, see MasterConsumerSpawnerHandler)
     // and shop from -0.64 to 2.36 around it
     const float doorX = -1f;
-    float minX = doorX - 0.64f;
-    float maxX = doorX + 2.36f;
 
     void Start()
     {
         PatientSO consumerSO = GetComponent<ConsumerDataHolder>().consumerSO;
-        spr = GetComponent<SpriteRenderer>();
-        spr.sprite = consumerSO.sprite;
-        standingSprite = consumerSO.sprite;
-        walkingSprites = consumerSO.walkingSprite;
+        LoadSprites(consumerSO.sprite, consumerSO.walkingSprite);
 
+        minX = doorX - 0.64f;
+        maxX = doorX + 2.36f;
+        moveOrNot = true;
         exitCounter = toExitHospitalCounter;
-        animCounter = animationSpeed;
         moveCounter = moveCounterCache;
 
         // Walk in from the door
@@ -57,39 +40,14 @@ public class ConsumerMovementController : MonoBehaviour
                 moveOrNot = true;
             }
 
-            UpdateShoppingMovement();
+            UpdateWanderMovement();
         }
         else
         {
             UpdateLeavingMovement();
         }
 
-        ProcessWalkingAnimation();
-    }
-
-    void UpdateShoppingMovement()
-    {
-        moveCounter -= Time.deltaTime;
-
-        if (moveCounter <= 0)
-        {
-            CalculateMoveOrNot();
-            moveCounter = moveCounterCache;
-        }
-
-        if (moveOrNot)
-        {
-            if (transform.position.x > maxX)
-            {
-                TurnLeft();
-            }
-            else if (transform.position.x < minX)
-            {
-                TurnRight();
-            }
-
-            transform.Translate(MovingDirection * Time.deltaTime);
-        }
+        ProcessWalkingAnimation(moveOrNot);
     }
 
     // Back to the door, then gone
@@ -112,61 +70,5 @@ public class ConsumerMovementController : MonoBehaviour
         {
             Destroy(gameObject);
         }
-    }
-
-    void CalculateMoveOrNot()
-    {
-        int rand = Random.Range(0, 100);
-        if (rand < 50)
-        {
-            moveOrNot = true;
-
-            int randomTurn = Random.Range(0, 100);
-            if (randomTurn <= 10)
-            {
-                if (transform.localScale.x == 1)
-                {
-                    TurnLeft();
-                }
-                else if (transform.localScale.x == -1)
-                {
-                    TurnRight();
-                }
-            }
-        }
-        else
-        {
-            moveOrNot = false;
-        }
-    }
-
-    void ProcessWalkingAnimation()
-    {
-        if (!moveOrNot || walkingSprites == null || walkingSprites.Length == 0)
-        {
-            frame = 0;
-            spr.sprite = standingSprite;
-            return;
-        }
-
-        animCounter -= Time.deltaTime;
-        if (animCounter <= 0)
-        {
-            spr.sprite = walkingSprites[frame];
-            frame = (frame + 1) % walkingSprites.Length;
-            animCounter = animationSpeed;
-        }
-    }
-
-    void TurnRight()
-    {
-        MovingDirection = new Vector3(movementSpeed, 0, 0);
-        transform.localScale = new Vector3(1, 1, 1);
-    }
-
-    void TurnLeft()
-    {
-        MovingDirection = new Vector3(-movementSpeed, 0, 0);
-        transform.localScale = new Vector3(-1, 1, 1);
     }
 }

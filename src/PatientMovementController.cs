@@ -1,14 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class PatientMovementController : MonoBehaviour
+public class PatientMovementController : HoomanMovementController
 {
-    public float movementSpeed;
-
-    [SerializeField] float animationSpeed = 0.1f;
-    float animCounter;
-    int frame;
-
     [Header("Visit")]
     [SerializeField] float receptionWaitTime = 3f;
     [SerializeField] float consultationTime = 5f;
@@ -23,9 +17,6 @@ public class PatientMovementController : MonoBehaviour
     VisitStage visitStage = VisitStage.AtReception;
     float targetX;
 
-    SpriteRenderer spr;
-    Sprite standingSprite;
-    Sprite[] walkingSprites;
     bool isWalking;
 
     PatientDataHolder patientDataHolder;
@@ -38,12 +29,8 @@ public class PatientMovementController : MonoBehaviour
         floorDataHandler = FindObjectOfType<FloorDataHandler>();
         staffDataHandler = FindObjectOfType<StaffDataHandler>();
 
-        spr = GetComponent<SpriteRenderer>();
-        spr.sprite = patientDataHolder.patientSO.sprite;
-        standingSprite = patientDataHolder.patientSO.sprite;
-        walkingSprites = patientDataHolder.patientSO.walkingSprite;
+        LoadSprites(patientDataHolder.patientSO.sprite, patientDataHolder.patientSO.walkingSprite);
 
-        animCounter = animationSpeed;
         waitCounter = receptionWaitTime;
         targetX = GetRandomSpotInRoom();
     }
@@ -96,7 +83,7 @@ public class PatientMovementController : MonoBehaviour
                 break;
         }
 
-        ProcessWalkingAnimation();
+        ProcessWalkingAnimation(isWalking);
     }
 
     float GetRandomSpotInRoom()
@@ -186,33 +173,5 @@ public class PatientMovementController : MonoBehaviour
 
         isWalking = false;
         return true;
-    }
-
-    void ProcessWalkingAnimation()
-    {
-        if (!isWalking || walkingSprites == null || walkingSprites.Length == 0)
-        {
-            frame = 0;
-            spr.sprite = standingSprite;
-            return;
-        }
-
-        animCounter -= Time.deltaTime;
-        if (animCounter <= 0)
-        {
-            spr.sprite = walkingSprites[frame];
-            frame = (frame + 1) % walkingSprites.Length;
-            animCounter = animationSpeed;
-        }
-    }
-
-    void TurnRight()
-    {
-        transform.localScale = new Vector3(1, 1, 1);
-    }
-
-    void TurnLeft()
-    {
-        transform.localScale = new Vector3(-1, 1, 1);
     }
 }
