@@ -14,19 +14,16 @@ using System.Threading.Tasks;
 
 namespace Servers
 {
-    public class SmtpServer
+    public class SmtpServer : LoopbackServer
     {
-        private TcpListener listener;
         private int counter;
         private readonly string host;
 
-        public int Port { get; private set; }
         public string OutDir { get; }
         public X509Certificate2 Certificate { get; }
 
-        public SmtpServer(int port, string outDir, string certHost = "localhost")
+        public SmtpServer(int port, string outDir, string certHost = "localhost") : base(port)
         {
-            Port = port;
             OutDir = outDir;
             host = certHost;
             Certificate = MakeCertificate(certHost);
@@ -51,28 +48,13 @@ namespace Servers
             File.WriteAllText(path, Certificate.ExportCertificatePem() + "\n");
         }
 
-        public void Start()
+        public override void Start()
         {
             Directory.CreateDirectory(OutDir);
-            listener = new TcpListener(IPAddress.Loopback, Port);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Task.Run(AcceptLoop);
+            base.Start();
         }
 
-        public void Stop() { listener.Stop(); }
-
-        private async Task AcceptLoop()
-        {
-            while (true)
-            {
-                TcpClient client;
-                try { client = await listener.AcceptTcpClientAsync(); } catch { return; }
-                _ = Task.Run(() => Serve(client));
-            }
-        }
-
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             {

@@ -2,43 +2,17 @@
 // GET /api/timezone/<area>/<city>, origin-form or proxy-form, answered from this machine's clock.
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 
 namespace Servers
 {
-    public class WorldTimeServer
+    public class WorldTimeServer : LoopbackServer
     {
-        private TcpListener listener;
+        public WorldTimeServer(int port = 0) : base(port) { }
 
-        public int Port { get; private set; }
-
-        public WorldTimeServer(int port = 0) { Port = port; }
-
-        public void Start()
-        {
-            listener = new TcpListener(IPAddress.Loopback, Port);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Task.Run(AcceptLoop);
-        }
-
-        public void Stop() { listener.Stop(); }
-
-        private async Task AcceptLoop()
-        {
-            while (true)
-            {
-                TcpClient client;
-                try { client = await listener.AcceptTcpClientAsync(); } catch { return; }
-                _ = Task.Run(() => Serve(client));
-            }
-        }
-
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             {
