@@ -1,8 +1,9 @@
-// The start: plays the engine's part (shared/DESIGN.md "The start"). It boots scene 0 with the data folder as the
-// game's save folder, follows the game's own scene loads, prints what the game logs and the exceptions it throws,
-// and reads commands from standard input, one a line:
+// The start: plays the engine's part. It boots scene 0 with the data folder as the game's save folder, follows the
+// game's own scene loads, prints what the game logs and the exceptions it throws, and reads commands from standard
+// input, one a line:
 //   tap Type.Method [args]    a button or animation event on the scene's one Type (the first, if several) (args:
-//                             int, float, bool, enum, string; the rest of the line for a last string parameter)
+//                             int, float, bool, enum, string; the rest of the line for a last string parameter);
+//                             what only a paid purchase reaches is refused
 //   tapfloor N / tapward N    tap hospital floor N / ward floor N (their IPointerClickHandler)
 //   click path                invoke the Button.onClick of the object at path (the rest of the line): a root
 //                             object's name, then child names or indexes, e.g. blueprintSlotHolder/0. Roots are
@@ -10,6 +11,8 @@
 //                             several) or after the field that refers to them (see SceneBuilder)
 //   set path text             type text into the object's text (TMP input field and text); path without spaces
 //   slide path value          drag the object's Slider to value (e.g. the settings' bgmSlider 0.25)
+//   touch                     one frame in which the player taps the screen (Input.GetMouseButtonDown(0))
+//   clip path name            the object's Animator now plays the clip name (animation clips the code reads)
 //   wait N                    run N seconds of frames (at once)
 //   sleep N                   run frames for N seconds of real time (an outside server answers meanwhile)
 //   pause / resume            OnApplicationPause(true / false)
@@ -84,6 +87,8 @@ namespace Host
                         go.GetComponent<TMP_InputField>().text = text;
                         break;
                     case "slide": Object(words[1]).GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture); break;
+                    case "touch": Input.touching = true; try { Engine.Step(); } finally { Input.touching = false; } break;
+                    case "clip": Object(words[1]).GetComponent<Animator>().CurrentClip = rest.Substring(words[1].Length).Trim(); break;
                     case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "sleep": RealTime(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "pause": Engine.SendApplicationPause(true); break;
@@ -114,8 +119,19 @@ namespace Host
             int dot = target.LastIndexOf('.');
             var type = SceneBuilder.Game.GetType(target.Substring(0, dot)) ?? throw new ArgumentException("no game type " + target.Substring(0, dot));
             var c = scene.Get(type) ?? throw new ArgumentException("no " + type.Name + " in scene " + SceneManager.GetActiveScene().buildIndex);
-            Invoke(c, target.Substring(dot + 1), args);
+            string method = target.Substring(dot + 1);
+            if (PaidOnly.Any(p => (type.Name + "." + method).StartsWith(p)))
+            {
+                Console.WriteLine("refused: " + type.Name + "." + method + " is reached only by a paid purchase");
+                return;
+            }
+            Invoke(c, method, args);
         }
+
+        // what only a paid purchase reaches: the store's answer, the shop's Complete* methods that it calls and the
+        // goods that only those grant
+        static readonly string[] PaidOnly = { "IAPManager.ProcessPurchase", "ShopMenuControlHandler.Complete",
+            "BlueprintDataHandler.Generate5", "BlueprintDataHandler.GenerateBlueprintPack", "StaffDataHandler.GenerateSpecialStaff" };
 
         static void TapChild(Component holder, int i, Type handler)
         {

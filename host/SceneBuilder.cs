@@ -1,8 +1,9 @@
-// The engine's part in loading a scene. No scene file exists: scene i is made here from the game's own types
-// (shared/JOBS.md part 0) and the layouts of Layouts/, one instance of each scene component, and every unset
+// The engine's part in loading a scene. No scene file exists: scene i (0 boot, 1 title, 2 loading, 3 game) is made
+// here from the game's own types and the layouts of Layouts/, one instance of each scene component, and every unset
 // serialized reference is filled the way the scene would fill it: the scene's instance of that game type, a layout
 // named after the field (a prefab or a slot panel), a scene-assigned asset (Resources/Scene/), else a blank
-// placeholder named after the field (shared by every field of that name). The tests build on this class too.
+// placeholder named after the field (shared by every field of that name; a sprite field fooSprite holds the art
+// asset Foo). The tests build on this class too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,7 +64,7 @@ namespace Host
             { "SoundManager.birdsSFX", 1 }, { "SoundManager.wallaSFX", 1 }, { "SoundManager.blueprintSelectSFX", 2 },
             { "DoctorTaskControlHandler.malePatientSprites", 3 }, { "DoctorTaskControlHandler.femalePatientSprites", 3 },
             { "StaffWalkingAnimationShop.walkingSprites", 6 }, { "ConstructorHandler.constructors", 2 },
-            { "StaffStatusHandler.staffPassiveButtons", 3 }, { "RoomStatusStaffControlHandler.staffPanelSlots", 52 } };
+            { "StaffStatusHandler.staffPassiveButtons", 3 }, { "RoomStatusStaffControlHandler.staffPanelSlots", 62 } };
 
         readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
         readonly List<GameObject> assets = new List<GameObject>();
@@ -120,6 +121,7 @@ namespace Host
                 var group = Shared.FirstOrDefault(g => g.Skip(1).Contains(t.Name)) ?? new[] { t.Name, t.Name };
                 var go = Named(group[0], group[0] != t.Name);
                 if (group[0] == "Game Data") go.tag = "Game Data";
+                if (t.Name == "HireStaffAnimationController") go.name = "1StaffAnimCanvas";   // its code knows the canvas by name
                 foreach (var member in types.Where(m => group.Skip(1).Contains(m.Name)).ToList()) { Add(go, member); types.Remove(member); }
             }
             if (index == 3)
@@ -160,7 +162,7 @@ namespace Host
         }
 
         // The object a field of that name refers to: its layout if Layouts/ has one, else a blank object
-        // (a field's canvas or popup starts hidden).
+        // (a field's canvas, popup or notification starts hidden).
         GameObject Named(string name, bool field = true)
         {
             if (Aliases.TryGetValue(name, out var real)) name = real;
@@ -176,7 +178,7 @@ namespace Host
             {
                 go = new GameObject(name);
                 var lower = name.ToLowerInvariant();
-                if (field && (lower.Contains("canvas") || lower.Contains("popup"))) go.SetActive(false);
+                if (field && (lower.Contains("canvas") || lower.Contains("popup") || lower.EndsWith("notification"))) go.SetActive(false);
             }
             return named[name] = go;
         }
@@ -205,9 +207,11 @@ namespace Host
             }
         }
 
-        // a layout named Type.field serves that type's field alone, where two panels share a field name
+        // a layout named Type.field (or a field in Own) serves that type's field alone, where two objects share a field name
+        static readonly HashSet<string> Own = new HashSet<string> { "PopupCanvasManager.debuggerCanvas" };
         string FieldName(Type owner, string field)
-            => File.Exists(Path.Combine(RepoRoot, "Layouts", owner.Name + "." + field + ".json")) ? owner.Name + "." + field : field;
+            => Own.Contains(owner.Name + "." + field) || File.Exists(Path.Combine(RepoRoot, "Layouts", owner.Name + "." + field + ".json"))
+                ? owner.Name + "." + field : field;
 
         object Value(Type t, string name)
         {
@@ -217,6 +221,7 @@ namespace Host
             if (typeof(Component).IsAssignableFrom(t)) return Named(name).GetComponent(t);
             if (t == typeof(TextAsset)) return new TextAsset(File.ReadAllText(Path.Combine(RepoRoot, "Resources", "Scene", "TutorialDialogue.txt"))) { name = "TutorialDialogue" };
             if (typeof(ScriptableObject).IsAssignableFrom(t) || t.IsAbstract) return null;
+            if (t == typeof(Sprite) && name.EndsWith("Sprite")) name = char.ToUpperInvariant(name[0]) + name.Substring(1, name.Length - 7);
             return Engine.Placeholder(t, name);
         }
 

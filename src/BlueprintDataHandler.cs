@@ -101,15 +101,7 @@ public class BlueprintDataHandler : MonoBehaviour
 
         for (int i = 0; i < 9; i++)
         {
-            int rarityRan = Random.Range(0, 100);
-
-            // The ninth is always gold
-            if (i == 8)
-            {
-                rarityRan = 99;
-            }
-
-            blueprintsDrawn.Add(DrawBlueprint(blueprintPool, rarityRan));
+            blueprintsDrawn.Add(DrawBlueprint(blueprintPool, Random.Range(0, 100)));
         }
 
         saveLoadData.SaveData();

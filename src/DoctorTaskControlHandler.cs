@@ -605,6 +605,12 @@ public class DoctorTaskControlHandler : MonoBehaviour
             // patient cannot be stamped twice.
             isInteractable = false;
             tooltip.SetActive(false);
+            // The first stamp ends the job tutorial; it is not shown again
+            if (!milestoneSaveLoadData.milestoneData.isFirstTimeDoctorTask)
+            {
+                milestoneSaveLoadData.milestoneData.isFirstTimeDoctorTask = true;
+                milestoneSaveLoadData.SaveMilestoneData();
+            }
         }    
     }
 

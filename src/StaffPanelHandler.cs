@@ -402,7 +402,7 @@ public class StaffPanelHandler : MonoBehaviour
             popupCanvasManager.ActivatePopupErrorBoxCanvas("Not enough gems");
         }
 
-        else if (saveLoadData.playerData.staffSlots > staffPanelSlots.Count)
+        else if (saveLoadData.playerData.staffSlots + 5 > staffPanelSlots.Count)
         {
             popupCanvasManager.ActivatePopupErrorBoxCanvas("You have reached maximum number of staff slots");
         }

@@ -21,7 +21,7 @@ public class StaffPassiveController : MonoBehaviour
 
     public StaffPassive GenerateStaffPassive()
     {
-        int passiveNumber = Random.Range(0, 3);
+        int passiveNumber = Random.Range(0, 2);
 
         StaffPassive newStaffPassive = new StaffPassive();
         switch(passiveNumber)

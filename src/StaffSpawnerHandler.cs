@@ -241,6 +241,6 @@ public class StaffSpawnerHandler : MonoBehaviour
                 return allStaff[i].floorNumber;
             }
         }
-        return 999;
+        return 0;
     }
 }

@@ -6,8 +6,8 @@ public class Variables : MonoBehaviour
     [SerializeField] private WardSaveLoadData wardSaveLoadData;
 
     [Header("Floor Price")]
-    public int floorPriceBase = 10000;      // a new game starts the floor prices here (SaveLoadData, WardSaveLoadData)
-    public int floorPriceIncrement = 5000;  // added for each floor bought, and for each floor up
+    public int floorPriceBase = 10000;      // CheckFloorPrice's price of floor 0, the upgrade price basis
+    public int floorPriceIncrement = 5000;  // added to the floor price for each floor bought, and in CheckFloorPrice for each floor up
 
     [Header("Patients")]
     public float chanceToSpawnVIP = 5;      // percent, before fame and the marketing booster

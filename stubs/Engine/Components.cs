@@ -40,17 +40,14 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    // Keeps what it is given: Triggers lists every SetTrigger in order,
-    // bools are read back with GetBool, CurrentClip is the clip name GetCurrentAnimatorClipInfo reports.
+    // Plays no animation: CurrentClip is the clip the host says is playing, which GetCurrentAnimatorClipInfo reports.
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        [System.NonSerialized] public System.Collections.Generic.List<string> Triggers = new System.Collections.Generic.List<string>();
-        [System.NonSerialized] public System.Collections.Generic.Dictionary<string, bool> Bools = new System.Collections.Generic.Dictionary<string, bool>();
         public string CurrentClip = "";
 
-        public void SetTrigger(string name) => Triggers.Add(name);
-        public void SetBool(string name, bool value) => Bools[name] = value;
+        public void SetTrigger(string name) { }
+        public void SetBool(string name, bool value) { }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
             => new[] { new AnimatorClipInfo { clip = new AnimationClip { name = CurrentClip } } };
     }

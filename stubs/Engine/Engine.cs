@@ -17,8 +17,8 @@
 //   Engine.SendApplicationPause(b)  OnApplicationPause(b) to every live behaviour.
 //   Engine.Placeholder(type, name)  the shared blank object of that type and name (Sprite, AudioClip...; a
 //                                   GameObject or component type gets a new scene object), remade once destroyed.
-//   Engine.FixedDelta (0.05 s), Engine.Log (Console.WriteLine), Engine.ResourcesRoot (folder holding Resources/),
-//   Engine.FrameCount, Engine.InFrame. Application.persistentDataPath / dataPath are settable.
+//   Engine.FixedDelta (0.05 s), Engine.Log (Console.WriteLine), Engine.ResourcesRoot (folder holding Resources/).
+//   Application.persistentDataPath / dataPath are settable.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -41,11 +41,11 @@ namespace UnityEngine
         public static Action<string> Log = Console.WriteLine;
         public static string ResourcesRoot = System.IO.Directory.GetCurrentDirectory();
         public static Action<int> SceneBuilder;
-        public static int FrameCount { get; private set; }
-        public static bool InFrame { get; private set; }
 
         internal static SceneData ActiveScene = new SceneData { buildIndex = -1, loaded = true };
         internal static double now;
+        static int frameCount;
+        static bool inFrame;
         static int deferDepth;
         static int? pendingScene;
         static readonly List<Object> pendingDestroy = new List<Object>();
@@ -64,7 +64,7 @@ namespace UnityEngine
             while (posted.TryDequeue(out _)) { }
             placeholders.Clear(); Resources.ClearCache();
             ActiveScene = new SceneData { buildIndex = -1, loaded = true };
-            pendingScene = null; deferDepth = 0; InFrame = false; FrameCount = 0; now = 0;
+            pendingScene = null; deferDepth = 0; inFrame = false; frameCount = 0; now = 0;
             Time.deltaTime = Time.smoothDeltaTime = FixedDelta;
             Random.InitState(Environment.TickCount);
         }
@@ -96,9 +96,9 @@ namespace UnityEngine
 
         public static void Step()
         {
-            if (InFrame) throw new InvalidOperationException("Engine.Step called inside a frame");
-            InFrame = true;
-            FrameCount++;
+            if (inFrame) throw new InvalidOperationException("Engine.Step called inside a frame");
+            inFrame = true;
+            frameCount++;
             now += FixedDelta;
             Time.deltaTime = Time.smoothDeltaTime = FixedDelta;
             try
@@ -117,13 +117,13 @@ namespace UnityEngine
             }
             finally
             {
-                InFrame = false;
+                inFrame = false;
             }
         }
 
         public static void Flush()
         {
-            if (InFrame) return;
+            if (inFrame) return;
             FlushDestroys();
             if (pendingScene is int s) { pendingScene = null; LoadSceneNow(s); }
             RunStarts();
@@ -252,7 +252,7 @@ namespace UnityEngine
         internal static void Destroy(Object o)
         {
             if (o == null || pendingDestroy.Contains(o)) return;
-            if (o is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
+            if (o is Transform) { Debug.Log("Destroying the transform component is not permitted."); return; }
             pendingDestroy.Add(o);
         }
 
@@ -339,7 +339,7 @@ namespace UnityEngine
         // ---------------- scenes ----------------
         public static void LoadScene(int index)
         {
-            if (InFrame) pendingScene = index;
+            if (inFrame) pendingScene = index;
             else LoadSceneNow(index);
         }
 
@@ -385,7 +385,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (owner.go == null || !owner.go.ComputeLive())
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.Log("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var c = new Coroutine { owner = owner, routine = routine };
@@ -421,7 +421,7 @@ namespace UnityEngine
                 var y = top.Current;
                 if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 c.wait = y;
-                c.readyFrame = FrameCount + 1;
+                c.readyFrame = frameCount + 1;
                 c.eof = y is WaitForEndOfFrame;
                 if (y is WaitForSeconds w) c.readyTime = now + w.seconds;
                 return;
@@ -430,7 +430,7 @@ namespace UnityEngine
 
         static bool Ready(Coroutine c)
         {
-            if (c.eof || FrameCount < c.readyFrame) return false;
+            if (c.eof || frameCount < c.readyFrame) return false;
             switch (c.wait)
             {
                 case WaitForSeconds _: return now + 1e-6 >= c.readyTime;

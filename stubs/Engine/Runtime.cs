@@ -22,7 +22,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
-        public static void LogError(object message) => Engine.Log(message?.ToString() ?? "Null");
     }
 
     public enum KeyCode
@@ -30,11 +29,12 @@ namespace UnityEngine
         B = 98, U = 117, X = 120,
     }
 
-    // No key or button is ever down: the host presses none.
+    // No key is ever down; the host sets touching for the one frame in which the player taps the screen.
     public static class Input
     {
+        public static bool touching;
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonDown(int button) => button == 0 && touching;
     }
 
     public sealed class Coroutine

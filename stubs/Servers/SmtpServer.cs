@@ -74,10 +74,7 @@ namespace Servers
                         switch (verb)
                         {
                             case "EHLO":
-                                Reply(s, "250-" + host + "\r\n" + (tls ? "250 AUTH PLAIN LOGIN" : "250 STARTTLS"));
-                                break;
-                            case "HELO":
-                                Reply(s, "250 " + host);
+                                Reply(s, "250-" + host + "\r\n" + (tls ? "250 AUTH LOGIN" : "250 STARTTLS"));
                                 break;
                             case "STARTTLS":
                                 Reply(s, "220 Ready to start TLS");
@@ -87,17 +84,12 @@ namespace Servers
                                 tls = true;
                                 break;
                             case "AUTH":
-                                string[] a = arg.Split(' ');
-                                if (a[0].ToUpperInvariant() == "LOGIN")
-                                {
-                                    if (a.Length < 2) { Reply(s, "334 VXNlcm5hbWU6"); ReadLine(s); }
-                                    Reply(s, "334 UGFzc3dvcmQ6");
-                                    ReadLine(s);
-                                }
-                                else if (a.Length < 2) { Reply(s, "334 "); ReadLine(s); }
+                                if (arg.Split(' ').Length < 2) { Reply(s, "334 VXNlcm5hbWU6"); ReadLine(s); }
+                                Reply(s, "334 UGFzc3dvcmQ6");
+                                ReadLine(s);
                                 Reply(s, "235 2.7.0 Authentication successful");
                                 break;
-                            case "MAIL": case "RCPT": case "RSET": case "NOOP":
+                            case "MAIL": case "RCPT":
                                 Reply(s, "250 OK");
                                 break;
                             case "DATA":

@@ -5,7 +5,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // J3 buy a floor, J4 build a room, J5 room status, J6 upgrade, J7 destroy, J13 maintenance rooms and fame
+    // buy a floor, build a room, room status, upgrade, destroy, maintenance rooms and fame
     public class FloorsAndRoomsTests
     {
         static string Text(string path) => Scene.Find(path).GetComponent<TextMeshProUGUI>().text;
@@ -66,7 +66,7 @@ namespace Game.Tests
 
         static Staff Receptionist => Get<StaffSaveLoadData>().staffData.staff[0];
 
-        // ---- J3 buy a floor ----
+        // ---- buy a floor ----
 
         [Fact]
         public void BuyingAFloorChargesTheFloorPriceAddsAnEmptyFloorAndRaisesThePrice()
@@ -125,7 +125,7 @@ namespace Game.Tests
             Assert.True(Shown("buildFloorPopupCanvas"));
         }
 
-        // ---- J4 build a room ----
+        // ---- build a room ----
 
         [Fact]
         public void BuildingARoomSpendsItsBlueprintsAndSavesTheRoom()
@@ -166,7 +166,7 @@ namespace Game.Tests
             Assert.Contains(Save(".Shader50")["consumerGoodsData"]["consumerGoods"], g => (int)g["floorNumber"] == 2);
         }
 
-        // ---- J5 room status and info ----
+        // ---- room status and info ----
 
         [Fact]
         public void RoomStatusOpensOnlyAfterTheBuildingAnimationEnds()
@@ -182,7 +182,7 @@ namespace Game.Tests
             Assert.True(Shown("roomInfoCanvas"));
         }
 
-        // ---- J6 upgrade a room ----
+        // ---- upgrade a room ----
 
         [Fact]
         public void UpgradingARoomTakesMoneyAndBlueprintsRaisesTheRankAndDeliversTheFurniture()
@@ -220,7 +220,7 @@ namespace Game.Tests
             Assert.Equal(2, Floor(1).rank);
         }
 
-        // RoomStatusStaffControlHandler charges floor price x rank; its check once compared money with the floor price alone
+        // RoomStatusStaffControlHandler charges floor price x rank and refuses when the money is below that
         [Fact]
         public void TheStaffPanelUpgradeRefusesWhenMoneyIsBelowFloorPriceTimesRank()
         {
@@ -235,7 +235,7 @@ namespace Game.Tests
             Assert.Equal(2, Floor(1).rank);
         }
 
-        // ---- J7 destroy a room ----
+        // ---- destroy a room ----
 
         [Fact]
         public void DestroyingARoomLeavesAnEmptyFloorAndDropsItsGoods()
@@ -275,7 +275,7 @@ namespace Game.Tests
             Assert.Equal("Accounting Room", Floor(4).roomName);
         }
 
-        // ---- J13 maintenance rooms and fame ----
+        // ---- maintenance rooms and fame ----
 
         [Fact]
         public void AMaintenanceStaffIsAssignedARoomToMaintain()

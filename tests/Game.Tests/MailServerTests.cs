@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     public class MailServerTests
     {
-        // J32 (issue 10): the feedback form's SendMail reaches the SMTP stand-in at smtp.gmail.com:587 over STARTTLS
+        // the feedback form's SendMail reaches the SMTP stand-in at smtp.gmail.com:587 over STARTTLS
         // and the message arrives with the subject "[subject] title" and the message text as its body
         [Fact]
         public void FeedbackMailArrivesWithSubjectTitleAndMessage()

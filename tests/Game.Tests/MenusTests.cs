@@ -14,9 +14,9 @@ namespace Game.Tests
 {
     public class MenusTests
     {
-        // ---------------------------------------------------------------- J27 mail
+        // ---------------------------------------------------------------- mail
 
-        // J27: the first shop visit brings two letters; opening one marks it read; a reward mail (the new game's
+        // the first shop visit brings two letters; opening one marks it read; a reward mail (the new game's
         // 500-gem gift) is claimed: its gems are added and the mail is gone from the mail save
         [Fact]
         public void MailLetterIsMarkedReadAndGiftMailPaysItsGems()
@@ -33,12 +33,11 @@ namespace Game.Tests
             Assert.Equal(mails - 1, Save(".Shader10")["mailData"]["mails"].Count());
         }
 
-        // J27: each kind of reward mail pays into its own store and shows its own icon (slip: a staff-ticket mail
-        // showed the blueprint-ticket icon)
+        // each kind of reward mail pays into its own store and shows its own icon
         [Theory]
-        [InlineData("moneyAmount", 700, "money", "moneySprite")]
-        [InlineData("staffTicketAmount", 20, "staffTicket", "staffTicketSprite")]
-        [InlineData("blueprintTicketAmount", 30, "blueprintTicket", "blueprintTicketSprite")]
+        [InlineData("moneyAmount", 700, "money", "Money")]
+        [InlineData("staffTicketAmount", 20, "staffTicket", "StaffTicket")]
+        [InlineData("blueprintTicketAmount", 30, "blueprintTicket", "BlueprintTicket")]
         public void RewardMailPaysItsCurrencyWithItsIcon(string mailField, int amount, string playerField, string icon)
         {
             NewGame();
@@ -50,7 +49,7 @@ namespace Game.Tests
             Assert.Empty(Save(".Shader10")["mailData"]["mails"]);
         }
 
-        // J27: a blueprint mail adds to that room's blueprints and unlocks it in the collection
+        // a blueprint mail adds to that room's blueprints and unlocks it in the collection
         [Fact]
         public void BlueprintMailAddsBlueprintsAndUnlocksTheCollectionEntry()
         {
@@ -64,9 +63,9 @@ namespace Game.Tests
             Assert.True((bool)Save(".Shader11")["blueprintCollectionData"]["blueprintCollections"].First(b => (string)b["blueprintName"] == "Surgical Clinic")["isUnlocked"]);
         }
 
-        // ---------------------------------------------------------------- J34 milestones
+        // ---------------------------------------------------------------- milestones
 
-        // J34: the first shop visit achieves "Shopping Spree" once: its 50 gems, its level and its letters come once
+        // the first shop visit achieves "Shopping Spree" once: its 50 gems, its level and its letters come once
         [Fact]
         public void MilestoneIsMarkedAndRewardedOnlyOnce()
         {
@@ -80,9 +79,9 @@ namespace Game.Tests
             Assert.Equal(2, Save(".Shader10")["mailData"]["letters"].Count());
         }
 
-        // ---------------------------------------------------------------- J33 debugger
+        // ---------------------------------------------------------------- debugger
 
-        // J33: the debugger panel's grants reach the player save and the blueprint collection
+        // the debugger panel's grants reach the player save and the blueprint collection
         [Fact]
         public void DebuggerGrantsReachTheSaves()
         {
@@ -98,7 +97,7 @@ namespace Game.Tests
             Assert.All(Save(".Shader11")["blueprintCollectionData"]["blueprintCollections"], b => Assert.True((bool)b["isUnlocked"]));
         }
 
-        // J33: the password path: a wrong password is denied and cleared, "button" opens the panel
+        // the password path: a wrong password is denied and cleared, "button" opens the panel
         [Fact]
         public void WrongDebuggerPasswordIsDeniedAndTheRightOneOpensThePanel()
         {
@@ -111,9 +110,9 @@ namespace Game.Tests
             Assert.True(Scene.Find("debuggerCanvas").activeSelf);
         }
 
-        // ---------------------------------------------------------------- J31 system menu
+        // ---------------------------------------------------------------- system menu
 
-        // J31: the volumes set on the settings sliders reach the sound, are saved on close and shown again after a restart
+        // the volumes set on the settings sliders reach the sound, are saved on close and shown again after a restart
         [Fact]
         public void SoundSettingsAreSavedOnCloseAndShownAfterRestart()
         {
@@ -129,9 +128,9 @@ namespace Game.Tests
             Assert.Equal((0.25f, 0.5f), (Scene.Find("bgmSlider").GetComponent<Slider>().value, Scene.Find("sfxSlider").GetComponent<Slider>().value));
         }
 
-        // ---------------------------------------------------------------- J26 quests
+        // ---------------------------------------------------------------- quests
 
-        // J26: with nine floors, staffed rooms and patients, a quest spawns in a staffed room; accepted, its item
+        // with nine floors, staffed rooms and patients, a quest spawns in a staffed room; accepted, its item
         // collected in that room and completed, it pays its reward into the player save and marks "A Kind Soul"
         [Fact]
         public void QuestIsAcceptedCollectedAndCompletedForItsReward()
@@ -155,7 +154,7 @@ namespace Game.Tests
             Assert.True((bool)Save(".Shader16")["milestoneData"]["milestones"].First(m => (string)m["milestoneName"] == "A Kind Soul")["isAchieved"]);
         }
 
-        // J26: a quest's reward is one kind, from the table for eight floors and more (quests come from nine): 71% money 100..249 x floors,
+        // a quest's reward is one kind, from the table for eight floors and more (quests come from nine): 71% money 100..249 x floors,
         // 10% staff tickets 1..2, 10% blueprint tickets 1..2, 9% gems 1..9 (seeded, 400 draws)
         [Fact]
         public void QuestRewardFollowsTheTable()
@@ -176,7 +175,7 @@ namespace Game.Tests
             Assert.InRange(Share(q => q.gem), 0.04, 0.14);
         }
 
-        // J26: completing an accepted quest whose item was not collected shows "Quest item not found." and pays nothing
+        // completing an accepted quest whose item was not collected shows "Quest item not found." and pays nothing
         [Fact]
         public void CompletingAQuestWithoutItsItemIsRefused()
         {
@@ -189,7 +188,7 @@ namespace Game.Tests
             Assert.Single(Save(".Shader9")["questData"]["quests"]);
         }
 
-        // J26: with ten quests in the log a new one cannot be accepted: "Quest log is full", it stays offered
+        // with ten quests in the log a new one cannot be accepted: "Quest log is full", it stays offered
         [Fact]
         public void AcceptingAQuestWithAFullLogIsRefused()
         {
@@ -201,9 +200,9 @@ namespace Game.Tests
             Assert.False((bool)Save(".Shader9")["questData"]["quests"][0]["isAccepted"]);
         }
 
-        // ---------------------------------------------------------------- J28 doctor mini-game
+        // ---------------------------------------------------------------- doctor mini-game
 
-        // J28: two queued patients, the first stamped right and the second wrong: the scoreboard pays one right
+        // two queued patients, the first stamped right and the second wrong: the scoreboard pays one right
         // answer's money (100..249 x 3 floors) through the currency store, and ending the task empties the queue
         [Fact]
         public void DoctorTaskPaysOnlyForTheRightAnswer()
@@ -219,8 +218,26 @@ namespace Game.Tests
             Assert.Equal(0, Get<DoctorTaskControlHandler>().GetDoctorTaskCount());
         }
 
-        // J28 (slip: the X-ray type was drawn from 0..2 against Skull 1, Chest 2, Abdomen 3): every patient shows an
-        // X-ray, and Abdomen X-rays come too (seeded, ten patients)
+        // the job tutorial's canvas shows for the first patient only, also after a restart
+        [Fact]
+        public void DoctorTaskTutorialShowsForTheFirstPatientOnly()
+        {
+            NewGame();
+            const string enter = "tap DoctorTaskPatientAnimObserver.PatientEnteringRoom Patient Finish Entering Room";
+            Do("tap DoctorTaskControlHandler.ProcessAddingDoctorTask", "tap DoctorTaskControlHandler.ProcessAddingDoctorTask",
+               "tap TaskControlHandler.OpenJobCanvasButton", "tap DoctorTaskControlHandler.StartDoctorTaskButton", enter);
+            Assert.True(Scene.Find("jobTutorialCanvas").activeSelf);
+            Do("tap DoctorTaskControlHandler.CloseJobTutorialCanvas");
+            Stamp(0);
+            Do(enter);
+            Assert.False(Scene.Find("jobTutorialCanvas").activeSelf);
+            Restart();
+            Do("tap DoctorTaskControlHandler.ProcessAddingDoctorTask", "tap TaskControlHandler.OpenJobCanvasButton",
+               "tap DoctorTaskControlHandler.StartDoctorTaskButton", enter);
+            Assert.False(Scene.Find("jobTutorialCanvas").activeSelf);
+        }
+
+        // every patient shows an X-ray (Skull, Chest or Abdomen), and Abdomen X-rays come too (seeded, ten patients)
         [Fact]
         public void EveryDoctorTaskShowsAnXrayAbdomenIncluded()
         {
@@ -238,11 +255,11 @@ namespace Game.Tests
                 Do("tap JobScoreboardObserver.ScoreboardPop Finish", "wait 2", "tap DoctorTaskControlHandler.EndDoctorTask");
             }
             Assert.DoesNotContain(null, shown);
-            Assert.Contains("abdomenXraySprite", shown);
+            Assert.Contains("AbdomenXray", shown);
         }
 
-        // J28 (slip: a 0..99 roll was compared with 0.5f and 0.7f, so gems came ~99% of the time): a right answer on a
-        // 3-star patient pays 1..4 gems half the time, on a 2-star patient 30% of the time, on a 1-star patient never
+        // a right answer on a 3-star patient pays 1..4 gems half the time, on a 2-star patient 30% of the time, on a
+        // 1-star patient never
         [Fact]
         public void DoctorTaskGemChanceFollowsTheStars()
         {
@@ -254,9 +271,9 @@ namespace Game.Tests
             Assert.Equal(0, Share(1));
         }
 
-        // ---------------------------------------------------------------- J29 patients' ward
+        // ---------------------------------------------------------------- patients' ward
 
-        // J29: with the ward bought, the ward's construction floor is extended for the ward floor price, which then
+        // with the ward bought, the ward's construction floor is extended for the ward floor price, which then
         // rises; a ward floor beyond the hospital's floor count is refused with "Please extend main hospital"
         [Fact]
         public void WardFloorCostsTheWardPriceAndNeedsMoreHospitalFloors()
@@ -273,7 +290,7 @@ namespace Game.Tests
             Assert.Equal(3, Save(".Shader8")["wardData"]["wards"].Count());
         }
 
-        // J29: an in-patient arrives, is admitted to the ward from the patient selection, heals one point per
+        // an in-patient arrives, is admitted to the ward from the patient selection, heals one point per
         // interval while the ward staff's knowledge covers its difficulty (each heal costs the staff one stamina),
         // and leaves at full health
         [Fact]
@@ -295,7 +312,7 @@ namespace Game.Tests
             Assert.Equal(0, (int)Save(".Shader8")["wardData"]["wards"][0]["patientID"][0]);
         }
 
-        // J29: staff whose knowledge is below the patient's difficulty do not heal it and lose no stamina
+        // staff whose knowledge is below the patient's difficulty do not heal it and lose no stamina
         [Fact]
         public void WardDoesNotHealBeyondItsStaffKnowledge()
         {
@@ -308,7 +325,7 @@ namespace Game.Tests
             Assert.Equal(50, (int)Save(".Shader14")["staffData"]["staff"][0]["stamina"]);
         }
 
-        // J29: a ward floor is not extended without the money for it: the error popup shows, nothing is paid
+        // a ward floor is not extended without the money for it: the error popup shows, nothing is paid
         [Fact]
         public void WardFloorWithoutTheMoneyIsRefused()
         {
@@ -319,7 +336,7 @@ namespace Game.Tests
             Assert.Equal(2, Save(".Shader8")["wardData"]["wards"].Count());
         }
 
-        // J29: a patient in a bed can be neither admitted again nor declined (the popup says why); taken out of the
+        // a patient in a bed can be neither admitted again nor declined (the popup says why); taken out of the
         // bed it can be declined and is gone
         [Fact]
         public void PatientInABedIsNeitherAdmittedAgainNorDeclined()
@@ -338,9 +355,9 @@ namespace Game.Tests
             Assert.Equal(0, (int)Save(".Shader8")["wardData"]["wards"][0]["patientID"][0]);
         }
 
-        // ---------------------------------------------------------------- J30 tutorial
+        // ---------------------------------------------------------------- tutorial
 
-        // J30: the basic tutorial's speech follows the milestones (skipping shows the step's line); the Pharmacy, its
+        // the basic tutorial's speech follows the milestones (skipping shows the step's line); the Pharmacy, its
         // last step, ends it: isBasicTutorialDone, the hire-staff letters, and the closing lines reach the final speech
         [Fact]
         public void TutorialSpeechFollowsMilestonesAndThePharmacyEndsIt()
@@ -363,7 +380,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 0, 1 }, Save(".Shader10")["mailData"]["letters"].Select(l => (int)l["letterIndex"]));
         }
 
-        // J30: closing the upkeep guide shows rate-us from five floors on, once; rating opens the store page
+        // closing the upkeep guide shows rate-us from five floors on, once; rating opens the store page
         [Fact]
         public void RateUsShowsOnceFromFiveFloors()
         {
@@ -381,9 +398,9 @@ namespace Game.Tests
             Assert.False(Scene.Find("rateUsCanvas").activeSelf);
         }
 
-        // ---------------------------------------------------------------- J36 ambient scenery
+        // ---------------------------------------------------------------- ambient scenery
 
-        // J36: the game scene runs its ambient scenery without an exception: clouds drift, escalator people ride,
+        // the game scene runs its ambient scenery without an exception: clouds drift, escalator people ride,
         // the constructors stand on the new top floor
         [Fact]
         public void AmbientSceneryRunsWithoutExceptions()

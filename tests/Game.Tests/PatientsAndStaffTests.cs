@@ -10,7 +10,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // J8-J12, J14-J17, J24: staff in rooms, patients, consumers, rest and training rooms, the lift, offline
+    // staff in rooms, patients, consumers, rest and training rooms, the lift, offline
     // earnings, the stats screen, the mini-book and the staff panel
     public class PatientsAndStaffTests
     {
@@ -67,7 +67,7 @@ namespace Game.Tests
         static string PopupError() => Text(Get<PopupCanvasManager>(), "errorText");
         static string PopupErrorBox() => Text(Get<PopupCanvasManager>(), "popupErrorBoxText");
 
-        // ---------------------------------------------------------------------------------------------- J8 staff
+        // ---------------------------------------------------------------------------------------------- staff
 
         [Fact]
         public void AssignedStaffWorksInTheRoomUntilTheXButtonSendsThemBack()
@@ -95,7 +95,7 @@ namespace Game.Tests
             Assert.False(((UnityEngine.GameObject)Field(Get<FloorSelectionMenuHandler>(), "confirmationPopupCanvas")).activeSelf);
         }
 
-        // ---------------------------------------------------------------------------------------------- J9 patients
+        // ---------------------------------------------------------------------------------------------- patients
 
         [Fact]
         public void PatientsPayAndLeaveWhileTheirStaffTire()
@@ -125,7 +125,7 @@ namespace Game.Tests
             Assert.Equal("Staff is tired. Assign staff to rest", PopupError());
         }
 
-        // ---------------------------------------------------------------------------------------------- J10 consumers
+        // ---------------------------------------------------------------------------------------------- consumers
 
         // a gift shop on floor 1 with the receptionist in it; no patients come without reception staff
         static void GiftShop()
@@ -163,7 +163,7 @@ namespace Game.Tests
             Assert.Equal((10, 1.0), ((int)goods["price"][0], (double)goods["sellingPercentage"][0]));
         }
 
-        // ---------------------------------------------------------------------------------------------- J11 stamina
+        // ---------------------------------------------------------------------------------------------- stamina
 
         [Fact]
         public void RestRoomGivesAStaminaPointEachIntervalAndSendsStaffOutWhenRested()
@@ -221,10 +221,10 @@ namespace Game.Tests
             Assert.Equal("Staff Stamina is full", PopupError());
         }
 
-        // ---------------------------------------------------------------------------------------------- J12 training
+        // ---------------------------------------------------------------------------------------------- training
 
         // the receptionist (1 star) trained in a library on floor 4, one passive a stay (8 cases, one every 30 s);
-        // with this game's draws the first passive is one with no stats, the second knowledge +10
+        // with this game's draws the first passive is knowledge +5, the second knowledge +10
         static void Trained(int times)
         {
             Tutorial();
@@ -292,7 +292,7 @@ namespace Game.Tests
             Assert.Equal(stars, Get<StaffDataHandler>().GetStaffStar(staff));
         }
 
-        // ---------------------------------------------------------------------------------------------- J14 lift
+        // ---------------------------------------------------------------------------------------------- lift
 
         // eleven floors: a lift patient comes within 90 s while the reception is staffed; the clinic is left
         // without staff, so no patient pays meanwhile
@@ -345,7 +345,7 @@ namespace Game.Tests
             Assert.Equal("Invalid floor number entered", PopupError());
         }
 
-        // ---------------------------------------------------------------------------------------------- J15 offline
+        // ---------------------------------------------------------------------------------------------- offline
 
         // the world-time stand-in in this process, reached through the proxy setting; stopped, its port refuses
         static void WithTimeServer(bool running, Action play)
@@ -412,7 +412,7 @@ namespace Game.Tests
             });
         }
 
-        // ---------------------------------------------------------------------------------------------- J16, J17
+        // ---------------------------------------------------------------------------------------------- stats screen and mini-book
 
         [Fact]
         public void HospitalStatsScreenShowsTheSavedValues()
@@ -445,7 +445,20 @@ namespace Game.Tests
             Assert.Equal(top, Post(1, 2));
         }
 
-        // ---------------------------------------------------------------------------------------------- J24 staff panel
+        // a like, then an unlike, moves the post's count by one and back; a retweet likewise
+        [Fact]
+        public void MiniBookLikeAndRetweetToggle()
+        {
+            Tutorial();
+            Do("tap OverallMenuControlHandler.OpenOrCloseTowerCanvasButton", "tap MiniBookControlHandler.OpenMinibookCanvasButton");
+            int likes = int.Parse(Post(0, 4)), retweets = int.Parse(Post(0, 3));
+            Do("click bookSlotPanel/0/6/0", "click bookSlotPanel/0/5/0");
+            Assert.Equal((likes + 1, retweets + 1), (int.Parse(Post(0, 4)), int.Parse(Post(0, 3))));
+            Do("click bookSlotPanel/0/6/0", "click bookSlotPanel/0/5/0");
+            Assert.Equal((likes, retweets), (int.Parse(Post(0, 4)), int.Parse(Post(0, 3))));
+        }
+
+        // ---------------------------------------------------------------------------------------------- staff panel
 
         [Fact]
         public void OnlyIdleStaffCanBeTerminatedAndEachGivesAStaffTicket()
@@ -470,6 +483,25 @@ namespace Game.Tests
             Do("tap OverallMenuControlHandler.OpenStaffSelectionCanvasButton", "tap StaffPanelHandler.AddStaffSlotButton",
                 "tap StaffPanelHandler.ConfirmAddStaffSlotButton");
             Assert.Equal((57, gems - 100), ((int)Saved("staffSlots"), (long)Saved("gem")));
+            // the staff panel holds 62 slots: one purchase more, then the next is refused
+            for (int i = 0; i < 2; i++) Do("tap StaffPanelHandler.AddStaffSlotButton", "tap StaffPanelHandler.ConfirmAddStaffSlotButton");
+            Assert.Equal("You have reached maximum number of staff slots", PopupErrorBox());
+            Assert.Equal((62, gems - 200), ((int)Saved("staffSlots"), (long)Saved("gem")));
+        }
+
+        // a tap on the screen closes the staff-obtained canvas of the tutorial's staff (the code enables closing it),
+        // not the canvas of a hire
+        [Fact]
+        public void ATapClosesTheTutorialStaffCanvasButNotAHiresCanvas()
+        {
+            Hospital(staffed: false);
+            var canvas = Get<ShopMenuControlHandler>().staffObtainedCanvas;
+            Assert.True(canvas.activeSelf);
+            Do("touch");
+            Assert.False(canvas.activeSelf);
+            Do("tap OverallMenuControlHandler.OpenShopCanvasButton", "tap ShopMenuControlHandler.Buy1StaffMoneyButton",
+                "tap ShopMenuControlHandler.Confirm1StaffMoneyButton", "touch");
+            Assert.True(canvas.activeSelf);
         }
 
         [Fact]

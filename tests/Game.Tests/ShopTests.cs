@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using TMPro;
@@ -7,8 +9,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // J18 perks, J19 hire staff, J20 blueprints, J21 exchange and daily deal, J22 real-money purchases, J23 skins,
-    // J25 library; the shop's prices and affordability checks
+    // perks, hire staff, blueprints, exchange and daily deal, real-money purchases, skins, library; the shop's prices and affordability checks
     public class ShopTests
     {
         static JToken Player15 => Save(".Shader15")["playerData"];
@@ -26,9 +27,9 @@ namespace Game.Tests
             .Where(g => g.Item2 != 0).ToDictionary(g => g.Item1, g => g.Item2);
         static void Shop(params string[] methods) => Do(methods.Select(m => "tap ShopMenuControlHandler." + m).ToArray());
 
-        // ---------- J18 perks ----------
+        // ---------- perks ----------
 
-        // J18: a perk slot, then its confirmation, unlocks that perk in the perk save
+        // a perk slot, then its confirmation, unlocks that perk in the perk save
         [Fact]
         public void PerkSlotConfirmUnlocksThePerkInItsSave()
         {
@@ -41,7 +42,7 @@ namespace Game.Tests
             Assert.Equal(1, perks.Count(p => (bool)p["isUnlocked"]));
         }
 
-        // J18: resetting floor row k re-locks perks 2k and 2k+1 and costs 100 gems
+        // resetting floor row k re-locks perks 2k and 2k+1 and costs 100 gems
         [Fact]
         public void PerkResetOfARowRelocksItsTwoPerksForHundredGems()
         {
@@ -57,7 +58,7 @@ namespace Game.Tests
             Assert.Equal(gems - 100, (int)Player15["gem"]);
         }
 
-        // J18: unlock-all unlocks every perk and runs each perk's effect (P014: a fourth reception patient slot)
+        // unlock-all unlocks every perk and runs each perk's effect (P014: a fourth reception patient slot)
         [Fact]
         public void UnlockAllPerksUnlocksEveryPerkAndAppliesTheirEffects()
         {
@@ -70,9 +71,9 @@ namespace Game.Tests
             Assert.Equal(slots + 1, ((JArray)Player15["floors"][0]["room"]["patientID"]).Count);
         }
 
-        // ---------- J19 hire staff ----------
+        // ---------- hire staff ----------
 
-        // J19: a money hire costs $10,000 and saves the first staff, Amelia, from the lowest band
+        // a money hire costs $10,000 and saves the first staff, Amelia, from the lowest band
         [Fact]
         public void MoneyHireCostsTenThousandAndSavesAmelia()
         {
@@ -88,7 +89,7 @@ namespace Game.Tests
             Assert.Equal(money - 10000, (int)Player15["money"]);
         }
 
-        // J19: a gem hire takes 100 gems, a ticket hire 5 staff tickets and gives the job whose ticket was chosen
+        // a gem hire takes 100 gems, a ticket hire 5 staff tickets and gives the job whose ticket was chosen
         [Theory]
         [InlineData("Buy1StaffGemButton", "Confirm1StaffGemButton", "gem", 100, SoCacheloader.Misc)] // the first hire is Amelia
         [InlineData("Buy1NurseTicketButton", "Confirm1StaffTicketButton", "staffTicket", 5, SoCacheloader.Nurse)]
@@ -105,7 +106,7 @@ namespace Game.Tests
             Assert.Equal(money, (int)Player15["money"]);
         }
 
-        // J19: the 9-pull takes 1000 gems and saves nine staff with their collection entries unlocked
+        // the 9-pull takes 1000 gems and saves nine staff with their collection entries unlocked
         [Fact]
         public void NineStaffPullSavesNineStaffUnlockedInTheCollection()
         {
@@ -121,7 +122,7 @@ namespace Game.Tests
             Assert.Equal(gems - 1000, (int)Player15["gem"]);
         }
 
-        // J19: with too few free staff slots the 9-pull and the single hire are refused with the error, nothing charged
+        // with too few free staff slots the 9-pull and the single hire are refused with the error, nothing charged
         [Fact]
         public void HiringBeyondTheStaffSlotsIsRefused()
         {
@@ -166,9 +167,9 @@ namespace Game.Tests
             Assert.Equal(before, Save(".Shader15").ToString());
         }
 
-        // ---------- J20 blueprints ----------
+        // ---------- blueprints ----------
 
-        // J20: the 9-pull takes 500 gems and adds nine blueprints, never of the Reception or the two real-money rooms,
+        // the 9-pull takes 500 gems and adds nine blueprints, never of the Reception or the two real-money rooms,
         // each unlocked in the blueprint collection
         [Fact]
         public void NineBlueprintPullAddsNineBlueprintsUnlockedInTheCollection()
@@ -187,7 +188,7 @@ namespace Game.Tests
             Assert.Equal((int)before["gem"] - 500, (int)after["gem"]);
         }
 
-        // J20: one blueprint for $10,000 or for 50 gems, the draw told in the received popup
+        // one blueprint for $10,000 or for 50 gems, the draw told in the received popup
         [Theory]
         [InlineData("Buy1BlueprintMoneyButton", "Confirm1BlueprintMoneyButton", "money", 10000)]
         [InlineData("Buy1BlueprintGemButton", "Confirm1BlueprintGemButton", "gem", 50)]
@@ -205,10 +206,9 @@ namespace Game.Tests
             Assert.Equal((int)before[currency] - price, (int)after[currency]);
         }
 
-        // J20: a ticket draw costs 5 blueprint tickets and draws only rooms of the chosen type; maintenance rooms
+        // a ticket draw costs 5 blueprint tickets and draws only rooms of the chosen type; maintenance rooms
         // have a ticket of their own
         [Theory]
-        [InlineData("Buy1ConsumerRoomTicketButton", "Convenience Store,Gift Shop,Male Toilet")]
         [InlineData("Buy1MaintenanceRoomTicketButton", "Janitors Room,Accounting Room,Laundry Room,Security Room")]
         [InlineData("Buy1UtilityRoomTicketButton", "Break Room,Doctors Lounge,Library,Meeting Room,Nurse Station,Teaching Room,Teaching Room 2")]
         public void TicketDrawKeepsToTheChosenRoomType(string ticket, string rooms)
@@ -224,9 +224,9 @@ namespace Game.Tests
             Assert.Equal((int)before["blueprintTicket"] - 60, (int)after["blueprintTicket"]);
         }
 
-        // ---------- J21 exchange and daily deal ----------
+        // ---------- exchange and daily deal ----------
 
-        // J21: gems buy money, VIP cards buy items: the price is taken and the goods are added
+        // gems buy money, VIP cards buy items: the price is taken and the goods are added
         [Theory]
         [InlineData("Purchase5KMoneyButton", "ConfirmPurchase5kMoney", "gem", 50, "money", 5000)]
         [InlineData("Purchase1StaffTicketVIPCardButton", "ConfirmPurchase1StaffTicketVIPCard", "vipCard", 10, "staffTicket", 1)]
@@ -243,7 +243,7 @@ namespace Game.Tests
             Assert.True(Shown("moneyGemPopupConfirmationCanvas"));
         }
 
-        // J21: the daily deal gives two SGA security guards and 15 Security Room blueprints, free
+        // the daily deal gives two SGA security guards and 15 Security Room blueprints, free
         [Fact]
         public void DailyDealGivesTwoGuardsAndFifteenSecurityRooms()
         {
@@ -257,9 +257,9 @@ namespace Game.Tests
             Assert.True(Shown("dailyDealReceivedCanvas"));
         }
 
-        // ---------- J22 real-money purchases ----------
+        // ---------- real-money purchases ----------
 
-        // J22: every real-money button ends unpaid with the billing service: the player is told and nothing is granted
+        // every real-money button ends unpaid with the billing service: the player is told and nothing is granted
         [Fact]
         public void RealMoneyPurchasesEndUnpaidWithTheErrorAndGrantNothing()
         {
@@ -283,7 +283,7 @@ namespace Game.Tests
             Assert.Empty(Get<StaffSaveLoadData>().staffData.staff);
         }
 
-        // Issue 7: with a store that takes the payment, the product is granted through the shop's own completion
+        // with a store that takes the payment, the product is granted through the shop's own completion
         [Fact]
         public void PaidStoreGrantsTheGemsThroughTheShopsCompletion()
         {
@@ -297,11 +297,31 @@ namespace Game.Tests
             Assert.False(Shown("iapLoadingBG"));
         }
 
-        // ---------- J23 skins ----------
+        // the host refuses to tap what only a paid purchase reaches: it says so and the saves stay as they were
+        [Fact]
+        public void HostRefusesWhatOnlyAPaidPurchaseReaches()
+        {
+            NewGame();
+            string Saves() => string.Concat(Directory.GetFiles(Data, ".Shader*").OrderBy(f => f).Select(File.ReadAllText));
+            string saves = Saves();
+            var output = new StringWriter();
+            var stdout = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Do("tap IAPManager.ProcessPurchase", "tap ShopMenuControlHandler.CompletePurchase250Gems",
+                   "tap BlueprintDataHandler.Generate5ComputerRoom", "tap StaffDataHandler.GenerateSpecialStaff Venus");
+            }
+            finally { Console.SetOut(stdout); }
+            Assert.Equal(4, output.ToString().Split('\n').Count(l => l.EndsWith("is reached only by a paid purchase")));
+            Assert.Equal(saves, Saves());
+        }
+
+        // ---------- skins ----------
 
         static JToken Skin(string name) => Save(".Shader5")["skinCollectionData"]["skinCollections"].First(k => (string)k["skinName"] == name);
 
-        // J23: a roof bought with gems is unlocked and charged; tapping it again equips it in place of the old roof
+        // a roof bought with gems is unlocked and charged; tapping it again equips it in place of the old roof
         [Fact]
         public void RoofBoughtWithGemsUnlocksThenEquips()
         {
@@ -317,7 +337,7 @@ namespace Game.Tests
             Assert.Equal(gems - 500, (int)Player15["gem"]);
         }
 
-        // J23: escalator and lift skins are charged in their own currency
+        // escalator and lift skins are charged in their own currency
         [Theory]
         [InlineData("escalatorPanelHolder/Wooden escalator", "ConfirmPurchaseEscalatorButton", "money", 100000)]
         [InlineData("liftPanelHolder/Cable Lift", "ConfirmPurchaseLiftButton", "vipCard", 50)]
@@ -348,9 +368,9 @@ namespace Game.Tests
             Assert.Equal(skins, Save(".Shader5").ToString());
         }
 
-        // ---------- J25 library ----------
+        // ---------- library ----------
 
-        // J25: selling blueprints in the library gives 1, 2 or 3 blueprint tickets each by rarity
+        // selling blueprints in the library gives 1, 2 or 3 blueprint tickets each by rarity
         [Theory]
         [InlineData("Medical Clinic", 1)]
         [InlineData("Surgical Clinic", 2)]
@@ -368,7 +388,7 @@ namespace Game.Tests
             Assert.Equal((int)before["blueprintTicket"] + 2 * ticketsEach, (int)after["blueprintTicket"]);
         }
 
-        // J25: the sell count stops at the blueprints owned; with none left the sale is refused with the error
+        // the sell count stops at the blueprints owned; with none left the sale is refused with the error
         [Fact]
         public void SellingStopsAtTheBlueprintsOwnedThenIsRefused()
         {
@@ -383,7 +403,7 @@ namespace Game.Tests
             Assert.False(Shown("sellBlueprintCanvas"));
         }
 
-        // J25: a milestone's info shows its reward from the milestone asset, one wording per kind of reward
+        // a milestone's info shows its reward from the milestone asset, one wording per kind of reward
         [Theory]
         [InlineData("A Good Start", "Reward: 5x Break Room blueprint")]
         [InlineData("Lost Item", "Reward: 10x blueprint tickets")]

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class StartTests
     {
-        // J1, J2: a new game writes the player save with the name, three floors and the starting blueprints
+        // a new game writes the player save with the name, three floors and the starting blueprints
         [Fact]
         public void NewGameWritesPlayerSaveWithThreeFloorsAndBlueprints()
         {
@@ -27,7 +27,7 @@ namespace Game.Tests
             ("Perk.json", ".Shader17"), ("StaffCollection.json", ".Shader18"), ("AdmittedPatient.json", ".Shader19"),
             ("EventData.json", ".Shader20"), ("ConsumerGoods.json", ".Shader50") };
 
-        // J1: a new game creates every store's file, each a JSON object
+        // a new game creates every store's file, each a JSON object
         [Fact]
         public void NewGameCreatesEveryStoreFile()
         {
@@ -37,7 +37,7 @@ namespace Game.Tests
             Assert.Equal(Stores.Length, Directory.GetFiles(Data, ".Shader*").Length);
         }
 
-        // J1: the program started again loads the saved game through the title's tap to start
+        // the program started again loads the saved game through the title's tap to start
         [Fact]
         public void RestartLoadsTheSavedFloorsRoomsAndMoney()
         {
@@ -53,7 +53,7 @@ namespace Game.Tests
             Assert.Equal(4, Get<FloorDataHandler>().rooms[0].transform.GetChild(1).childCount); // its furniture
         }
 
-        // J1: saves under the old plain names are moved to the hidden names and loaded, not replaced by new ones
+        // saves under the old plain names are moved to the hidden names and loaded, not replaced by new ones
         [Fact]
         public void SavesUnderTheOldNamesAreMovedToTheHiddenNamesAndLoaded()
         {
