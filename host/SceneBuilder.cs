@@ -207,11 +207,9 @@ namespace Host
             }
         }
 
-        // a layout named Type.field (or a field in Own) serves that type's field alone, where two objects share a field name
-        static readonly HashSet<string> Own = new HashSet<string> { "PopupCanvasManager.debuggerCanvas" };
+        // a layout named Type.field serves that type's field alone, where two objects share a field name
         string FieldName(Type owner, string field)
-            => Own.Contains(owner.Name + "." + field) || File.Exists(Path.Combine(RepoRoot, "Layouts", owner.Name + "." + field + ".json"))
-                ? owner.Name + "." + field : field;
+            => File.Exists(Path.Combine(RepoRoot, "Layouts", owner.Name + "." + field + ".json")) ? owner.Name + "." + field : field;
 
         object Value(Type t, string name)
         {
