@@ -183,7 +183,8 @@ public class BlueprintCollectionSaveLoadData : MonoBehaviour
 
     public void LoadBlueprintCollectionData()
     {
-        // Read or parse errors are only logged, leaving the previous in-memory list in place.
+        // Read or parse errors are logged, leaving the previous in-memory list in place, and the
+        // unreadable file is kept as a .bak copy before a later save replaces it.
         try
         {
             if (File.Exists(newPath))
@@ -197,6 +198,7 @@ public class BlueprintCollectionSaveLoadData : MonoBehaviour
         catch (System.Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 

@@ -91,6 +91,7 @@ public class ConsumerGoodsSaveLoadData : MonoBehaviour
         catch (System.Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

@@ -1122,7 +1122,7 @@ public class DoctorTaskControlHandler : MonoBehaviour
 
     public void Answer3Button()
     {
-        CompleteTask(3, "Answer 3", new Vector2(82f, -160f));
+        CompleteTask(3, "Answer 3", new Vector2(82f, -220f));
     }
 
     public void Answer4Button()

@@ -116,6 +116,7 @@ public class EventDataSaveLoadData : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

@@ -1,8 +1,9 @@
 /*
  * Sends the player's feedback as an email over SMTP. The subject is built as "[subject text]
- * title", the body is the message text, and the sent canvas is shown first, before the message is
- * even built.
+ * title", the body is the message text, and the sent canvas is shown once the mail host has taken
+ * the message. The account's password is not in the game: it comes from the SMTP_PASSWORD setting.
  */
+using System;
 using System.Net;
 using System.Net.Mail;
 using TMPro;
@@ -28,7 +29,6 @@ public class FeedbackControlHandler : MonoBehaviour
 
     public void SendMail()
     {
-        mailSentCanvas.SetActive(true);
         MailMessage mail = new MailMessage();
         mail.From = new MailAddress("admin@studio.example");
         mail.To.Add("admin@studio.example");
@@ -37,8 +37,16 @@ public class FeedbackControlHandler : MonoBehaviour
 
         SmtpClient smtpClient = new SmtpClient("smtp.gmail.com");
         smtpClient.Port = 587;
-        smtpClient.Credentials = new NetworkCredential("admin@studio.example", "YOUR_SMTP_PASSWORD");
+        smtpClient.Credentials = new NetworkCredential("admin@studio.example", Environment.GetEnvironmentVariable("SMTP_PASSWORD"));
         smtpClient.EnableSsl = true;
+        // The completion comes back on the game's thread; a failed send is logged and shows no sent canvas.
+        smtpClient.SendCompleted += (sender, e) =>
+        {
+            if (e.Error == null && !e.Cancelled) mailSentCanvas.SetActive(true);
+            else Debug.Log("Feedback not sent: " + (e.Error != null ? e.Error.Message : "cancelled"));
+            mail.Dispose();
+            smtpClient.Dispose();
+        };
         // SendAsync returns without waiting for the send, so the button handler does not block the
         // frame. The null argument is the user token passed on to completion events.
         smtpClient.SendAsync(mail, null);

@@ -269,6 +269,11 @@ public class FloorDataHandler : MonoBehaviour
                         tempHolder.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
                     }
                 }
+
+                if (tempHolder.childCount >= 1 && tempHolder.GetChild(0).name == "VIPTag")
+                {
+                    tempHolder.GetChild(0).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+                }
             }
 
             for (int i = 0; i < TBDDeliveryManHolder.transform.childCount; i++)
@@ -599,6 +604,9 @@ public class FloorDataHandler : MonoBehaviour
 
             fameText.color = new Color(1f, .41f, .41f, 1f);
         }
+
+        saveLoadData.playerData.miniHospitalFame += additionalFame;
+        saveLoadData.playerData.miniHospitalIncome = Mathf.RoundToInt(totalAdditionalCobrias);
 
         fameText.text = saveLoadData.playerData.miniHospitalFame.ToString();
 

@@ -419,19 +419,19 @@ public class FloorLiftHandler : MonoBehaviour {
             int diplomaConstant = UnityEngine.Random.Range(1, 3);
             currencyManager.AddStaffTicket(Mathf.RoundToInt(diplomaConstant * perksControlHandler.GetLiftII()));
             liftRewardAnim.SetTrigger("StaffTicketPop");
-            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = diplomaConstant.ToString();
+            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(diplomaConstant * perksControlHandler.GetLiftII()).ToString();
         }
         else if (randomConstant > 80 && randomConstant <= 90) {
             int blueprintConstant = UnityEngine.Random.Range(1, 3);
             currencyManager.AddBlueprintTicket(Mathf.RoundToInt(blueprintConstant * perksControlHandler.GetLiftII()));
             liftRewardAnim.SetTrigger("BlueprintTicketPop");
-            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = blueprintConstant.ToString();
+            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(blueprintConstant * perksControlHandler.GetLiftII()).ToString();
         }
         else if (randomConstant > 90 && randomConstant <= 100) {
             int gemConstant = UnityEngine.Random.Range(1, 10);
             currencyManager.AddGem(Mathf.RoundToInt(gemConstant * perksControlHandler.GetLiftII()));
             liftRewardAnim.SetTrigger("GemPop");
-            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = gemConstant.ToString();
+            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(gemConstant * perksControlHandler.GetLiftII()).ToString();
         }
     }
     void UpdateCalculatorNumber(int number) {

@@ -441,7 +441,7 @@ public class FloorSelectionMenuHandler : MonoBehaviour
         {
             for (int i = 0; i < staffSaveLoadData.staffData.staff.Count; i++)
             {
-                if (staffSaveLoadData.staffData.staff[i].floorNumber == floorIndex)
+                if (staffSaveLoadData.staffData.staff[i].floorNumber == floorIndex && staffSaveLoadData.staffData.staff[i].hospitalType == HospitalType.MiniHospital)
                 {
                     var staffJob = staffSaveLoadData.staffData.staff[i].jobTitle;
                     if (staffJob == staffRequiredList[0])
@@ -502,7 +502,7 @@ public class FloorSelectionMenuHandler : MonoBehaviour
         {
             for (int i = 0; i < staffList.Count; i++)
             {
-                if (staffList[i].floorNumber == floorIndex)
+                if (staffList[i].floorNumber == floorIndex && staffList[i].hospitalType == HospitalType.MiniHospital)
                 {
                     if (staffList[i].jobTitle == selectedStaffJob)
                     {

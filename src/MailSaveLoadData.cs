@@ -109,7 +109,8 @@ public class MailSaveLoadData : MonoBehaviour
     }
 
     /// <summary>
-    /// If reading or parsing throws, the message is logged and mailData keeps its previous value.
+    /// If reading or parsing throws, the message is logged, mailData keeps its previous value and
+    /// the unreadable file is kept as a .bak copy before a later save replaces it.
     /// </summary>
     public void LoadMailData()
     {
@@ -126,6 +127,7 @@ public class MailSaveLoadData : MonoBehaviour
         catch(System.Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

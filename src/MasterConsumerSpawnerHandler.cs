@@ -81,7 +81,7 @@ public class MasterConsumerSpawnerHandler : MonoBehaviour
             vipChanceToSpawn += 30;
             topMenuControlHandler.UpdateMarketingBoosterCanvasCounter();
         }
-        if (currentRandValue <= vipChanceToSpawn)
+        if (currentRandValue < vipChanceToSpawn)
         {
             newConsumer.isVIP = true;
         }

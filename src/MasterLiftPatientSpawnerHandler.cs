@@ -38,7 +38,7 @@ public class MasterLiftPatientSpawnerHandler : MonoBehaviour
     void Update()
     {
         patientLiftCounter -= Time.deltaTime;
-        if (saveLoadData.playerData.floors.Count>10 && liftIsOperating == false && patientLiftCounter <= 0  && isReceptionActive() == true && overallMenuControlHandler.GetBottomMenuState() != BottomMenuState.Shop
+        if (saveLoadData.playerData.floors.Count>10 && liftIsOperating == false && patientLiftCounter <= 0  && isReceptionActive() == true && saveLoadData.playerData.floors.FindIndex(1, f => f.room.roomType == RoomType.MedicalFacility) != -1 && overallMenuControlHandler.GetBottomMenuState() != BottomMenuState.Shop
                 && overallMenuControlHandler.GetBottomMenuState() != BottomMenuState.Lift && !systemMenuControlHandler.GetIsInSystemMenu()
             )
         {

@@ -296,8 +296,8 @@ public class MasterPatientSpawnerHandler : MonoBehaviour
         float roomFameValue = SearchRoomFame(newPatient.goingToFloorNumber, false);
         // Fame is scaled 100 to 1 and added to the base chance: base 5 with fame 500 gives 10.
         roomFameValue = roomFameValue / 100f;
-        // Integer Random.Range yields 0 to 99 and the test below uses <=. A total of 10 passes on
-        // 11 of the 100 values, and a total of 0 still passes on 0.
+        // Integer Random.Range yields 0 to 99 and the test below uses <, so a total of 10 passes on
+        // 10 of the 100 values and a total of 0 never passes.
         float randomNumber = Random.Range(0,100);
         float totalVIPPercentage = variables.chanceToSpawnVIP + roomFameValue;
 
@@ -306,9 +306,9 @@ public class MasterPatientSpawnerHandler : MonoBehaviour
 
         int marketingBoosterAvailable = saveLoadData.playerData.marketingBoosterCounter;
 
-        // One booster is spent per spawned patient and saved at once. SearchRoomFame above read
-        // the counter before this decrement and added 3000 fame, which is 30 after scaling. A
-        // boosted roll therefore gains 30 from there and 30 here.
+        // One booster is spent per spawned patient and saved at once, and its 30 is added here.
+        // SearchRoomFame adds the booster's 3000 fame (30 after scaling) only for the preview in
+        // CalculateTotalVIPSpawnPercentage, so a boosted roll gains the 30 once.
         if (marketingBoosterAvailable > 0) // 7) Check if Booster > 0 -> Execute if conditional
         {
             
@@ -323,7 +323,7 @@ public class MasterPatientSpawnerHandler : MonoBehaviour
         }
         
 
-        if (randomNumber <= totalVIPPercentage)
+        if (randomNumber < totalVIPPercentage)
         {
             newPatient.isVIP = true;
         }
@@ -333,9 +333,9 @@ public class MasterPatientSpawnerHandler : MonoBehaviour
     /// <summary>
     /// Sums fame for a destination floor: all staff on reception, all staff on that floor, the
     /// room's own fame, and staff on a Meeting Room directly above or below. It also adds
-    /// miniHospitalFame, the staff member whose ID matches the floor's maintenance slot, and 3000
-    /// while any booster remains. With justSearching true it changes nothing, so it can back
-    /// display queries.
+    /// miniHospitalFame, the staff member whose ID matches the floor's maintenance slot, and, with
+    /// justSearching true, 3000 while any booster remains. With justSearching true it changes
+    /// nothing, so it can back display queries.
     /// </summary>
     float SearchRoomFame(int goingToFloorNumber, bool justSearching)
     {
@@ -384,10 +384,10 @@ public class MasterPatientSpawnerHandler : MonoBehaviour
             }
         }
 
-        // 6) Apply marketing booster here:
+        // 6) Apply marketing booster here (a real patient's roll adds it when it spends the booster):
         int marketingBoosterAvailable = saveLoadData.playerData.marketingBoosterCounter;
 
-        if (marketingBoosterAvailable > 0) // 7) Check if Booster > 0 -> Execute if conditional
+        if (marketingBoosterAvailable > 0 && justSearching) // 7) Check if Booster > 0 -> Execute if conditional
         {
             totalRoomFame += 3000;               // Apply 30% for this Floor
         }

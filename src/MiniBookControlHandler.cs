@@ -159,15 +159,15 @@ public class MiniBookControlHandler : MonoBehaviour
 
     /// <summary>
     /// Runs 12 rounds: one at once, then one after each 300-second wait. The last round comes 55
-    /// minutes after Start, and the coroutine ends 5 minutes after that. A round that lands while
-    /// the bottom menu reports Stats is skipped, not postponed, so the feed keeps its old posts for
-    /// another 5 minutes.
+    /// minutes after Start, and the coroutine ends 5 minutes after that. A later round that lands
+    /// while the bottom menu reports Stats is skipped, not postponed, so the feed keeps its old posts
+    /// for another 5 minutes; the first round always builds the feed.
     /// </summary>
     IEnumerator GenerateMinibookPost() 
     {
         for (int i = 0; i < 12; i++)
         {
-            if (overallMenuControlHandler.GetBottomMenuState() != BottomMenuState.Stats)
+            if (hoomanComments == null || overallMenuControlHandler.GetBottomMenuState() != BottomMenuState.Stats)
             {
                 // Each round rebuilds every slot from scratch instead of adding one post to the
                 // list.

@@ -91,8 +91,8 @@ public class PatientSaveLoadData : MonoBehaviour
 
     public void LoadPatientData()
     {
-        // If reading or parsing throws, the message is logged and patientData keeps its current
-        // content.
+        // If reading or parsing throws, the message is logged, patientData keeps its current
+        // content and the unreadable file is kept as a .bak copy before a later save replaces it.
         try
         {
             if (File.Exists(newPath))
@@ -107,6 +107,7 @@ public class PatientSaveLoadData : MonoBehaviour
         catch (Exception e)
         {
             UnityEngine.Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
     #endregion

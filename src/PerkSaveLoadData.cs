@@ -113,6 +113,7 @@ public class PerkSaveLoadData : MonoBehaviour
         catch (System.Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

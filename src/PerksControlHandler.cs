@@ -242,13 +242,14 @@ public class PerksControlHandler : MonoBehaviour
 
         currencyManager.DeductGem(100);
         perkResetIndex += perkResetIndex;
+        bool[] wasUnlocked = { perkSaveLoadData.perkData.perks[perkResetIndex].isUnlocked, perkSaveLoadData.perkData.perks[perkResetIndex + 1].isUnlocked };
         perkSaveLoadData.perkData.perks[perkResetIndex].isUnlocked = false;
         perkSaveLoadData.perkData.perks[perkResetIndex + 1].isUnlocked = false;
 
         perkSaveLoadData.SavePerkData();
 
-        RemovePerkFunction(perkSaveLoadData.perkData.perks[perkResetIndex]);
-        RemovePerkFunction(perkSaveLoadData.perkData.perks[perkResetIndex + 1]);
+        if (wasUnlocked[0]) RemovePerkFunction(perkSaveLoadData.perkData.perks[perkResetIndex]);
+        if (wasUnlocked[1]) RemovePerkFunction(perkSaveLoadData.perkData.perks[perkResetIndex + 1]);
 
 
         InitPerkSlots();
@@ -277,6 +278,7 @@ public class PerksControlHandler : MonoBehaviour
         List<Perk> tempPerk = perkSaveLoadData.perkData.perks;
         for (int i = 0; i < tempPerk.Count; i++)
         {
+            if (tempPerk[i].isUnlocked) continue;
             tempPerk[i].isUnlocked = true;
             ProcessPerkFunction(tempPerk[i]);
         }

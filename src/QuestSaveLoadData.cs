@@ -73,6 +73,7 @@ public class QuestSaveLoadData : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

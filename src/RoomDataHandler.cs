@@ -80,7 +80,7 @@ public class RoomDataHandler : MonoBehaviour
         {
             room.roomStats = Resources.Load<RoomSO>(ConstVariable._scriptableObjectPathForRoom + "/" + roomName)
                                       .roomStats[room.rank - 1];
-            UpdateStaminaCounterForBreakRoom(floorNumber, room.roomStats);
+            UpdateStaminaCounterForBreakRoom(roomName, room.roomStats);
         }
         else if (roomName == "EmptyFloor")
         {
@@ -89,9 +89,8 @@ public class RoomDataHandler : MonoBehaviour
         }
     }
 
-    private void UpdateStaminaCounterForBreakRoom(int floorNumber, RoomStats newRoomStats)
+    private void UpdateStaminaCounterForBreakRoom(string checkRoomName, RoomStats newRoomStats)
     {
-        var checkRoomName = saveLoadData.playerData.floors[floorNumber].room.roomName;
         if (checkRoomName == "Break Room" || checkRoomName == "Nurse Station" || checkRoomName == "Doctors Lounge" || checkRoomName == "Ultimate Break Room")
         {
             GetComponent<RoomStaminaCounterHandler>().staffStaminaCounterCache = newRoomStats.plusStaminaCounter;

@@ -669,6 +669,7 @@ public class RoomStatusControlHandler : MonoBehaviour
         //Description
         descriptionText_roomInfo.text = string.Empty;
         descriptionCanvas.SetActive(false);
+        roomInfoScrollRect.vertical = true;
     }
 
     private int GetMaintenanceStaffIncome()

@@ -1088,7 +1088,8 @@ staffOneStarIcon;
             leftStaffCaseText.SetActive(false);
             rightStaffCaseText.SetActive(false);
 
-            int[] staffID = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.staffID;
+            int[] staffID = FloorDataHandler.currentHospitalTypeSelected == HospitalType.PatientsWard ? wardSaveLoadData.wardData.wards[FloorDataHandler.currentFloorSelected].staffID
+                : saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.staffID;
             if (staffID[0] != 0 && staffID[1] != 0)
             {
                 leftStaffStaminaHolder.SetActive(true);
@@ -1382,6 +1383,7 @@ staffOneStarIcon;
 
         descriptionText_roomInfo.text = string.Empty;
         descriptionCanvas.SetActive(false);
+        roomInfoScrollRect.vertical = true;
     }
 
     #endregion Info
@@ -1522,6 +1524,16 @@ staffOneStarIcon;
                 staffPairedEffect.SetActive(false);
                 rightStaffXButton.SetActive(false);
             }
+        }
+        else if (FloorDataHandler.currentHospitalTypeSelected == HospitalType.PatientsWard)
+        {
+            soundManager.PlaySelectMenuSFX();
+            RemoveStaffonFloorAndUpdateIcon(1, rightStaffName, rightStaffIcon, rightStaffStaminaHolder);
+            wardDataHandler.rooms[FloorDataHandler.currentFloorSelected].GetComponent<WardRoomDataHandler>().EnableOrDisableStaffIcon();
+            staffPairedEffect.SetActive(false);
+            patientSelectionControlHandler.ProcessTotalKnowledgeValueUI();
+
+            rightStaffXButton.SetActive(false);
         }
     }
 
@@ -1665,7 +1677,8 @@ staffOneStarIcon;
 
         int totalPrice = variables.CheckFloorPrice(FloorDataHandler.currentFloorSelected) * currentRank; //currentRank is a blueprint required.
         int blueprintRequired = currentRank;
-        string roomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomName;
+        string roomName = FloorDataHandler.currentHospitalTypeSelected == HospitalType.PatientsWard ? wardSaveLoadData.wardData.wards[FloorDataHandler.currentFloorSelected].roomName
+            : saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomName;
 
 
         if (saveLoadData.playerData.money >= totalPrice && CheckBlueprintAmount(blueprintRequired)) // include checking blueprint amount
@@ -1739,7 +1752,8 @@ staffOneStarIcon;
             UpgradeRoom(roomName);
         }
 
-        int roomRank = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.rank;
+        int roomRank = FloorDataHandler.currentHospitalTypeSelected == HospitalType.PatientsWard ? wardSaveLoadData.wardData.wards[FloorDataHandler.currentFloorSelected].rank
+            : saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.rank;
 
         if (roomRank >= 5)
         {

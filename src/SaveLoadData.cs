@@ -179,6 +179,7 @@ public class SaveLoadData : MonoBehaviour
         catch (System.Exception ex)
         {
             Debug.Log(ex.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
 
 

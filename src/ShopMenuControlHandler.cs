@@ -268,12 +268,12 @@ public class ShopMenuControlHandler : MonoBehaviour
         //process the logic for the visited property(make sure the viewers has seen the pages) Staff and Blueprints
 
         //saving the data after the process has been done.
-        if (!newData.isStaffShopVisited && !newData.isBlueprintShopVisited)
+        if (staffItemCanvas.activeSelf && !newData.isStaffShopVisited && !newData.isBlueprintShopVisited)
         {
             newData.isStaffShopVisited = true;
             milestoneSaveLoadData.SaveMilestoneData();
         }
-        else if(newData.isStaffShopVisited && !newData.isBlueprintShopVisited)
+        else if(blueprintItemCanvas.activeSelf && newData.isStaffShopVisited && !newData.isBlueprintShopVisited)
         {
             newData.isBlueprintShopVisited = true;
             milestoneSaveLoadData.SaveMilestoneData();

@@ -57,18 +57,9 @@ public class SkinCollectionSaveLoadData : MonoBehaviour
             {
                 if(skinCollections[i].skinName == skinSos[j].skinName)
                 {
-                    if (skinSos[j].moneyCost != 0)
-                    {
-                        skinCollections[i].moneyCost = skinSos[j].moneyCost;
-                    }
-                    else if(skinSos[j].gemCost != 0)
-                    {
-                        skinCollections[i].gemCost = skinSos[j].gemCost;
-                    }
-                    else if(skinSos[j].vipCardCost != 0)
-                    {
-                        skinCollections[i].vipCardCost = skinSos[j].vipCardCost;
-                    }
+                    skinCollections[i].moneyCost = skinSos[j].moneyCost;
+                    skinCollections[i].gemCost = skinSos[j].gemCost;
+                    skinCollections[i].vipCardCost = skinSos[j].vipCardCost;
 
                     break;
                 }
@@ -143,6 +134,7 @@ public class SkinCollectionSaveLoadData : MonoBehaviour
         catch (Exception ex)
         {
             Debug.Log(ex.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

@@ -97,6 +97,7 @@ public class StaffCollectionSaveLoadData : MonoBehaviour
         catch (System.Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

@@ -74,6 +74,7 @@ public class StaffSaveLoadData : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

@@ -935,7 +935,7 @@ public class StaffSelectionControlHandler : MonoBehaviour
             {
                 if (staff[i].stamina < staff[i].staffStats.maxStamina)
                 {
-                    if (staff[i].jobTitle == newJobTitle)
+                    if (staff[i].jobTitle == newJobTitle && (staffJobTitle == staff[i].jobTitle || staffJobTitle == JobTitle.Any))
                     {
                         staffDataList.Add(staff[i]);
                     }

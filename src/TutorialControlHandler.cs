@@ -412,6 +412,8 @@ public class TutorialControlHandler : MonoBehaviour
                 }
             }
         }
+
+        EnableCameraScrolling();
     }
 
     public void OpenStaffMangementTutorialCanvas()

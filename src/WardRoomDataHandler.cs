@@ -202,7 +202,7 @@ public class WardRoomDataHandler : MonoBehaviour
             Ward currentWard = newWardSaveLoadData.wardData.wards[currentWardFloorSelected];
             currentWard.roomStats = Resources.Load<RoomSO>(ConstVariable._scriptableObjectPathForRoom + "/" + roomName).roomStats[currentWard.rank - 1];
 
-            UpdatHealthCounterForWardRoom(currentWard.roomStats, newWardSaveLoadData);
+            UpdatHealthCounterForWardRoom(roomName, currentWard.roomStats);
 
             //Update Mini Hospital Fame
             List<Floor> currentFloors = newSaveLoadData.playerData.floors;
@@ -219,13 +219,10 @@ public class WardRoomDataHandler : MonoBehaviour
     /// <summary>
     /// To update the Health Counter data for the ward room
     /// </summary>
+    /// <param name="currentWardNameFloor"></param>
     /// <param name="newRoomStats"></param>
-    /// <param name="newWardSaveLoadData"></param>
-    private void UpdatHealthCounterForWardRoom(RoomStats newRoomStats, WardSaveLoadData newWardSaveLoadData)
+    private void UpdatHealthCounterForWardRoom(string currentWardNameFloor, RoomStats newRoomStats)
     {
-        int currentWardFloorSelectedIndex = int.Parse(gameObject.name);
-
-        string currentWardNameFloor = newWardSaveLoadData.wardData.wards[currentWardFloorSelectedIndex].roomName;
         if (currentWardNameFloor == "Male Ward" || currentWardNameFloor == "Female Ward")
         {
             this.GetComponent<WardHealthCounterHandler>().patientHealthCounterCache = newRoomStats.plusHealthCounter;

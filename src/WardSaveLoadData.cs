@@ -102,6 +102,7 @@ public class WardSaveLoadData : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log(e.Message);
+            File.Copy(newPath, newPath + ".bak", true);
         }
     }
 }

@@ -2,7 +2,8 @@
 // host program or a test plays the engine's part:
 //   Engine.Reset()                  forget every object, coroutine, queue and cache; empty loaded scene
 //                                   (buildIndex -1), time 0, Random reseeded. Keeps the settings (Log, SceneBuilder,
-//                                   FixedDelta, ResourcesRoot, Application paths).
+//                                   FixedDelta, ResourcesRoot, Application paths). The calling thread becomes the
+//                                   game thread: as in the engine, its SynchronizationContext posts to the next frame.
 //   Engine.Step()                   one frame of FixedDelta seconds: destroys requested outside a frame, posted
 //                                   actions, Start of new behaviours, Update, coroutines, LateUpdate, end-of-frame
 //                                   coroutines, destroys, async loads, pending scene load.
@@ -67,6 +68,12 @@ namespace UnityEngine
             pendingScene = null; deferDepth = 0; inFrame = false; frameCount = 0; now = 0;
             Time.deltaTime = Time.smoothDeltaTime = FixedDelta;
             Random.InitState(Environment.TickCount);
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new GameThreadContext());
+        }
+
+        sealed class GameThreadContext : System.Threading.SynchronizationContext
+        {
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => Engine.Post(() => d(state));
         }
 
         public static IReadOnlyList<GameObject> RootObjects => ActiveScene.roots.ToArray();

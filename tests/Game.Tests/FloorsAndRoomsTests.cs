@@ -305,7 +305,8 @@ namespace Game.Tests
         }
 
         // FloorDataHandler.AdjustFameStats: the hospital's fame is the sum of its rooms' fame, less a fifth for every ten
-        // floors, of which each staffed maintenance slot wins back a tenth
+        // floors, of which each staffed maintenance slot wins back a tenth; its staff add a fifth of their fame per room
+        // rank, and a fifth of their knowledge to the hospital's income
         [Fact]
         public void TenFloorsCutTheFameSumByAFifthAndAStaffedMaintenanceSlotWinsATenthBack()
         {
@@ -322,8 +323,11 @@ namespace Game.Tests
             Assert.Equal(24, Player.miniHospitalFame);
             Build(4, "Accounting Room", "UtilityRoomButton");
             AssignReceptionist(4);
-            Assert.Equal(27, (int)Save(".Shader15")["playerData"]["miniHospitalFame"]);
-            Assert.Equal("27", Text("fameText"));
+            int share = UnityEngine.Mathf.RoundToInt(Receptionist.staffStats.fame * 0.2f);
+            Assert.InRange(share, 1, int.MaxValue);
+            Assert.Equal(27 + share, (int)Save(".Shader15")["playerData"]["miniHospitalFame"]);
+            Assert.Equal((27 + share).ToString(), Text("fameText"));
+            Assert.Equal(UnityEngine.Mathf.RoundToInt(Receptionist.staffStats.knowledge * 0.2f), (int)Save(".Shader15")["playerData"]["miniHospitalIncome"]);
         }
     }
 }

@@ -11,7 +11,8 @@ namespace Game.Tests
     public class MailServerTests
     {
         // the feedback form's SendMail reaches the SMTP stand-in at smtp.gmail.com:587 over STARTTLS
-        // and the message arrives with the subject "[subject] title" and the message text as its body
+        // and the message arrives with the subject "[subject] title" and the message text as its body; the sent
+        // canvas shows once the mail host has taken it, and not for a send that fails
         [Fact]
         public void FeedbackMailArrivesWithSubjectTitleAndMessage()
         {
@@ -35,8 +36,12 @@ namespace Game.Tests
                 string message = File.ReadAllText(file);
                 Assert.Contains("Subject: [Bug] Lift stuck", message);
                 Assert.Contains("The lift stops at floor 3.", message.Substring(message.IndexOf("\r\n\r\n")));
+                for (int i = 0; i < 50 && !Scene.Find("mailSentCanvas").activeSelf; i++) Do("sleep 0.1");
+                Assert.True(Scene.Find("mailSentCanvas").activeSelf);
             }
             finally { server.Stop(); }
+            Do("tap FeedbackControlHandler.CloseMailSentCanvas", "tap FeedbackControlHandler.SendMail", "sleep 3");
+            Assert.False(Scene.Find("mailSentCanvas").activeSelf);
         }
 
         // the README's way: the hosts entry for smtp.gmail.com and the stand-in's certificate among the trusted ones

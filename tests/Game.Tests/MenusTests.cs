@@ -128,6 +128,18 @@ namespace Game.Tests
             Assert.Equal((0.25f, 0.5f), (Scene.Find("bgmSlider").GetComponent<Slider>().value, Scene.Find("sfxSlider").GetComponent<Slider>().value));
         }
 
+        // a guide page closed gives the camera back: the mail guide too, once the shop has been visited
+        [Fact]
+        public void ClosingTheMailGuideGivesTheCameraBack()
+        {
+            NewGame();
+            Do("tap OverallMenuControlHandler.OpenShopCanvasButton", "tap OverallMenuControlHandler.CloseAllCanvasButton",
+               "tap SystemMenuControlHandler.MailGuide");
+            Assert.True(BitBenderGames.TouchInputController.isInMenu);
+            Do("tap TutorialControlHandler.CloseMailTutorialCanvas");
+            Assert.False(BitBenderGames.TouchInputController.isInMenu || CameraHandler.isInMenu);
+        }
+
         // ---------------------------------------------------------------- quests
 
         // with nine floors, staffed rooms and patients, a quest spawns in a staffed room; accepted, its item
@@ -325,6 +337,54 @@ namespace Game.Tests
             Assert.Equal(50, (int)Save(".Shader14")["staffData"]["staff"][0]["stamina"]);
         }
 
+        // while the ward is shown, a heal refreshes its staff with their own stamina bars, and the right slot's X
+        // sends its staff back
+        [Fact]
+        public void WardStaffShowTheirStaminaAndTheRightSlotsXButtonSendsThemBack()
+        {
+            WardGame(knowledge: 200, slot: 1);
+            Do("wait 121", "tapward 0", "tap RoomStatusStaffControlHandler.LeftPatientButton", "click patientSlotHolder/Holder/0",
+               "tap PatientSelectionControlHandler.ConfirmAssignPatientToFloor", "wait 31");
+            GameObject Holder(string side) => (GameObject)typeof(RoomStatusStaffControlHandler).GetField(side + "StaffStaminaHolder",
+                BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Get<RoomStatusStaffControlHandler>());
+            Assert.Equal((false, true), (Holder("left").activeSelf, Holder("right").activeSelf));
+            Do("tap RoomStatusStaffControlHandler.RightStaffXButton");
+            Assert.Equal(0, (int)Save(".Shader8")["wardData"]["wards"][0]["staffID"][1]);
+            Assert.Equal(999, (int)Save(".Shader14")["staffData"]["staff"][0]["floorNumber"]);
+        }
+
+        // a doctor working on ward floor 1 leaves the hospital's floor 1 open: its clinic is offered to another doctor
+        [Fact]
+        public void WardStaffDoNotFillTheHospitalFloorOfTheSameNumber()
+        {
+            WardGame(knowledge: 200);
+            Do("tapward 1", "tap WardDataHandler.BuildFloorYesButton", "wait 1");
+            Build(0, "Reception");
+            Build(1, "Medical Clinic");
+            EditSave(".Shader8", s =>
+            {
+                var (w0, w1) = (s["wardData"]["wards"][0], s["wardData"]["wards"][1]);
+                (w1["roomName"], w1["roomType"], w1["isOccupied"], w1["staffID"]) = ("Male Ward", (int)RoomType.WardRoom, true, new JArray(77, 0));
+                w0["staffID"] = new JArray(0, 0);
+            });
+            int idle = 0;
+            EditSave(".Shader14", s =>
+            {
+                var staff = (JArray)s["staffData"]["staff"];
+                var doctor = staff.First(st => (int)st["staffID"] == 77);
+                (doctor["staffName"], doctor["jobType"], doctor["jobTitle"], doctor["floorNumber"]) = ("Hugo", (int)SoCacheloader.Doctor, (int)JobTitle.Doctors, 1);
+                var other = (JObject)doctor.DeepClone();
+                (other["staffID"], other["roomName"], other["hospitalType"], other["floorNumber"]) = (78, "", (int)HospitalType.None, 999);
+                staff.Add(other);
+                idle = staff.Count - 1;
+            });
+            Restart();
+            Do("tap OverallMenuControlHandler.OpenStaffSelectionCanvasButton", "click StaffPanelHandler.staffSlotHolder/Holder/" + idle,
+               "tap OverallMenuControlHandler.OpenFloorSelectionCanvasButton");
+            Assert.Equal(78, FloorSelectionMenuHandler.StaffIDSelected);
+            Assert.True(Scene.Find("floorSelectionHolder").transform.GetChild(1).GetComponent<Button>().interactable);
+        }
+
         // a ward floor is not extended without the money for it: the error popup shows, nothing is paid
         [Fact]
         public void WardFloorWithoutTheMoneyIsRefused()
@@ -452,14 +512,14 @@ namespace Game.Tests
 
         // a saved game with the ward bought (nothing in the code sets wardsBought), a Male Ward on ward floor 0 (no code
         // builds one) and one staff in it (no code assigns ward staff), the money given; the hospital has three floors
-        static void WardGame(int knowledge, int money = 10000000)
+        static void WardGame(int knowledge, int money = 10000000, int slot = 0)
         {
             NewGame();
             EditSave(".Shader15", s => (s["playerData"]["wardsBought"], s["playerData"]["money"]) = (true, money));
             EditSave(".Shader8", s =>
             {
                 var w = s["wardData"]["wards"][0];
-                (w["roomName"], w["roomType"], w["isOccupied"], w["staffID"]) = ("Male Ward", (int)RoomType.WardRoom, true, new JArray(77, 0));
+                (w["roomName"], w["roomType"], w["isOccupied"], w["staffID"]) = ("Male Ward", (int)RoomType.WardRoom, true, slot == 0 ? new JArray(77, 0) : new JArray(0, 77));
             });
             var stats = JObject.FromObject(new { knowledge, fame = 9, maxStamina = 50 });
             EditSave(".Shader14", s => s["staffData"]["staff"] = new JArray(JObject.FromObject(new { staffID = 77, staffName = "Amelia", staffLevel = 1,

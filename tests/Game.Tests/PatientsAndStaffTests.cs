@@ -125,6 +125,28 @@ namespace Game.Tests
             Assert.Equal("Staff is tired. Assign staff to rest", PopupError());
         }
 
+        // the VIP roll of a patient for the clinic follows the chance its room info previews: with marketing boosters
+        // (spent one a patient) the booster's 30 counts once, and a previewed chance of zero makes no VIP
+        [Fact]
+        public void PatientVipRollFollowsThePreviewedChance()
+        {
+            Hospital();
+            var spawner = Get<MasterPatientSpawnerHandler>();
+            var roll = typeof(MasterPatientSpawnerHandler).GetMethod("DetermineIsPatientVIP", BindingFlags.NonPublic | BindingFlags.Instance);
+            int Vips(int patients) => Enumerable.Range(0, patients).Select(_ => new Patient { goingToFloorNumber = 1 })
+                .Count(p => { roll.Invoke(spawner, new object[] { p }); return p.isVIP; });
+            Player.marketingBoosterCounter = 1000;
+            float preview = spawner.CalculateTotalVIPSpawnPercentage(1);
+            Assert.InRange(Vips(1000) / 10f, preview - 6, preview + 6);
+            Assert.Equal(0, Player.marketingBoosterCounter);
+
+            var variables = Get<Variables>();
+            variables.chanceToSpawnVIP = 0;
+            variables.chanceToSpawnVIP = -spawner.CalculateTotalVIPSpawnPercentage(1);
+            Assert.Equal(0f, spawner.CalculateTotalVIPSpawnPercentage(1));
+            Assert.Equal(0, Vips(500));
+        }
+
         // ---------------------------------------------------------------------------------------------- consumers
 
         // a gift shop on floor 1 with the receptionist in it; no patients come without reception staff
@@ -178,6 +200,24 @@ namespace Game.Tests
             Do("wait " + 10 * (max - stamina));
             Assert.Equal((max, 999), ((int)Staff()[0]["stamina"], (int)Staff()[0]["floorNumber"]));
             Assert.Equal(0, (int)Floor(2)["staffID"][0]);
+        }
+
+        // a rest room's job sort lists only tired staff of the job its slot asks for: a doctors' lounge lists no assistant
+        [Fact]
+        public void RestRoomJobSortKeepsToTheSlotsJob()
+        {
+            Tutorial();
+            BuyFloor(4);
+            Build(4, "Doctors Lounge", "UtilityRoomButton");
+            System.Collections.Generic.List<Staff> Listed(string job)
+            {
+                Do("tap StaffSelectionControlHandler." + job + "Button", "tap StaffSelectionControlHandler.ConfirmStaffSortButton");
+                return (System.Collections.Generic.List<Staff>)Field(Get<StaffSelectionControlHandler>(), "staffDataList");
+            }
+            Do("tapfloor 4", "tap StaffSelectionControlHandler.LeftStaffButton");
+            Assert.True((int)Staff()[0]["stamina"] < (int)Staff()[0]["staffStats"]["maxStamina"]); // the tired receptionist
+            Assert.Empty(Listed("Assistant"));
+            Assert.Equal(JobTitle.Doctors, Assert.Single(Listed("Doctor")).jobTitle);
         }
 
         // the room's timer starts over when staff is assigned (the names as the rooms are spelt)

@@ -58,6 +58,32 @@ namespace Game.Tests
             Assert.Equal(gems - 100, (int)Player15["gem"]);
         }
 
+        // a reset undoes only the perks that were unlocked: with Lift II alone of the row of Reception II, the reception
+        // keeps its three patient slots and the row's reset button goes with the reset
+        [Fact]
+        public void PerkResetUndoesOnlyTheUnlockedPerkOfTheRow()
+        {
+            NewGame();
+            Rich();
+            Do("click perkSlotPanel/6/1", "tap PerksControlHandler.PerkConfirmButton", "click perkSlotPanel/6/4", "tap PerksControlHandler.PerkResetConfirmButton");
+            Assert.False((bool)Save(".Shader17")["perkData"]["perks"][12]["isUnlocked"]);
+            Assert.Equal(3, ((JArray)Player15["floors"][0]["room"]["patientID"]).Count);
+            Assert.False(Shown("perkSlotPanel/6/4"));
+        }
+
+        // unlock-all unlocks every perk and runs each perk's effect (P014: a fourth reception patient slot), each once:
+        // a perk unlocked before is not applied again
+        [Fact]
+        public void UnlockAllAppliesAPerkUnlockedBeforeOnlyOnce()
+        {
+            NewGame();
+            int slots = Player.floors[0].room.patientID.Length;
+            Do("click perkSlotPanel/6/2", "tap PerksControlHandler.PerkConfirmButton");
+            Assert.Equal(slots + 1, ((JArray)Player15["floors"][0]["room"]["patientID"]).Count);
+            Do("tap PerksControlHandler.UnlockAllPerksButton", "tap PerksControlHandler.ConfirmAllPerksUnlockButton", "wait 1");
+            Assert.Equal(slots + 1, ((JArray)Player15["floors"][0]["room"]["patientID"]).Count);
+        }
+
         // unlock-all unlocks every perk and runs each perk's effect (P014: a fourth reception patient slot)
         [Fact]
         public void UnlockAllPerksUnlocksEveryPerkAndAppliesTheirEffects()

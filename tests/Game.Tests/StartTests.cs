@@ -53,6 +53,17 @@ namespace Game.Tests
             Assert.Equal(4, Get<FloorDataHandler>().rooms[0].transform.GetChild(1).childCount); // its furniture
         }
 
+        // a store that cannot be read (a write cut short) is kept as a .bak copy before the game saves over it
+        [Fact]
+        public void AnUnreadableSaveIsKeptBeforeTheGameSavesOverIt()
+        {
+            NewGame();
+            foreach (var (_, hidden) in Stores) File.WriteAllText(Path.Combine(Data, hidden), "{\"data\": [1, 2");
+            Restart();
+            foreach (var (_, hidden) in Stores)
+                Assert.Equal("{\"data\": [1, 2", File.ReadAllText(Path.Combine(Data, hidden + ".bak")));
+        }
+
         // saves under the old plain names are moved to the hidden names and loaded, not replaced by new ones
         [Fact]
         public void SavesUnderTheOldNamesAreMovedToTheHiddenNamesAndLoaded()
