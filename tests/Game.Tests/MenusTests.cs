@@ -345,8 +345,7 @@ namespace Game.Tests
             WardGame(knowledge: 200, slot: 1);
             Do("wait 121", "tapward 0", "tap RoomStatusStaffControlHandler.LeftPatientButton", "click patientSlotHolder/Holder/0",
                "tap PatientSelectionControlHandler.ConfirmAssignPatientToFloor", "wait 31");
-            GameObject Holder(string side) => (GameObject)typeof(RoomStatusStaffControlHandler).GetField(side + "StaffStaminaHolder",
-                BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Get<RoomStatusStaffControlHandler>());
+            GameObject Holder(string side) => (GameObject)Field(Get<RoomStatusStaffControlHandler>(), side + "StaffStaminaHolder");
             Assert.Equal((false, true), (Holder("left").activeSelf, Holder("right").activeSelf));
             Do("tap RoomStatusStaffControlHandler.RightStaffXButton");
             Assert.Equal(0, (int)Save(".Shader8")["wardData"]["wards"][0]["staffID"][1]);
@@ -528,8 +527,7 @@ namespace Game.Tests
             Restart();
         }
 
-        static int RightAnswer() => (int)typeof(DoctorTaskControlHandler).GetField("correctAnswerIndex", BindingFlags.NonPublic | BindingFlags.Instance)
-            .GetValue(Get<DoctorTaskControlHandler>());
+        static int RightAnswer() => (int)Field(Get<DoctorTaskControlHandler>(), "correctAnswerIndex");
 
         // the patient walks in (animation event), the player opens the file and stamps an answer, the patient walks out
         static void Stamp(int answer) => Do("tap DoctorTaskPatientAnimObserver.PatientEnteringRoom Patient Finish Entering Room",

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -58,9 +59,6 @@ namespace Game.Tests
         static JToken Saved(string field) => Save(".Shader15")["playerData"][field];
         static JToken Floor(int i) => Saved("floors")[i]["room"];
         static JArray Patients() => (JArray)Save(".Shader13")["patientData"]["patients"];
-
-        static object Field(object owner, string name) => owner.GetType()
-            .GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
 
         // the text a game component shows in one of its text fields
         static string Text(object owner, string field) => ((TextMeshProUGUI)Field(owner, field)).text;
@@ -209,10 +207,10 @@ namespace Game.Tests
             Tutorial();
             BuyFloor(4);
             Build(4, "Doctors Lounge", "UtilityRoomButton");
-            System.Collections.Generic.List<Staff> Listed(string job)
+            List<Staff> Listed(string job)
             {
                 Do("tap StaffSelectionControlHandler." + job + "Button", "tap StaffSelectionControlHandler.ConfirmStaffSortButton");
-                return (System.Collections.Generic.List<Staff>)Field(Get<StaffSelectionControlHandler>(), "staffDataList");
+                return (List<Staff>)Field(Get<StaffSelectionControlHandler>(), "staffDataList");
             }
             Do("tapfloor 4", "tap StaffSelectionControlHandler.LeftStaffButton");
             Assert.True((int)Staff()[0]["stamina"] < (int)Staff()[0]["staffStats"]["maxStamina"]); // the tired receptionist

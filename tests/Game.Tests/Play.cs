@@ -2,6 +2,7 @@
 // The engine is one static world, so tests run one at a time.
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -52,6 +53,10 @@ namespace Game.Tests
         }
 
         public static T Get<T>() where T : Component => (T)Scene.Get(typeof(T));
+
+        // a game component's field, private ones too
+        public static object Field(object owner, string name) => owner.GetType()
+            .GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
 
         // a save file as the game wrote it
         public static JObject Save(string hiddenName) => JObject.Parse(File.ReadAllText(Path.Combine(Data, hiddenName)));
