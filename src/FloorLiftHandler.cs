@@ -44,7 +44,7 @@ public class FloorLiftHandler : MonoBehaviour {
     private int floorToGo;
     private int liftFloorIndex;
     private bool liftTaskDone;
-    private int liftSpeed = 60; //The duration
+    private int liftDurationPerFloor = 60; //The duration
     [Header("Lift Board")]
     [SerializeField]
     private Animator liftCanvasAnimator; //The main animator which pop the lift board in and out
@@ -325,24 +325,24 @@ public class FloorLiftHandler : MonoBehaviour {
     }
     public void EnterFloor() {
         soundManager.PlayLiftButtonSFX();
-        bool dummyUpdate = false;
+        bool floorNumberEntered = false;
         if (firstNum != 1000 && secondNum != 1000 && thirdNum != 1000) {
             firstNum = firstNum * 100;
             secondNum = secondNum * 10;
             floorToGo = firstNum + secondNum + thirdNum;
             ResetLiftNum();
-            dummyUpdate = true;
+            floorNumberEntered = true;
         }
         else if (firstNum != 1000 && secondNum != 1000) {
             firstNum = firstNum * 10;
             floorToGo = firstNum + secondNum;
             ResetLiftNum();
-            dummyUpdate = true;
+            floorNumberEntered = true;
         }
         else if (firstNum != 1000 && secondNum == 1000 && thirdNum == 1000) {
             floorToGo = firstNum;
             ResetLiftNum();
-            dummyUpdate = true;
+            floorNumberEntered = true;
         }
         if (floorToGo >= ConstVariable._totalFloor - 1) {
             popupCanvasManager.ActivatePopupError("Invalid floor number entered");
@@ -352,14 +352,14 @@ public class FloorLiftHandler : MonoBehaviour {
         }
         else {
             if (liftIsMoving == false && liftIsResetting == false) {
-                if (dummyUpdate == false) {
+                if (floorNumberEntered == false) {
                     popupCanvasManager.ActivatePopupError("Please enter a floor number");
                 }
                 else {
                     if (lift.GetComponent<SpriteRenderer>().sprite.name == 0.ToString()) {
                         CallMoveLift();
                         PopOutLiftBoard();
-                        dummyUpdate = false;
+                        floorNumberEntered = false;
                     }
                     else {
                         if (lift.GetComponent<SpriteRenderer>().sprite.name != 0.ToString()) {
@@ -368,7 +368,7 @@ public class FloorLiftHandler : MonoBehaviour {
                             soundManager.PlayOpenLiftDoorSFX();
                         }
                         PopOutLiftBoard();
-                        dummyUpdate = false;
+                        floorNumberEntered = false;
                     }
                 }
             }
@@ -380,8 +380,8 @@ public class FloorLiftHandler : MonoBehaviour {
     void MoveLift(int floorToGo) {
         liftIsMoving = true;
         liftMovingSound.SetActive(true);
-        StartCoroutine(SmoothStepToTarget(lift.transform.position, new Vector3(2.247f, lift.transform.position.y + ConstVariable._newFloorYOffset * (floorToGo - liftFloorIndex), 0), lift, Mathf.RoundToInt(Math.Abs(floorToGo - liftFloorIndex) * liftSpeed * perksControlHandler.GetLiftI())));
-        StartCoroutine(SmoothStepToTarget(gameCamera.transform.position, new Vector3(0, gameCamera.transform.position.y + ConstVariable._newFloorYOffset * (floorToGo - liftFloorIndex), -10), gameCamera, Mathf.RoundToInt(Math.Abs(floorToGo - liftFloorIndex) * liftSpeed * perksControlHandler.GetLiftI())));
+        StartCoroutine(SmoothStepToTarget(lift.transform.position, new Vector3(2.247f, lift.transform.position.y + ConstVariable._newFloorYOffset * (floorToGo - liftFloorIndex), 0), lift, Mathf.RoundToInt(Math.Abs(floorToGo - liftFloorIndex) * liftDurationPerFloor * perksControlHandler.GetLiftI())));
+        StartCoroutine(SmoothStepToTarget(gameCamera.transform.position, new Vector3(0, gameCamera.transform.position.y + ConstVariable._newFloorYOffset * (floorToGo - liftFloorIndex), -10), gameCamera, Mathf.RoundToInt(Math.Abs(floorToGo - liftFloorIndex) * liftDurationPerFloor * perksControlHandler.GetLiftI())));
         liftFloorIndex = floorToGo;
     }
     public void ClearFloor() {
@@ -401,13 +401,13 @@ public class FloorLiftHandler : MonoBehaviour {
         soundManager.PlayOpenLiftDoorSFX();
     }
     void ProcessLiftRewards() {
-        int randomConstant = UnityEngine.Random.Range(0, 100);
+        int rewardRoll = UnityEngine.Random.Range(0, 100);
         soundManager.PlayLiftReceivedSFX();
-        if (randomConstant <= 70) {
+        if (rewardRoll <= 70) {
             int coinAmount = UnityEngine.Random.Range(100, 250);
-            int bonusConstant = UnityEngine.Random.Range(0, 100);
+            int bonusRoll = UnityEngine.Random.Range(0, 100);
             int coinToGet;
-            if (floorToGo != 0 && bonusConstant >= 50)
+            if (floorToGo != 0 && bonusRoll >= 50)
                 coinToGet = Mathf.RoundToInt(coinAmount * ConstVariable._totalFloor * perksControlHandler.GetLiftII());
             else
                 coinToGet = Mathf.RoundToInt(coinAmount * ConstVariable._totalFloor * perksControlHandler.GetLiftII());
@@ -415,23 +415,23 @@ public class FloorLiftHandler : MonoBehaviour {
             liftRewardAnim.SetTrigger("MoneyPop");
             liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = "$" + FormatNumber(coinToGet);
         }
-        else if (randomConstant > 70 && randomConstant <= 80) {
-            int diplomaConstant = UnityEngine.Random.Range(1, 3);
-            currencyManager.AddStaffTicket(Mathf.RoundToInt(diplomaConstant * perksControlHandler.GetLiftII()));
+        else if (rewardRoll > 70 && rewardRoll <= 80) {
+            int staffTicketAmount = UnityEngine.Random.Range(1, 3);
+            currencyManager.AddStaffTicket(Mathf.RoundToInt(staffTicketAmount * perksControlHandler.GetLiftII()));
             liftRewardAnim.SetTrigger("StaffTicketPop");
-            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(diplomaConstant * perksControlHandler.GetLiftII()).ToString();
+            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(staffTicketAmount * perksControlHandler.GetLiftII()).ToString();
         }
-        else if (randomConstant > 80 && randomConstant <= 90) {
-            int blueprintConstant = UnityEngine.Random.Range(1, 3);
-            currencyManager.AddBlueprintTicket(Mathf.RoundToInt(blueprintConstant * perksControlHandler.GetLiftII()));
+        else if (rewardRoll > 80 && rewardRoll <= 90) {
+            int blueprintTicketAmount = UnityEngine.Random.Range(1, 3);
+            currencyManager.AddBlueprintTicket(Mathf.RoundToInt(blueprintTicketAmount * perksControlHandler.GetLiftII()));
             liftRewardAnim.SetTrigger("BlueprintTicketPop");
-            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(blueprintConstant * perksControlHandler.GetLiftII()).ToString();
+            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(blueprintTicketAmount * perksControlHandler.GetLiftII()).ToString();
         }
-        else if (randomConstant > 90 && randomConstant <= 100) {
-            int gemConstant = UnityEngine.Random.Range(1, 10);
-            currencyManager.AddGem(Mathf.RoundToInt(gemConstant * perksControlHandler.GetLiftII()));
+        else if (rewardRoll > 90 && rewardRoll <= 100) {
+            int gemAmount = UnityEngine.Random.Range(1, 10);
+            currencyManager.AddGem(Mathf.RoundToInt(gemAmount * perksControlHandler.GetLiftII()));
             liftRewardAnim.SetTrigger("GemPop");
-            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(gemConstant * perksControlHandler.GetLiftII()).ToString();
+            liftRewardAnim.transform.GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(gemAmount * perksControlHandler.GetLiftII()).ToString();
         }
     }
     void UpdateCalculatorNumber(int number) {
@@ -491,10 +491,10 @@ public class FloorLiftHandler : MonoBehaviour {
         actor.transform.GetChild(0).GetComponent<Image>().color = greyishColor;
     }
     void EnableAndTurnObjectIntoSolidColor(GameObject actor) {
-        var greyishColor = new Color(1, 1, 1, 1);
+        var solidColor = new Color(1, 1, 1, 1);
         actor.GetComponent<Button>().interactable = true;
-        actor.GetComponent<Image>().color = greyishColor;
-        actor.transform.GetChild(0).GetComponent<Image>().color = greyishColor;
+        actor.GetComponent<Image>().color = solidColor;
+        actor.transform.GetChild(0).GetComponent<Image>().color = solidColor;
     }
     ///All these function are called by another script
     public void EnableLiftButton() {

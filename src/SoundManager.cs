@@ -608,18 +608,18 @@ public class SoundManager : MonoBehaviour
 
     public void ProcessAmbientSoundEffect()
     {
-        int floorBuilt = 0;
+        int workingStaffCount = 0;
 
         List<Staff> staffs = staffSaveLoadData.staffData.staff;
         for(int i =0; i < staffs.Count; i++)
         {
             if(staffs[i].floorNumber != 999)
             {
-                floorBuilt++;
+                workingStaffCount++;
             }
         }
 
-        switch(floorBuilt)
+        switch(workingStaffCount)
         {
             case 0:
                 airAmbientSound.volume = 0.5f;

@@ -75,10 +75,10 @@ public class StaffSelectionControlHandler : MonoBehaviour
             }
         }
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
 
         #region ROOM CONTROLLER
-        string currentRoomName = rooms.roomName;
+        string currentRoomName = room.roomName;
 
         if((currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
             && FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital)
@@ -108,8 +108,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         }
         else
         {
-            Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-            if (rooms.staffID[staffLeftOrRightIndex] == 0)
+            Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+            if (room.staffID[staffLeftOrRightIndex] == 0)
             {
                 floorSelectionMenuHandler.ActivateConfirmationAndSetPopupText(HospitalType.MiniHospital);
                 soundManager.PlayOpenMailSFX();
@@ -131,8 +131,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         }
         else
         {
-            Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-            if (rooms.staffID[staffLeftOrRightIndex] == 0)
+            Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+            if (room.staffID[staffLeftOrRightIndex] == 0)
             {
                 floorSelectionMenuHandler.ActivateConfirmationAndSetPopupText(HospitalType.MiniHospital);
                 soundManager.PlayOpenMailSFX();
@@ -152,8 +152,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         }
         else
         {
-            Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-            if (rooms.staffID[staffLeftOrRightIndex] == 0)
+            Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+            if (room.staffID[staffLeftOrRightIndex] == 0)
             {
                 floorSelectionMenuHandler.ActivateConfirmationAndSetPopupText(HospitalType.MiniHospital);
                 soundManager.PlayOpenMailSFX();
@@ -502,8 +502,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         staffSortType = StaffSortType.All;
         List<Staff> staff = staffSaveLoadData.staffData.staff;
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -543,8 +543,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
 
         List<Staff> staff = staffSaveLoadData.staffData.staff;
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -594,8 +594,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
 
         List<Staff> staff = staffSaveLoadData.staffData.staff;
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -645,8 +645,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
 
         List<Staff> staff = staffSaveLoadData.staffData.staff;
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -697,8 +697,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         List<Staff> staff = staffSaveLoadData.staffData.staff;
         List<Staff> tempStaffList = new List<Staff>();
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -735,12 +735,12 @@ public class StaffSelectionControlHandler : MonoBehaviour
         while (tempStaffList.Count > 0)
         {
             int highestKnowledgeIndexUsed = 0;
-            int temp = 0;
+            int highestKnowledge = 0;
             for (int i = 0; i < tempStaffList.Count; i++)
             {
-                if (tempStaffList[i].staffStats.knowledge > temp)
+                if (tempStaffList[i].staffStats.knowledge > highestKnowledge)
                 {
-                    temp = tempStaffList[i].staffStats.knowledge;
+                    highestKnowledge = tempStaffList[i].staffStats.knowledge;
                     highestKnowledgeIndexUsed = i;
                 }
             }
@@ -755,8 +755,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         List<Staff> staff = staffSaveLoadData.staffData.staff;
         List<Staff> tempStaffList = new List<Staff>();
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -793,12 +793,12 @@ public class StaffSelectionControlHandler : MonoBehaviour
         while (tempStaffList.Count > 0)
         {
             int highestFameIndexUsed = 0;
-            int temp = 0;
+            int highestFame = 0;
             for (int i = 0; i < tempStaffList.Count; i++)
             {
-                if (tempStaffList[i].staffStats.fame > temp)
+                if (tempStaffList[i].staffStats.fame > highestFame)
                 {
-                    temp = tempStaffList[i].staffStats.fame;
+                    highestFame = tempStaffList[i].staffStats.fame;
                     highestFameIndexUsed = i;
                 }
             }
@@ -813,8 +813,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         List<Staff> staff = staffSaveLoadData.staffData.staff;
         List<Staff> tempStaffList = new List<Staff>();
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -850,12 +850,12 @@ public class StaffSelectionControlHandler : MonoBehaviour
         while (tempStaffList.Count > 0)
         {
             int highestStaminaIndexUsed = 0;
-            int temp = 0;
+            int highestStamina = 0;
             for (int i = 0; i < tempStaffList.Count; i++)
             {
-                if (tempStaffList[i].stamina > temp)
+                if (tempStaffList[i].stamina > highestStamina)
                 {
-                    temp = tempStaffList[i].stamina;
+                    highestStamina = tempStaffList[i].stamina;
                     highestStaminaIndexUsed = i;
                 }
             }
@@ -870,8 +870,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         List<Staff> staff = staffSaveLoadData.staffData.staff;
         List<Staff> tempStaffList = new List<Staff>();
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -907,12 +907,12 @@ public class StaffSelectionControlHandler : MonoBehaviour
         while (tempStaffList.Count > 0)
         {
             int lowestStaminaIndexUsed = 0;
-            int temp = 1000;
+            int lowestStamina = 1000;
             for (int i = 0; i < tempStaffList.Count; i++)
             {
-                if (tempStaffList[i].stamina < temp)
+                if (tempStaffList[i].stamina < lowestStamina)
                 {
-                    temp = tempStaffList[i].stamina;
+                    lowestStamina = tempStaffList[i].stamina;
                     lowestStaminaIndexUsed = i;
                 }
             }
@@ -926,8 +926,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
 
         List<Staff> staff = staffSaveLoadData.staffData.staff;
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -972,8 +972,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
 
         List<Staff> staff = staffSaveLoadData.staffData.staff;
 
-        Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        string currentRoomName = rooms.roomName;
+        Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+        string currentRoomName = room.roomName;
         if (currentRoomName == "Break Room" || currentRoomName == "Nurse Station" || currentRoomName == "Doctors Lounge" || currentRoomName == "Ultimate Break Room")
         {
             //list only staff that are not fully rested
@@ -1023,8 +1023,8 @@ public class StaffSelectionControlHandler : MonoBehaviour
         }
         else
         {
-            Room rooms = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-            string currentRoomName = rooms.roomName;
+            Room room = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
+            string currentRoomName = room.roomName;
 
             noStaffAvailableHolder.gameObject.SetActive(true);
             noStaffAvailableHolder.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "No " + floorDataHandler.rooms[FloorDataHandler.currentFloorSelected].GetComponent<RoomDataHandler>().staffRequired[staffLeftOrRightIndex].ToString() + " available";
