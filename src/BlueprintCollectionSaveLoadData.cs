@@ -108,14 +108,14 @@ public class BlueprintCollectionSaveLoadData : MonoBehaviour
             LoadBlueprintCollectionData();
         }
 
-        // Linear search for the name; stopLoop stays false only when no entry matches, and j
+        // Linear search for the name; isFound stays false only when no entry matches, and j
         // advances only on a miss.
-        bool stopLoop = false;
+        bool isFound = false;
         for (int j = 0; j < blueprintCollectionData.blueprintCollections.Count;)
         {
             if (blueprintCollectionData.blueprintCollections[j].blueprintName == "Ultimate Break Room")
             {
-                stopLoop = true;
+                isFound = true;
                 break;
             }
 
@@ -124,19 +124,19 @@ public class BlueprintCollectionSaveLoadData : MonoBehaviour
                 j++;
             }
         }
-        if (!stopLoop)
+        if (!isFound)
         {
             // Appended locked and only in memory; it reaches the file on the next
             // SaveBlueprintCollectionData call.
             blueprintCollectionData.blueprintCollections.Add(new BlueprintCollection("Ultimate Break Room"));
         }
 
-        stopLoop = false;
+        isFound = false;
         for (int j = 0; j < blueprintCollectionData.blueprintCollections.Count;)
         {
             if (blueprintCollectionData.blueprintCollections[j].blueprintName == "Computer Room")
             {
-                stopLoop = true;
+                isFound = true;
                 break;
             }
 
@@ -145,7 +145,7 @@ public class BlueprintCollectionSaveLoadData : MonoBehaviour
                 j++;
             }
         }
-        if (!stopLoop)
+        if (!isFound)
         {
             blueprintCollectionData.blueprintCollections.Add(new BlueprintCollection("Computer Room"));
         }

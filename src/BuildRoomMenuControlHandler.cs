@@ -322,8 +322,8 @@ public class BuildRoomMenuControlHandler : MonoBehaviour
 		blueprintSelectedButton.transform.parent = blueprintSlotHolder.transform;
 		blueprintSelectedButton.SetActive(false);
 		blueprintSelectedButton.SetActive(true);
-		Vector3 vector3 = blueprintPanelSlots[slotPanelIndex].GetComponent<RectTransform>().localPosition;
-		blueprintSelectedButton.GetComponent<RectTransform>().localPosition = new Vector2(vector3.x + 100f, vector3.y - 112f);
+		Vector3 slotPosition = blueprintPanelSlots[slotPanelIndex].GetComponent<RectTransform>().localPosition;
+		blueprintSelectedButton.GetComponent<RectTransform>().localPosition = new Vector2(slotPosition.x + 100f, slotPosition.y - 112f);
 	}
 	
 	//Build the room

@@ -478,13 +478,13 @@ public class DoctorTaskControlHandler : MonoBehaviour
                 // A star count outside 1 to 3 leaves the slot's star image as it was.
                 switch (doctorTasks[i].starCount) // Set star count
                 {
-                    case 1:
+                    case (int)PatientStarCount.OneStar:
                         slotGO.transform.GetChild(2).GetComponent<Image>().sprite = oneStarSprite;
                         break;
-                    case 2:
+                    case (int)PatientStarCount.TwoStar:
                         slotGO.transform.GetChild(2).GetComponent<Image>().sprite = twoStarSprite;
                         break;
-                    case 3:
+                    case (int)PatientStarCount.ThreeStar:
                         slotGO.transform.GetChild(2).GetComponent<Image>().sprite = threeStarSprite;
                         break;
                     default:
@@ -515,11 +515,11 @@ public class DoctorTaskControlHandler : MonoBehaviour
     /// </summary>
     public void AddDoctorTask()
     {
-        int range = Random.Range(0, 100);
+        int addTaskRoll = Random.Range(0, 100);
 
         // The slot-count check keeps doctorTasks no longer than the panel, because
         // UpdateDoctorTaskList indexes a slot for every task.
-        if(doctorTasks.Count < doctorTaskSlotPanel.transform.childCount && range >= 90 && taskControlHandler.GetTaskState() == TaskState.None && ConstVariable._totalFloor >= 12)
+        if(doctorTasks.Count < doctorTaskSlotPanel.transform.childCount && addTaskRoll >= 90 && taskControlHandler.GetTaskState() == TaskState.None && ConstVariable._totalFloor >= 12)
         {
             soundManager.PlayDoorKnockSFX();
             ProcessAddingDoctorTask(); // Add a new doctor task into doctorTasks list
@@ -535,11 +535,11 @@ public class DoctorTaskControlHandler : MonoBehaviour
     /// </summary>
     public void ProcessAddingDoctorTask()
     {
-        int range = Random.Range(0, 100);
+        int genderRoll = Random.Range(0, 100);
         PatientGender setPatientGender;
         string setPatientName;
         Sprite setPatientSprite;
-        if(range >= 50) // Random for male
+        if(genderRoll >= 50) // Random for male
         {
             setPatientGender = PatientGender.Male;
             setPatientName = patientMaleNames[Random.Range(0, patientMaleNames.Count)];
@@ -885,14 +885,14 @@ public class DoctorTaskControlHandler : MonoBehaviour
     /// it builds the 50 other ages and picks one. Given an age outside that range, all 51 values
     /// are candidates.
     /// </summary>
-    private int GetNewRandomAge(int newAge)
+    private int GetNewRandomAge(int currentAge)
     {
         List<int> newAgeList = new List<int>();
         for(int i = 20; i < 71; i++)
         {
-            if(i == newAge)
+            if(i == currentAge)
             {
-                continue; // skip when the age is the same as newAge
+                continue; // skip when the age is the same as currentAge
             }
             newAgeList.Add(i);
         }

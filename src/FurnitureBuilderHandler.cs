@@ -9,7 +9,7 @@ public class FurnitureBuilderHandler : MonoBehaviour
 
     private FloorDataHandler floorDataHandler;
 
-    private int deliveryManSortingLayer = 4;
+    private int deliveryManSortingOrder = 4;
 
     private void Start()
     {
@@ -90,11 +90,11 @@ public class FurnitureBuilderHandler : MonoBehaviour
         newFurniture.transform.parent = currentFloorSelectedGO.transform.GetChild(1);
 
         var deliveryMan = SpawnDeliveryMan(newFurniture);
-        deliveryMan.GetComponent<SpriteRenderer>().sortingOrder = deliveryManSortingLayer;
-        deliveryManSortingLayer++;
-        if (deliveryManSortingLayer >= 7)
+        deliveryMan.GetComponent<SpriteRenderer>().sortingOrder = deliveryManSortingOrder;
+        deliveryManSortingOrder++;
+        if (deliveryManSortingOrder >= 7)
         {
-            deliveryManSortingLayer = 4;
+            deliveryManSortingOrder = 4;
         }
     }
 

@@ -83,12 +83,12 @@ public class MasterLiftPatientSpawnerHandler : MonoBehaviour
 
     IEnumerator ClearToSolidAlpha_ParamedicStretcher()
     {
-        var alphaDelta = 0.0f;
-        var maxAlphaDelta = 1.0f;
-        while (alphaDelta < maxAlphaDelta)
+        var alpha = 0.0f;
+        var targetAlpha = 1.0f;
+        while (alpha < targetAlpha)
         {
-            alphaDelta += Time.smoothDeltaTime * 2;
-            Color newAlpha = new Color(1f, 1f, 1f, alphaDelta);
+            alpha += Time.smoothDeltaTime * 2;
+            Color newAlpha = new Color(1f, 1f, 1f, alpha);
             paramedicStretcher.GetComponent<SpriteRenderer>().color = newAlpha;
             yield return new WaitForSeconds(Time.smoothDeltaTime);
         }
@@ -99,12 +99,12 @@ public class MasterLiftPatientSpawnerHandler : MonoBehaviour
     IEnumerator SolidToClearAlpha_ParamedicStretcher()
     {
 
-        var alphaDelta = 1.0f;
-        var maxAlphaDelta = 0.0f;
-        while (alphaDelta > maxAlphaDelta)
+        var alpha = 1.0f;
+        var targetAlpha = 0.0f;
+        while (alpha > targetAlpha)
         {
-            alphaDelta -= Time.smoothDeltaTime * 2;
-            Color newAlpha = new Color(1f, 1f, 1f, alphaDelta);
+            alpha -= Time.smoothDeltaTime * 2;
+            Color newAlpha = new Color(1f, 1f, 1f, alpha);
             paramedicStretcher.GetComponent<SpriteRenderer>().color = newAlpha;
             yield return new WaitForSeconds(Time.smoothDeltaTime);
         }

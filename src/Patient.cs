@@ -176,14 +176,14 @@ public class PatientDataHolder : MonoBehaviour
 
     private void Spawn2StaffBonus()
     {
-        GameObject newMoneyGO = Instantiate(staff2Bonus);                           // Define Staff Bonus
-        newMoneyGO.transform.parent = this.gameObject.transform;                // Anchor Child to Parent
+        GameObject newStaffBonusGO = Instantiate(staff2Bonus);                           // Define Staff Bonus
+        newStaffBonusGO.transform.parent = this.gameObject.transform;                // Anchor Child to Parent
     }
 
     private void SpawnVipBonus()
     {
-        GameObject newMoneyGO = Instantiate(vipBonus);                           // Define Vip Bonus
-        newMoneyGO.transform.parent = this.gameObject.transform;                // Anchor Child to Parent
+        GameObject newVipBonusGO = Instantiate(vipBonus);                           // Define Vip Bonus
+        newVipBonusGO.transform.parent = this.gameObject.transform;                // Anchor Child to Parent
 
         GameObject vipCardGO = Instantiate(vipCard);                              // Define Vip Card
         vipCardGO.transform.parent = this.gameObject.transform;                   // Anchor Child to Parent

@@ -341,9 +341,9 @@ public class RoomDataHandler : MonoBehaviour
         topLayerElevator.SetActive(true);
     }
 
-    public void EnableOrDisableStaffInfo(bool isBool)
+    public void EnableOrDisableStaffInfo(bool isActive)
     {
-        staffInfo.SetActive(isBool);
+        staffInfo.SetActive(isActive);
     }
 
     #region Helper Function

@@ -54,9 +54,9 @@ public class RoomUpgradeHandler : MonoBehaviour
         floorDataHandler.rooms[FloorDataHandler.currentFloorSelected].GetComponent<RoomDataHandler>().EnableOrDisableStarIcon();
     }
 
-    private void UpdateRoomLevelTextAndSaveFile(int roomLevelFromSaveFile) 
+    private void UpdateRoomLevelTextAndSaveFile(int newRoomRank) 
     {
-        saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.rank = roomLevelFromSaveFile;
+        saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.rank = newRoomRank;
         saveLoadData.SaveData();
     }
 

@@ -156,16 +156,16 @@ public class SalesControlHandler : MonoBehaviour
     {
         List<ConsumerGoods> consumerGoods = consumerGoodsSaveLoadData.consumerGoodsData.consumerGoods;
         consumerGoods.Add(new ConsumerGoods());
-        ConsumerGoods soToAddValue = consumerGoods[consumerGoods.Count - 1];
-        soToAddValue.floorNumber = newFloorNumber;
-        soToAddValue.roomName = saveLoadData.playerData.floors[newFloorNumber].room.roomName;
+        ConsumerGoods newConsumerGoods = consumerGoods[consumerGoods.Count - 1];
+        newConsumerGoods.floorNumber = newFloorNumber;
+        newConsumerGoods.roomName = saveLoadData.playerData.floors[newFloorNumber].room.roomName;
 
         ConsumerRoomGoods[] goods = floorDataHandler.rooms[newFloorNumber].GetComponent<RoomDataHandler>().room.consumerRoomGoods;
         for (int i = 0; i < goods.Length; i++)
         {
             int defaultPrice = Mathf.RoundToInt((goods[i].minIncome + goods[i].maxIncome) / 2);
-            soToAddValue.price[i] = defaultPrice;
-            soToAddValue.sellingPercentage[i] = 0.5;
+            newConsumerGoods.price[i] = defaultPrice;
+            newConsumerGoods.sellingPercentage[i] = 0.5;
         }
 
         consumerGoodsSaveLoadData.SaveConsumerGoodsData();

@@ -132,23 +132,20 @@ public class TaskControlHandler : MonoBehaviour {
     #region Rewards
     public int GetMoneyReward() {
         int rewardSeed = UnityEngine.Random.Range(100, 250);
-        int reward = 0;
-
-        reward = Mathf.RoundToInt( rewardSeed * ConstVariable._totalFloor );
-        return reward;
+        return Mathf.RoundToInt( rewardSeed * ConstVariable._totalFloor );
     }
 
     public int GetGemReward(int starCount) {
-        if (starCount == 3) {
+        if (starCount == (int)PatientStarCount.ThreeStar) {
             int gemRewardChance = UnityEngine.Random.Range(0, 100);
             if (gemRewardChance >= 50) {
-                return Mathf.RoundToInt(UnityEngine.Random.Range(1, 5));
+                return UnityEngine.Random.Range(1, 5);
             }
         }
-        else if (starCount == 2) {
+        else if (starCount == (int)PatientStarCount.TwoStar) {
             int gemRewardChance = UnityEngine.Random.Range(0, 100);
             if (gemRewardChance >= 70) {
-                return Mathf.RoundToInt(UnityEngine.Random.Range(1, 5));
+                return UnityEngine.Random.Range(1, 5);
             }
         }
 

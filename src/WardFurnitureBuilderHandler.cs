@@ -6,7 +6,7 @@ public class WardFurnitureBuilderHandler : MonoBehaviour
 	[SerializeField] private GameObject TBDDeliveryManHolder;
 
 	//init value 4: base value provided when loadup from wardSaveLoadData
-	private int deliveryManSortingLayer = 4;
+	private int deliveryManSortingOrder = 4;
 
 	#region --Instantiate Furniture--
 	//Called at Ward Game Mangaer Start
@@ -44,15 +44,15 @@ public class WardFurnitureBuilderHandler : MonoBehaviour
 
 	private static void InstantiateGameobjectIntoGameScene(int newName, Vector2 newPosition, Sprite newSprite, GameObject currentFloorSelectedGO)
 	{
-		GameObject babyBed = new GameObject(newName.ToString());
-		babyBed.AddComponent<SpriteRenderer>();
-		babyBed.GetComponent<SpriteRenderer>().sprite = newSprite;
-		babyBed.GetComponent<SpriteRenderer>().sortingLayerName = "Furniture";
+		GameObject newFurniture = new GameObject(newName.ToString());
+		newFurniture.AddComponent<SpriteRenderer>();
+		newFurniture.GetComponent<SpriteRenderer>().sprite = newSprite;
+		newFurniture.GetComponent<SpriteRenderer>().sortingLayerName = "Furniture";
 
 		float furnitureHeightOffset = newPosition.y + (ConstVariable._newFloorYOffset * int.Parse(currentFloorSelectedGO.name));
 
-		babyBed.transform.position = new Vector2(newPosition.x - 4.71f, furnitureHeightOffset);
-		babyBed.transform.parent = currentFloorSelectedGO.transform.GetChild(1);
+		newFurniture.transform.position = new Vector2(newPosition.x - 4.71f, furnitureHeightOffset);
+		newFurniture.transform.parent = currentFloorSelectedGO.transform.GetChild(1);
 	}
 	#endregion
 
@@ -82,11 +82,11 @@ public class WardFurnitureBuilderHandler : MonoBehaviour
 
 		// Spawn delivery man and assign script variables
 		GameObject deliveryMan = SpawnDeliveryMan(newFurniture);
-		deliveryMan.GetComponent<SpriteRenderer>().sortingOrder = deliveryManSortingLayer;
-		deliveryManSortingLayer++;
-		if (deliveryManSortingLayer >= 7)
+		deliveryMan.GetComponent<SpriteRenderer>().sortingOrder = deliveryManSortingOrder;
+		deliveryManSortingOrder++;
+		if (deliveryManSortingOrder >= 7)
 		{
-			deliveryManSortingLayer = 4;
+			deliveryManSortingOrder = 4;
 		}
 	}
 

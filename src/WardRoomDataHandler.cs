@@ -282,9 +282,9 @@ public class WardRoomDataHandler : MonoBehaviour
     /// <summary>
     /// To enable or disable the StaffInformation GameObject
     /// </summary>
-    /// <param name="isBool"></param>
-    public void EnableOrDisableStaffInfo(bool isBool)
+    /// <param name="isActive"></param>
+    public void EnableOrDisableStaffInfo(bool isActive)
     {
-        staffInfo.SetActive(isBool);
+        staffInfo.SetActive(isActive);
     }
 }

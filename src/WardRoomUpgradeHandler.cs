@@ -64,10 +64,10 @@ public class WardRoomUpgradeHandler : MonoBehaviour
     /// <summary>
     /// To write the new Rank number of the room into the SaveFile
     /// </summary>
-    /// <param name="roomLevelFromSaveFile"></param>
-    private void UpdateRoomLevelTextAndSaveFile(int roomLevelFromSaveFile)
+    /// <param name="newRoomRank"></param>
+    private void UpdateRoomLevelTextAndSaveFile(int newRoomRank)
     {
-        wardSaveLoadData.wardData.wards[FloorDataHandler.currentFloorSelected].rank = roomLevelFromSaveFile;
+        wardSaveLoadData.wardData.wards[FloorDataHandler.currentFloorSelected].rank = newRoomRank;
         wardSaveLoadData.SaveWardData();
     }
     /// <summary>
