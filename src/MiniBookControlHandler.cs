@@ -190,9 +190,9 @@ public class MiniBookControlHandler : MonoBehaviour
         {
             // Child 6 is the like button area; its Image carries the pressed or unpressed sprite,
             // while its first child carries the Button.
-            Transform r = bookSlotPanel.transform.GetChild(i).transform.GetChild(6);
-            GameObject g = r.transform.GetChild(0).gameObject;
-            likeButtonSlots.Add(g);
+            Transform likeButtonArea = bookSlotPanel.transform.GetChild(i).transform.GetChild(6);
+            GameObject likeButton = likeButtonArea.transform.GetChild(0).gameObject;
+            likeButtonSlots.Add(likeButton);
             // Copies the loop counter so that each lambda captures its own value. Capturing i
             // directly would hand every listener the shared variable, which holds the child count
             // after the loop ends.
@@ -257,9 +257,9 @@ public class MiniBookControlHandler : MonoBehaviour
     {
         for (int i = 0; i < bookSlotPanel.transform.childCount; i++)
         {
-            Transform r = bookSlotPanel.transform.GetChild(i).transform.GetChild(5);
-            GameObject g = r.transform.GetChild(0).gameObject;
-            retweetButtonSlots.Add(g);
+            Transform retweetButtonArea = bookSlotPanel.transform.GetChild(i).transform.GetChild(5);
+            GameObject retweetButton = retweetButtonArea.transform.GetChild(0).gameObject;
+            retweetButtonSlots.Add(retweetButton);
             int tempi = i;
             retweetButtonSlots[i].GetComponent<Button>().onClick.AddListener(() => RetweetTaskOnClick(tempi));
             retweetButtonSlots[i].name = i.ToString();
@@ -312,9 +312,7 @@ public class MiniBookControlHandler : MonoBehaviour
     {
         int r = Random.Range(0, soCacheLoader.patientSOCache.Length);
 
-        Sprite patientSprite = soCacheLoader.patientSOCache[r].sprite;
-
-        return patientSprite;
+        return soCacheLoader.patientSOCache[r].sprite;
 
     }
     /// <summary>

@@ -708,9 +708,9 @@ public class StaffDataHandler : MonoBehaviour
 
         staffSaveLoadData.SaveEmployeeData();
 
-        int furfureToAdd = Mathf.RoundToInt(1 * perksControlHandler.GetStaffI());
+        int staffTicketToAdd = Mathf.RoundToInt(1 * perksControlHandler.GetStaffI());
 
-        floorDataHandler.saveLoadData.playerData.staffTicket += furfureToAdd;
+        floorDataHandler.saveLoadData.playerData.staffTicket += staffTicketToAdd;
 
         floorDataHandler.saveLoadData.SaveData();
 
@@ -718,7 +718,7 @@ public class StaffDataHandler : MonoBehaviour
 
         staffPanelHandler.UpdateStaffSlot();
 
-        PopupStaffTicketRewardCanvas(furfureToAdd);
+        PopupStaffTicketRewardCanvas(staffTicketToAdd);
     }
 
     public void CancelTerminateStaffButton()
@@ -841,21 +841,21 @@ public class StaffDataHandler : MonoBehaviour
     public void ResetStaffFloorMaintainedData(int staffIndex, int roomRank)
     {
         List<Floor> floorData = saveLoadData.playerData.floors;
-        List<int> getFloorDataToAccess = staffSaveLoadData.staffData.staff[staffIndex].floorMaintained;
+        List<int> floorMaintained = staffSaveLoadData.staffData.staff[staffIndex].floorMaintained;
 
-        for (int i = 0; i < getFloorDataToAccess.Count; i++)
+        for (int i = 0; i < floorMaintained.Count; i++)
         {
-            if (getFloorDataToAccess[i] != 999)
+            if (floorMaintained[i] != 999)
             {
-                floorData[getFloorDataToAccess[i]].room.staffID_MaintenanceRoom = 0;
+                floorData[floorMaintained[i]].room.staffID_MaintenanceRoom = 0;
             }
         }
 
-        getFloorDataToAccess.Clear();
+        floorMaintained.Clear();
 
         for (int i = 0; i < roomRank; i++)
         {
-            getFloorDataToAccess.Add(999);
+            floorMaintained.Add(999);
         }
 
         staffSaveLoadData.SaveEmployeeData();

@@ -172,9 +172,9 @@ public class StaffDisplayControlHandler : MonoBehaviour
                     currentStaff.roomName == "Library" ||
                     currentStaff.roomName == "Computer Room")
                 {
-                    int caseAmount = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomStats.caseRequired;
-                    int caseValueSaved = Mathf.Abs(currentStaff.caseAmount - caseAmount);
-                    staffCase.text = "Progress: " + caseValueSaved + "/" + caseAmount;
+                    int caseRequired = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomStats.caseRequired;
+                    int caseProgress = Mathf.Abs(currentStaff.caseAmount - caseRequired);
+                    staffCase.text = "Progress: " + caseProgress + "/" + caseRequired;
                 }
                 else if (currentStaff.roomName == "Meeting Room")
                 {
@@ -233,9 +233,9 @@ public class StaffDisplayControlHandler : MonoBehaviour
 
     private void UpdateStaffUIDefaultValue(Image staffIcon, JobTitle newJobTitle)
     {
-        RectTransform controlHolderImageRect = staffIcon.GetComponent<RectTransform>();
-        controlHolderImageRect.localPosition = new Vector2(0f, -2f);
-        controlHolderImageRect.sizeDelta = new Vector2(34f, 34f);
+        RectTransform staffIconRect = staffIcon.GetComponent<RectTransform>();
+        staffIconRect.localPosition = new Vector2(0f, -2f);
+        staffIconRect.sizeDelta = new Vector2(34f, 34f);
         staffIcon.GetComponent<Image>().color = new Color(0.75f, 0.75f, 0.75f);
         switch (newJobTitle)
         {

@@ -125,32 +125,32 @@ public class StaffInformationHandler : MonoBehaviour
         }
     }
 
-    void SetPassiveText(TextMeshProUGUI newText, StaffPassive staffPassives)
+    void SetPassiveText(TextMeshProUGUI newText, StaffPassive staffPassive)
     {
-        if (staffPassives.staffStatsPercentage.knowledge != 0)
+        if (staffPassive.staffStatsPercentage.knowledge != 0)
         {
-            newText.text = "Knowledge + " + staffPassives.staffStatsPercentage.knowledge + "%";
+            newText.text = "Knowledge + " + staffPassive.staffStatsPercentage.knowledge + "%";
         }
-        else if (staffPassives.staffStatsPercentage.fame != 0)
+        else if (staffPassive.staffStatsPercentage.fame != 0)
         {
-            newText.text = "Fame + " + staffPassives.staffStatsPercentage.fame + "%";
+            newText.text = "Fame + " + staffPassive.staffStatsPercentage.fame + "%";
         }
-        else if (staffPassives.staffStatsPercentage.maxStamina != 0)
+        else if (staffPassive.staffStatsPercentage.maxStamina != 0)
         {
-            newText.text = "Max stamina + " + staffPassives.staffStatsPercentage.maxStamina + "%";
+            newText.text = "Max stamina + " + staffPassive.staffStatsPercentage.maxStamina + "%";
         }
 
-        if (staffPassives.staffStatsRawAmount.knowledge != 0)
+        if (staffPassive.staffStatsRawAmount.knowledge != 0)
         {
-            newText.text = "Knowledge + " + staffPassives.staffStatsRawAmount.knowledge;
+            newText.text = "Knowledge + " + staffPassive.staffStatsRawAmount.knowledge;
         }
-        else if (staffPassives.staffStatsRawAmount.fame != 0)
+        else if (staffPassive.staffStatsRawAmount.fame != 0)
         {
-            newText.text = "Fame + " + staffPassives.staffStatsRawAmount.fame;
+            newText.text = "Fame + " + staffPassive.staffStatsRawAmount.fame;
         }
-        else if (staffPassives.staffStatsRawAmount.maxStamina != 0)
+        else if (staffPassive.staffStatsRawAmount.maxStamina != 0)
         {
-            newText.text = "Max stamina + " + staffPassives.staffStatsRawAmount.maxStamina;
+            newText.text = "Max stamina + " + staffPassive.staffStatsRawAmount.maxStamina;
         }
     }
 
@@ -253,34 +253,34 @@ public class StaffInformationHandler : MonoBehaviour
 
         for (int i = 0; i < staffData.staffPassives.Count; i++)
         {
-            StaffPassive staffPassives = staffData.staffPassives[i];
+            StaffPassive staffPassive = staffData.staffPassives[i];
 
             if (staffData.staffPassives[i].isEquipped)
             {
-                if (staffPassives.staffStatsPercentage.knowledge != 0)
+                if (staffPassive.staffStatsPercentage.knowledge != 0)
                 {
-                    knowledgePercentage += staffPassives.staffStatsPercentage.knowledge;
+                    knowledgePercentage += staffPassive.staffStatsPercentage.knowledge;
                 }
-                else if (staffPassives.staffStatsPercentage.fame != 0)
+                else if (staffPassive.staffStatsPercentage.fame != 0)
                 {
-                    famePercentage += staffPassives.staffStatsPercentage.fame;
+                    famePercentage += staffPassive.staffStatsPercentage.fame;
                 }
-                else if (staffPassives.staffStatsPercentage.maxStamina != 0)
+                else if (staffPassive.staffStatsPercentage.maxStamina != 0)
                 {
-                    maxStaminaPercentage += staffPassives.staffStatsPercentage.maxStamina;
+                    maxStaminaPercentage += staffPassive.staffStatsPercentage.maxStamina;
                 }
 
-                if (staffPassives.staffStatsRawAmount.knowledge != 0)
+                if (staffPassive.staffStatsRawAmount.knowledge != 0)
                 {
-                    knowledgeRaw += staffPassives.staffStatsRawAmount.knowledge;
+                    knowledgeRaw += staffPassive.staffStatsRawAmount.knowledge;
                 }
-                else if (staffPassives.staffStatsRawAmount.fame != 0)
+                else if (staffPassive.staffStatsRawAmount.fame != 0)
                 {
-                    fameRaw += staffPassives.staffStatsRawAmount.fame;
+                    fameRaw += staffPassive.staffStatsRawAmount.fame;
                 }
-                else if (staffPassives.staffStatsRawAmount.maxStamina != 0)
+                else if (staffPassive.staffStatsRawAmount.maxStamina != 0)
                 {
-                    maxStaminaRaw += staffPassives.staffStatsRawAmount.maxStamina;
+                    maxStaminaRaw += staffPassive.staffStatsRawAmount.maxStamina;
                 }
             }
         }

@@ -311,20 +311,20 @@ public class StaffMaintenanceRoomHandler : MonoBehaviour
 
     private void ResetStaffPotraitRoomSlot(int floorIndex)
     {
-        Transform staffImage = roomSlotPanel.transform.GetChild(floorIndex);
+        Transform roomSlot = roomSlotPanel.transform.GetChild(floorIndex);
 
-        staffImage.transform.GetChild(1).transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color = new
+        roomSlot.transform.GetChild(1).transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color = new
         Color(1f, 1f, 1f, 0f);
     }
 
     private void EnableStaffPotraitRoomSlot(int floorIndex)
     {
-        Transform staffImage = roomSlotPanel.transform.GetChild(floorIndex);
+        Transform roomSlot = roomSlotPanel.transform.GetChild(floorIndex);
 
-        staffImage.transform.GetChild(1).transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color = new
+        roomSlot.transform.GetChild(1).transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color = new
         Color(1f, 1f, 1f, 1f);
 
-        staffImage.transform.GetChild(1).transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite =
+        roomSlot.transform.GetChild(1).transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite =
             GetMiscStaffSprite(floorIndex);
     }
 

@@ -67,8 +67,8 @@ public class StaffSaveLoadData : MonoBehaviour
             if (File.Exists(newPath))
             {
                 string json = File.ReadAllText(newPath);
-                StaffJsonWrapper staffData = JsonUtility.FromJson<StaffJsonWrapper>(json);
-                this.staffData = staffData.staffData;
+                StaffJsonWrapper wrapper = JsonUtility.FromJson<StaffJsonWrapper>(json);
+                this.staffData = wrapper.staffData;
             }
         }
         catch (Exception e)
