@@ -536,7 +536,7 @@ public class FloorDataHandler : MonoBehaviour
 
         float fameDecrementFloorIndex = floors.Count / 10 * 0.2f;
         int additionalFame = 0;
-        float totalAdditionalCobrias = 0f;
+        float totalAdditionalIncome = 0f;
         float totalFameDecrement = 0f;
 
         for (int i = 0; i < floors.Count; i++)
@@ -554,8 +554,8 @@ public class FloorDataHandler : MonoBehaviour
                     additionalFame = additionalFame + (Mathf.RoundToInt(GetStaffFameValue(roomStaffIDs[0]) * (floors[i].room.rank * 0.2f)));
                     additionalFame = additionalFame + (Mathf.RoundToInt(GetStaffFameValue(roomStaffIDs[1]) * (floors[i].room.rank * 0.2f)));
 
-                    totalAdditionalCobrias = totalAdditionalCobrias + (GetStaffIncomeStats(roomStaffIDs[0]) * (floors[i].room.rank * 0.2f));
-                    totalAdditionalCobrias = totalAdditionalCobrias + (GetStaffIncomeStats(roomStaffIDs[1]) * (floors[i].room.rank * 0.2f));
+                    totalAdditionalIncome = totalAdditionalIncome + (GetStaffIncomeStats(roomStaffIDs[0]) * (floors[i].room.rank * 0.2f));
+                    totalAdditionalIncome = totalAdditionalIncome + (GetStaffIncomeStats(roomStaffIDs[1]) * (floors[i].room.rank * 0.2f));
                 }
                 else if (floors[i].room.staffID[0] != 0)
                 {
@@ -565,7 +565,7 @@ public class FloorDataHandler : MonoBehaviour
 
                     additionalFame = additionalFame + (Mathf.RoundToInt(GetStaffFameValue(roomStaffIDs[0]) * (floors[i].room.rank * 0.2f)));
 
-                    totalAdditionalCobrias = totalAdditionalCobrias + (GetStaffIncomeStats(roomStaffIDs[0]) * (floors[i].room.rank * 0.2f));
+                    totalAdditionalIncome = totalAdditionalIncome + (GetStaffIncomeStats(roomStaffIDs[0]) * (floors[i].room.rank * 0.2f));
                 }
                 else if (floors[i].room.staffID[1] != 0)
                 {
@@ -575,7 +575,7 @@ public class FloorDataHandler : MonoBehaviour
 
                     additionalFame = additionalFame + (Mathf.RoundToInt(GetStaffFameValue(roomStaffIDs[1]) * (floors[i].room.rank * 0.2f)));
 
-                    totalAdditionalCobrias = totalAdditionalCobrias + (GetStaffIncomeStats(roomStaffIDs[1]) * (floors[i].room.rank * 0.2f));
+                    totalAdditionalIncome = totalAdditionalIncome + (GetStaffIncomeStats(roomStaffIDs[1]) * (floors[i].room.rank * 0.2f));
                 }
             }
         }
@@ -606,7 +606,7 @@ public class FloorDataHandler : MonoBehaviour
         }
 
         saveLoadData.playerData.miniHospitalFame += additionalFame;
-        saveLoadData.playerData.miniHospitalIncome = Mathf.RoundToInt(totalAdditionalCobrias);
+        saveLoadData.playerData.miniHospitalIncome = Mathf.RoundToInt(totalAdditionalIncome);
 
         fameText.text = saveLoadData.playerData.miniHospitalFame.ToString();
 

@@ -196,7 +196,7 @@ public class RoomStatusControlHandler : MonoBehaviour
 
         if (FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital)
         {
-            Room floorNewRoomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor new room name
+            Room floorRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor room
 
             if (roomStats.minIncome != 0 && roomStats.maxIncome != 0)
             {
@@ -204,17 +204,17 @@ public class RoomStatusControlHandler : MonoBehaviour
             }
             else
             {
-                if (floorNewRoomName.roomName == "Meeting Room")
+                if (floorRoom.roomName == "Meeting Room")
                 {
                     roomIncomeText.text = "Fame Enhancer";
                 }
-                else if (floorNewRoomName.roomName == "Break Room" || floorNewRoomName.roomName == "Nurse Station" || floorNewRoomName.roomName == "Doctors Lounge"
-                    || floorNewRoomName.roomName == "Ultimate Break Room")
+                else if (floorRoom.roomName == "Break Room" || floorRoom.roomName == "Nurse Station" || floorRoom.roomName == "Doctors Lounge"
+                    || floorRoom.roomName == "Ultimate Break Room")
                 {
                     roomIncomeText.text = "+1 stamina /" + roomStats.plusStaminaCounter + "s";
                 }
-                else if (floorNewRoomName.roomName == "Janitors Room" || floorNewRoomName.roomName == "Accounting Room" || floorNewRoomName.roomName == "Security Room"
-                    || floorNewRoomName.roomName == "Laundry Room")
+                else if (floorRoom.roomName == "Janitors Room" || floorRoom.roomName == "Accounting Room" || floorRoom.roomName == "Security Room"
+                    || floorRoom.roomName == "Laundry Room")
                 {
                     if (roomRank == 1)
                     {
@@ -225,8 +225,8 @@ public class RoomStatusControlHandler : MonoBehaviour
                         roomIncomeText.text = "Maintain " + roomRank + " rooms";
                     }
                 }
-                else if (floorNewRoomName.roomName == "Teaching Room" || floorNewRoomName.roomName == "Teaching Room 2" || floorNewRoomName.roomName == "Library"
-                    || floorNewRoomName.roomName == "Computer Room")
+                else if (floorRoom.roomName == "Teaching Room" || floorRoom.roomName == "Teaching Room 2" || floorRoom.roomName == "Library"
+                    || floorRoom.roomName == "Computer Room")
                 {
                     roomIncomeText.text = roomStats.caseRequired.ToString() + " books required";
                 }
@@ -261,46 +261,46 @@ public class RoomStatusControlHandler : MonoBehaviour
 
                 if (FloorDataHandler.currentHospitalTypeSelected == HospitalType.MiniHospital)
                 {
-                    Room newRoomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor new room name
+                    Room floorRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor room
 
                     if (newRoomStat.minIncome != 0 && newRoomStat.maxIncome != 0)
                     {
-                        string roomTypeChecker = string.Empty;
+                        string formattedIncome = string.Empty;
 
-                        if (newRoomName.roomType == RoomType.MedicalFacility)
+                        if (floorRoom.roomType == RoomType.MedicalFacility)
                         {
-                            var firstHalfOfConsumerIncome = Mathf.RoundToInt((newRoomStat.minIncome + newRoomStat.maxIncome) / 2);
+                            var averageIncome = Mathf.RoundToInt((newRoomStat.minIncome + newRoomStat.maxIncome) / 2);
 
-                            roomTypeChecker = FormatNumber(firstHalfOfConsumerIncome);
+                            formattedIncome = FormatNumber(averageIncome);
                         }
-                        else if (newRoomName.roomType == RoomType.ConsumerRoom)
+                        else if (floorRoom.roomType == RoomType.ConsumerRoom)
                         {
-                            var firstHalfOfConsumerIncome = Mathf.RoundToInt((newRoomStat.minIncome + newRoomStat.maxIncome) / 2);
+                            var averageIncome = Mathf.RoundToInt((newRoomStat.minIncome + newRoomStat.maxIncome) / 2);
 
-                            roomTypeChecker = FormatNumber(firstHalfOfConsumerIncome);
+                            formattedIncome = FormatNumber(averageIncome);
                         }
 
-                        roomIncomeText.text = "Income $" + roomTypeChecker + "/p";
+                        roomIncomeText.text = "Income $" + formattedIncome + "/p";
                     }
                     else
                     {
-                        if (newRoomName.roomName == "Meeting Room")
+                        if (floorRoom.roomName == "Meeting Room")
                         {
                             roomIncomeText.text = "Fame Enhancer";
                         }
-                        else if (newRoomName.roomName == "Break Room" || newRoomName.roomName == "Nurse Station" || newRoomName.roomName == "Doctors Lounge"
-                    || newRoomName.roomName == "Ultimate Break Room")
+                        else if (floorRoom.roomName == "Break Room" || floorRoom.roomName == "Nurse Station" || floorRoom.roomName == "Doctors Lounge"
+                    || floorRoom.roomName == "Ultimate Break Room")
                         {
                             roomIncomeText.text = "+1 stamina /" + newRoomStat.plusStaminaCounter + "s";
                         }
-                        else if (newRoomName.roomName == "Janitors Room" || newRoomName.roomName == "Accounting Room" || newRoomName.roomName == "Security Room"
-                            || newRoomName.roomName == "Laundry Room")
+                        else if (floorRoom.roomName == "Janitors Room" || floorRoom.roomName == "Accounting Room" || floorRoom.roomName == "Security Room"
+                            || floorRoom.roomName == "Laundry Room")
                         {
                             int nextRoomRank = roomRank + 1;
                             roomIncomeText.text = "Maintain " + nextRoomRank + " rooms";
                         }
-                        else if (newRoomName.roomName == "Teaching Room" || newRoomName.roomName == "Teaching Room 2" || newRoomName.roomName == "Library"
-                    || newRoomName.roomName == "Computer Room")
+                        else if (floorRoom.roomName == "Teaching Room" || floorRoom.roomName == "Teaching Room 2" || floorRoom.roomName == "Library"
+                    || floorRoom.roomName == "Computer Room")
                         {
                             roomIncomeText.text = newRoomStat.caseRequired.ToString() + " books required";
                         }
@@ -343,7 +343,7 @@ public class RoomStatusControlHandler : MonoBehaviour
     {
         soundManager.PlaySelectMenuSFX();//Play sfx
 
-        Room floorRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor new room name
+        Room floorRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor room
         int currentRoomRank = floorRoom.rank;
         int upgradeMoneyRequired = Mathf.RoundToInt(variables.CheckFloorPrice(FloorDataHandler.currentFloorSelected) * currentRoomRank / 2);
         int upgradeBlueprintRequired = currentRoomRank;
@@ -392,8 +392,7 @@ public class RoomStatusControlHandler : MonoBehaviour
     {
         soundManager.PlayUpgradeRoomSFX();
 
-        string thisCurrentRoomName = string.Empty;
-        thisCurrentRoomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomName;//Get this room name
+        string thisCurrentRoomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.roomName;//Get this room name
 
         if (thisCurrentRoomName == "EmptyFloor" || thisCurrentRoomName == "Construction")
         {
@@ -425,8 +424,7 @@ public class RoomStatusControlHandler : MonoBehaviour
 
     private void UpgradeRoom(string roomName)//Upgrade room by 1
     {
-        int floorRoomRank = 0;
-        floorRoomRank = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.rank;//Get floor room rank
+        int floorRoomRank = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.rank;//Get floor room rank
         int upgradeMoneyRequired = Mathf.RoundToInt(variables.CheckFloorPrice(FloorDataHandler.currentFloorSelected) * floorRoomRank / 2);
         int upgradeBlueprintRequired = floorRoomRank;
 
@@ -520,7 +518,7 @@ public class RoomStatusControlHandler : MonoBehaviour
         DisableRoomStatusUI();
 
         List<Staff> selectedStaff = staffSaveLoadData.staffData.staff;
-        Room floorNewRoomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor new room name
+        Room floorRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor room
         int selectedFloorNumber = FloorDataHandler.currentFloorSelected;
         int staffRegister = 0;
         int assistantRegister = 0;
@@ -528,12 +526,12 @@ public class RoomStatusControlHandler : MonoBehaviour
 
         ResetRoomInfoUIValue();
 
-        if (floorNewRoomName.roomStats.minIncome != 0 && floorNewRoomName.roomStats.maxIncome != 0)
+        if (floorRoom.roomStats.minIncome != 0 && floorRoom.roomStats.maxIncome != 0)
         {
-            roomIncomeTextName_roomInfo.text = floorNewRoomName.roomName;
-            var firstHalfOfRoomIncome = (floorNewRoomName.roomStats.minIncome + floorNewRoomName.roomStats.maxIncome) / 2;
-            roomIncomeText_roomInfo.text = firstHalfOfRoomIncome.ToString();
-            averageIncomeRegister += firstHalfOfRoomIncome;
+            roomIncomeTextName_roomInfo.text = floorRoom.roomName;
+            var averageRoomIncome = (floorRoom.roomStats.minIncome + floorRoom.roomStats.maxIncome) / 2;
+            roomIncomeText_roomInfo.text = averageRoomIncome.ToString();
+            averageIncomeRegister += averageRoomIncome;
         }
 
         for (int i = 0; i < selectedStaff.Count; i++)//Loop staff counter
@@ -560,9 +558,9 @@ public class RoomStatusControlHandler : MonoBehaviour
                 if (staffRegister == 1)//Slot 2
                 {
                     staff1IncomeTextName_roomInfo.text = selectedStaff[i].staffName;
-                    var firstHalfOfIncome = selectedStaff[i].staffStats.knowledge;
-                    staff1IncomeText_roomInfo.text = firstHalfOfIncome.ToString();
-                    averageIncomeRegister += firstHalfOfIncome;
+                    var staffIncome = selectedStaff[i].staffStats.knowledge;
+                    staff1IncomeText_roomInfo.text = staffIncome.ToString();
+                    averageIncomeRegister += staffIncome;
 
                     if (selectedFloorNumber != 0)
                     {
@@ -576,9 +574,9 @@ public class RoomStatusControlHandler : MonoBehaviour
                 if (staffRegister == 0)//Slot 1
                 {
                     staff0IncomeTextName_roomInfo.text = selectedStaff[i].staffName;
-                    var firstHalfOfIncome = selectedStaff[i].staffStats.knowledge;
-                    staff0IncomeText_roomInfo.text = firstHalfOfIncome.ToString();
-                    averageIncomeRegister += firstHalfOfIncome;
+                    var staffIncome = selectedStaff[i].staffStats.knowledge;
+                    staff0IncomeText_roomInfo.text = staffIncome.ToString();
+                    averageIncomeRegister += staffIncome;
 
                     if (selectedFloorNumber != 0)
                     {
@@ -606,8 +604,8 @@ public class RoomStatusControlHandler : MonoBehaviour
 
         averageRoomIncome_roomInfo.text = (FormatNumber(averageIncomeRegister)).ToString();
 
-        roomFameNameText_roomInfo.text = floorNewRoomName.roomName;
-        roomFameText_roomInfo.text = floorNewRoomName.roomStats.fame.ToString();
+        roomFameNameText_roomInfo.text = floorRoom.roomName;
+        roomFameText_roomInfo.text = floorRoom.roomStats.fame.ToString();
         miniHospitalFameText_roomInfo.text = saveLoadData.playerData.miniHospitalFame.ToString();
         enhancementFameText_roomInfo.text = (masterPatientSpawnerHandler.CalculateEnhancementRoomFame(selectedFloorNumber).ToString());
         totalFameText_roomInfo.text = (masterPatientSpawnerHandler.CalculateTotalVIPSpawnPercentage(selectedFloorNumber).ToString());
@@ -620,16 +618,16 @@ public class RoomStatusControlHandler : MonoBehaviour
             roomInfoScrollRect.vertical = false;
         }
 
-        if (floorNewRoomName.roomType == RoomType.UtilityRoom)
+        if (floorRoom.roomType == RoomType.UtilityRoom)
         {
             fameCanvas.SetActive(false);
             incomeCanvas.SetActive(false);
             descriptionCanvas.SetActive(true);
             roomInfoScrollRect.vertical = false;
 
-            if (floorNewRoomName.roomType == RoomType.UtilityRoom)
+            if (floorRoom.roomType == RoomType.UtilityRoom)
             {
-                var roomDescSO = Resources.Load<RoomSO>(ConstVariable._scriptableObjectPathForRoom + "/" + floorNewRoomName.roomName);
+                var roomDescSO = Resources.Load<RoomSO>(ConstVariable._scriptableObjectPathForRoom + "/" + floorRoom.roomName);
                 var findAndReplace = roomDescSO.description;
                 findAndReplace = findAndReplace.Replace("7FFF00FF", "006400");
                 descriptionText_roomInfo.text = findAndReplace;
@@ -675,11 +673,11 @@ public class RoomStatusControlHandler : MonoBehaviour
     private int GetMaintenanceStaffIncome()
     {
         List<Staff> selectedStaff = staffSaveLoadData.staffData.staff;
-        Room floorNewRoomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor new room name
+        Room floorRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor room
 
         for (int i = 0; i < selectedStaff.Count; i++)
         {
-            if (selectedStaff[i].staffID == floorNewRoomName.staffID_MaintenanceRoom)
+            if (selectedStaff[i].staffID == floorRoom.staffID_MaintenanceRoom)
             {
                 return selectedStaff[i].staffStats.knowledge;
             }
@@ -700,8 +698,8 @@ public class RoomStatusControlHandler : MonoBehaviour
 
     private void CheckIfAllowedToRefillStamina(int staffSlotIndex)
     {
-        Room floorNewRoomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor new room name
-        int selectedStaffID = floorNewRoomName.staffID[staffSlotIndex];
+        Room floorRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor room
+        int selectedStaffID = floorRoom.staffID[staffSlotIndex];
         List<Staff> selectedStaff = staffSaveLoadData.staffData.staff;
         bool staffFullStamina = false;
 
@@ -749,21 +747,21 @@ public class RoomStatusControlHandler : MonoBehaviour
 
     private void RefillStaffStamina(int staffSlotIndex)
     {
-        Room floorNewRoomName = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor new room name
-        int selectedStaffIndex = floorNewRoomName.staffID[staffSlotIndex];
+        Room floorRoom = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;//Get floor room
+        int selectedStaffID = floorRoom.staffID[staffSlotIndex];
         List<Staff> selectedStaff = staffSaveLoadData.staffData.staff;
 
         for (int i = 0; i < selectedStaff.Count; i++)
         {
-            if (selectedStaff[i].staffID == selectedStaffIndex)
+            if (selectedStaff[i].staffID == selectedStaffID)
             {
                 selectedStaff[i].stamina = selectedStaff[i].staffStats.maxStamina;
                 staffSaveLoadData.SaveEmployeeData();
                 staffDisplayControlHandler.UpdateRoomStatusStaffUI(false);//Update room status UI after stamina is refilled
                 currencyManager.DeductGem(10);
 
-                if (floorNewRoomName.roomName == "Break Room" || floorNewRoomName.roomName == "Nurse Station" || floorNewRoomName.roomName == "Doctors Lounge"
-                    || floorNewRoomName.roomName == "Ultimate Break Room")
+                if (floorRoom.roomName == "Break Room" || floorRoom.roomName == "Nurse Station" || floorRoom.roomName == "Doctors Lounge"
+                    || floorRoom.roomName == "Ultimate Break Room")
                 {
                     floorDataHandler.rooms[FloorDataHandler.currentFloorSelected].GetComponent<RoomStaminaCounterHandler>().AddStaffStaminaInARestingRoom();//Increase stamina upon purchased 
                 }

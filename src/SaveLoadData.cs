@@ -82,12 +82,12 @@ public class SaveLoadData : MonoBehaviour
     {  
         Floor playerInitialFloorOne = new Floor(Floor.level ,new Room("EmptyFloor", RoomType.None, false)); //Represents the the first room
         Floor playerInitialFloorTwo = new Floor(Floor.level ,new Room("EmptyFloor", RoomType.None, false));
-        Floor playerInitialFloorFive = new Floor(Floor.level, new Room("Construction", RoomType.None, false));
+        Floor playerInitialConstructionFloor = new Floor(Floor.level, new Room("Construction", RoomType.None, false));
 
         playerData.floors.Add(playerInitialFloorOne);
         playerData.floors.Add(playerInitialFloorTwo);
         //Create a floor that represent construction floor
-        playerData.floors.Add(playerInitialFloorFive);
+        playerData.floors.Add(playerInitialConstructionFloor);
 
         playerData.floorPrice = 10000;
         playerData.money = 0;
@@ -142,10 +142,8 @@ public class SaveLoadData : MonoBehaviour
     {
         //condense player data into a Json string
         //second parameter of toJson method indicates use pretty print or not
-        string jsonPlayerData = "";
-
         PlayerJsonWrapper wrapper = new PlayerJsonWrapper() { playerData = playerData };
-        jsonPlayerData = JsonUtility.ToJson(wrapper, true);
+        string jsonPlayerData = JsonUtility.ToJson(wrapper, true);
 
         File.WriteAllText(newPath, jsonPlayerData); //write that Json string to a file
         //UPDATE TOTALFLOOR WHEN SAVE IS BEING EXECUTED.

@@ -75,8 +75,7 @@ public class StaffPassiveController : MonoBehaviour
 
     StaffPassive GenerateRandomRoomTypePercentage()
     {
-        StaffPassive newStaffPassive = new StaffPassive();
-        return newStaffPassive;
+        return new StaffPassive();
     }
 
     public void CheckForUnequipPassive()

@@ -88,8 +88,7 @@ public class TimeManager : MonoBehaviour
 
             unixTime = Mathf.RoundToInt(ConvertSecondsToMinutes(unixTime));
 
-            int timePast = 0;
-            timePast = unixTime - saveLoadData.playerData.unixTime;
+            int timePast = unixTime - saveLoadData.playerData.unixTime;
 
             if(timePast > 2)
             {
@@ -214,7 +213,7 @@ public class TimeManager : MonoBehaviour
             {
                 if(staminaToMinus > maxTimeDifference)
                 {
-                    staff[i].stamina -= Mathf.RoundToInt(80);
+                    staff[i].stamina -= 80;
                 }
                 else
                 {
