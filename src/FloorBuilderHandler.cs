@@ -60,12 +60,12 @@ public class FloorBuilderHandler : MonoBehaviour
 
     public void CreateNewConstructionFloorAndAssignToRoomsList()
     {
-        GameObject rooms = InstantiateAndAssignNewFloorToParent();
-        floorDataHandler.rooms.Add(rooms);
+        GameObject newFloor = InstantiateAndAssignNewFloorToParent();
+        floorDataHandler.rooms.Add(newFloor);
 
         floorDataHandler.CreateNewFloor();
 
-        rooms.GetComponent<RoomDataHandler>().UpdateFloorUIValue("Construction");
+        newFloor.GetComponent<RoomDataHandler>().UpdateFloorUIValue("Construction");
 
         staffMaintenanceRoomHandler.AddStaffMaintenanceRoomSlotPanel();
     }

@@ -147,14 +147,14 @@ public class MasterPatientSpawnerHandler : MonoBehaviour
         // true, and at most the first free slot is filled per call; with all slots full nothing is
         // spawned.
         int[] patientIDArr = saveLoadData.playerData.floors[0].room.patientID;
-        bool isPatientIDEmpty = saveLoadData.playerData.floors[0].room.isOccupied;
+        bool isReceptionOccupied = saveLoadData.playerData.floors[0].room.isOccupied;
 
         // A doctor task is added on every call, even when no slot is free and no patient is made.
         doctorTaskControlHandler.AddDoctorTask();
 
         for (int i = 0; i < patientIDArr.Length; i++)
         {
-            if (patientIDArr[i] == 0 && isPatientIDEmpty)
+            if (patientIDArr[i] == 0 && isReceptionOccupied)
             {
                 // Access Scriptable Object Cache to get the random patient data
                 // Generate random ID before submitting into local database
@@ -402,20 +402,20 @@ public class MasterPatientSpawnerHandler : MonoBehaviour
     /// Counts every staff record whose floorNumber equals the given index; unassigned staff carry
     /// 999 and so drop out of normal floor sums.
     /// </summary>
-    float SearchStaffFameOn(int goingToFloorNumber)
+    float SearchStaffFameOn(int floorNumber)
     {
-        float totalRoomFame = 0;
+        float totalStaffFame = 0;
         List<Staff> staffs = staffSaveLoadData.staffData.staff;
 
         for (int i = 0; i < staffs.Count; i++)
         {
-            if (staffs[i].floorNumber == goingToFloorNumber)
+            if (staffs[i].floorNumber == floorNumber)
             {
-                totalRoomFame += staffs[i].staffStats.fame;
+                totalStaffFame += staffs[i].staffStats.fame;
             }
         }
 
-        return totalRoomFame;
+        return totalStaffFame;
     }
 
 

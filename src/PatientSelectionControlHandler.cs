@@ -37,11 +37,11 @@ public class PatientSelectionControlHandler : MonoBehaviour
 
     void Start()
     {
-        AddStaffSlotButtonToAListener();
+        AddPatientSlotButtonToAListener();
     }
 
     
-    private void AddStaffSlotButtonToAListener()
+    private void AddPatientSlotButtonToAListener()
     {
         Transform buttonHolder = patientSlotHolder.transform.GetChild(0);
         for (int i = 0; i < buttonHolder.childCount; i++)

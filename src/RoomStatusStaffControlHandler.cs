@@ -174,7 +174,7 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
     private int staffSlotSelected;
     private int staffStaminaSlotSelected;
     private int staffButtonPressedIndex;
-    private List<int> staffSlotCount;
+    private List<int> matchingStaffIndices;
 
     #region Staff Selection
 
@@ -389,13 +389,13 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
     {
         noStaffAvailableText.gameObject.SetActive(false);
         List<Staff> staffListInfo = staffSaveLoadData.staffData.staff;
-        staffSlotCount = new List<int>(); // For Matching with the Staff ID;
+        matchingStaffIndices = new List<int>(); // For Matching with the Staff ID;
 
         for (int i = 0; i < staffListInfo.Count; i++)
         {
             if (staffListInfo[i].jobTitle == newJobTitle)
             {
-                staffSlotCount.Add(i);
+                matchingStaffIndices.Add(i);
             }
         }
 
@@ -554,9 +554,9 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < staffSlotCount.Count; i++)
+            for (int i = 0; i < matchingStaffIndices.Count; i++)
             {
-                if (staffSlotCount[i] == staffIndex)
+                if (matchingStaffIndices[i] == staffIndex)
                 {
                     UpdateStaffWorkIcon(i);
                 }
@@ -582,12 +582,12 @@ public class RoomStatusStaffControlHandler : MonoBehaviour
             }
             else
             {
-                staff = staffSaveLoadData.staffData.staff[staffSlotCount[slotIndex]];
+                staff = staffSaveLoadData.staffData.staff[matchingStaffIndices[slotIndex]];
             }
         }
         else
         {
-            staff = staffSaveLoadData.staffData.staff[staffSlotCount[slotIndex]];
+            staff = staffSaveLoadData.staffData.staff[matchingStaffIndices[slotIndex]];
         }
 
         int floorNumber = staff.floorNumber;
@@ -1136,7 +1136,7 @@ staffOneStarIcon;
         }
         else
         {
-            staff = staffSaveLoadData.staffData.staff[staffSlotCount[slotIndex]];
+            staff = staffSaveLoadData.staffData.staff[matchingStaffIndices[slotIndex]];
         }
 
         int floorNumber = staff.floorNumber;

@@ -42,13 +42,13 @@ public class RoomTapControlHandler : MonoBehaviour, IPointerClickHandler
         }
         else if (getIsOccupied)
         {
-            var buildingChild = floorBuilderHandler.GetRoomBuildingHolder().transform.childCount;
-            if (buildingChild > 0)
+            var buildingCount = floorBuilderHandler.GetRoomBuildingHolder().transform.childCount;
+            if (buildingCount > 0)
             {
-                for (int child = 0; child < buildingChild; child++)
+                for (int child = 0; child < buildingCount; child++)
                 {
-                    Transform getChildName = floorBuilderHandler.GetRoomBuildingHolder().transform.GetChild(child);
-                    if (getChildName.name == this.gameObject.name)
+                    Transform roomBuilding = floorBuilderHandler.GetRoomBuildingHolder().transform.GetChild(child);
+                    if (roomBuilding.name == this.gameObject.name)
                     {
                         return;
                     }
