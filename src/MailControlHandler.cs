@@ -104,7 +104,7 @@ public class MailControlHandler : MonoBehaviour
     /// Count of unread letters, zeroed by ResetLetterContent and recounted on every
     /// UpdateLetterContent pass.
     /// </summary>
-    private int totalUnreadLetterIndex;
+    private int totalUnreadLetterCount;
 
     private MailMenuState mailMenuState;
 
@@ -219,18 +219,18 @@ public class MailControlHandler : MonoBehaviour
     {
         MailData _mailData = mailSaveLoadData.mailData;
 
-        int unreadLetterIndexCounter = 0;
+        int unreadLetterCount = 0;
         List<Letter> letters = mailSaveLoadData.mailData.letters;
 
         for (int i = 0; i < letters.Count; i++)
         {
             if(!letters[i].isRead)
             {
-                unreadLetterIndexCounter++;
+                unreadLetterCount++;
             }
         }
 
-        if(_mailData.mails.Count == 0 && unreadLetterIndexCounter == 0)
+        if(_mailData.mails.Count == 0 && unreadLetterCount == 0)
         {
             mailGO.SetActive(true);
             mailNumberText.text = string.Empty;
@@ -238,7 +238,7 @@ public class MailControlHandler : MonoBehaviour
             mailGO.GetComponent<Animator>().SetBool("Has Content",false);
         }
 
-        else if(unreadLetterIndexCounter >= 1 || _mailData.mails.Count >= 1)
+        else if(unreadLetterCount >= 1 || _mailData.mails.Count >= 1)
         {
             // The button and badge are only refreshed while no bottom menu is open;
             // otherwise they keep what they showed before.
@@ -246,7 +246,7 @@ public class MailControlHandler : MonoBehaviour
             {
                 mailGO.SetActive(true);
                 mailNumberBG.SetActive(true);
-                mailNumberText.text = (_mailData.mails.Count + unreadLetterIndexCounter).ToString();
+                mailNumberText.text = (_mailData.mails.Count + unreadLetterCount).ToString();
                 mailGO.GetComponent<Animator>().SetBool("Has Content",true);
             }
         }
@@ -438,11 +438,11 @@ public class MailControlHandler : MonoBehaviour
             {
                 letterSlots[i].transform.GetChild(3).GetComponent<RectTransform>().sizeDelta = new Vector2(31,20);
                 letterSlots[i].transform.GetChild(3).GetComponent<Image>().sprite = mailSprite;
-                totalUnreadLetterIndex++;
+                totalUnreadLetterCount++;
             }
         }
 
-        if(totalUnreadLetterIndex == 0)
+        if(totalUnreadLetterCount == 0)
         {
             letterNumber.SetActive(false); 
         }
@@ -450,7 +450,7 @@ public class MailControlHandler : MonoBehaviour
         else
         {
             letterNumber.SetActive(true);
-            letterNumber.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = totalUnreadLetterIndex.ToString();
+            letterNumber.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = totalUnreadLetterCount.ToString();
         }
 
         // Fewer than six entries need no scrolling, so vertical scrolling is enabled only from six
@@ -468,7 +468,7 @@ public class MailControlHandler : MonoBehaviour
 
     private void ResetLetterContent()
     {
-        totalUnreadLetterIndex = 0;
+        totalUnreadLetterCount = 0;
         for (int i = 0; i < letterSlots.Count; i++)
         {
             letterSlots[i].SetActive(false);

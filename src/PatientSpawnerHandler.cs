@@ -151,12 +151,12 @@ public class PatientSpawnerHandler : MonoBehaviour
             // Reassigns sorting orders to every child of the parent's fourth child from the shared
             // counter. E.g. counter 8 with three children gives 8, 9, 4 and leaves the counter at
             // 5. Any exception here, such as a missing child or SpriteRenderer, is swallowed.
-            var _transform = transform.parent.GetChild(3).transform;
+            var floorPatientHolder = transform.parent.GetChild(3).transform;
 
-            for (int i = 0; i < _transform.childCount; i++)
+            for (int i = 0; i < floorPatientHolder.childCount; i++)
             {
                 
-                _transform.GetChild(i).gameObject.GetComponent<SpriteRenderer>().sortingOrder = patientLayerCounter;
+                floorPatientHolder.GetChild(i).gameObject.GetComponent<SpriteRenderer>().sortingOrder = patientLayerCounter;
                 patientLayerCounter++;
 
                 if(patientLayerCounter == 10)

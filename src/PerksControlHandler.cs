@@ -57,20 +57,20 @@ public class PerksControlHandler : MonoBehaviour
 
     private void InitPerkPanelSlots()
     {
-        int arrayInt = 0;
+        int perkSlotIndex = 0;
         for (int floorLoopInt = 0; floorLoopInt < perkSlotPanel.transform.childCount; floorLoopInt++)
         {
             GameObject leftSlot = perkSlotPanel.transform.GetChild(floorLoopInt).transform.GetChild(1).gameObject;
             perkPanelSlots.Add(leftSlot);
-            int i = arrayInt;
-            perkPanelSlots[arrayInt].GetComponent<Button>().onClick.AddListener(() => { TaskOnClick(i); });
-            arrayInt += 1;
+            int i = perkSlotIndex;
+            perkPanelSlots[perkSlotIndex].GetComponent<Button>().onClick.AddListener(() => { TaskOnClick(i); });
+            perkSlotIndex += 1;
 
             GameObject rightSlot = perkSlotPanel.transform.GetChild(floorLoopInt).transform.GetChild(2).gameObject;
             perkPanelSlots.Add(rightSlot);
-            int j = arrayInt;
-            perkPanelSlots[arrayInt].GetComponent<Button>().onClick.AddListener(() => { TaskOnClick(j); });
-            arrayInt += 1;
+            int j = perkSlotIndex;
+            perkPanelSlots[perkSlotIndex].GetComponent<Button>().onClick.AddListener(() => { TaskOnClick(j); });
+            perkSlotIndex += 1;
 
 
             int k = floorLoopInt;
@@ -192,13 +192,13 @@ public class PerksControlHandler : MonoBehaviour
     private void SetPerkSlotID()
     {
         List<Perk> tempPerks = perkSaveLoadData.perkData.perks;
-        int tempInt = 0;
+        int perkListIndex = 0;
         for (int i = 0; i < perkSlotPanel.transform.childCount; i++)
         {
-            perkSlotPanel.transform.GetChild(i).GetChild(1).name = tempPerks[tempInt].perkID.ToString();
-            tempInt++;
-            perkSlotPanel.transform.GetChild(i).GetChild(2).name = tempPerks[tempInt].perkID.ToString();
-            tempInt++;
+            perkSlotPanel.transform.GetChild(i).GetChild(1).name = tempPerks[perkListIndex].perkID.ToString();
+            perkListIndex++;
+            perkSlotPanel.transform.GetChild(i).GetChild(2).name = tempPerks[perkListIndex].perkID.ToString();
+            perkListIndex++;
         }
     }
 
@@ -336,9 +336,9 @@ public class PerksControlHandler : MonoBehaviour
                 break;
 
             case PerkID.P014:
-                List<int> tempInt = saveLoadData.playerData.floors[0].room.patientID.ToList<int>();
-                tempInt.Add(0);
-                saveLoadData.playerData.floors[0].room.patientID = tempInt.ToArray();
+                List<int> receptionPatientIDs = saveLoadData.playerData.floors[0].room.patientID.ToList<int>();
+                receptionPatientIDs.Add(0);
+                saveLoadData.playerData.floors[0].room.patientID = receptionPatientIDs.ToArray();
                 saveLoadData.SaveData();
                 break;
 
@@ -375,15 +375,15 @@ public class PerksControlHandler : MonoBehaviour
 
             case PerkID.P014:
 
-                Room reset = saveLoadData.playerData.floors[0].room;
+                Room receptionRoom = saveLoadData.playerData.floors[0].room;
 
-                if (reset.patientID[3] != 0)
+                if (receptionRoom.patientID[3] != 0)
                 {
                     if (receptionPatientHolder.transform.childCount != 0)
                     {
                         for (int i = 0; i < receptionPatientHolder.transform.childCount; i++)
                         {
-                            if (receptionPatientHolder.transform.GetChild(i).name == reset.patientID[3].ToString())
+                            if (receptionPatientHolder.transform.GetChild(i).name == receptionRoom.patientID[3].ToString())
                             {
                                 Destroy(receptionPatientHolder.transform.GetChild(i).gameObject);
                                 break;
@@ -395,7 +395,7 @@ public class PerksControlHandler : MonoBehaviour
 
                     for (int i = 0; i < tempPatient.Count; i++)
                     {
-                        if (tempPatient[i].patientID == reset.patientID[3])
+                        if (tempPatient[i].patientID == receptionRoom.patientID[3])
                         {
                             tempPatient.RemoveAt(i);
                             patientSaveLoadData.SavePatientData();
@@ -403,9 +403,9 @@ public class PerksControlHandler : MonoBehaviour
                     }
                 }
 
-                List<int> reset1 = saveLoadData.playerData.floors[0].room.patientID.ToList<int>();
-                reset1.RemoveAt(3);
-                saveLoadData.playerData.floors[0].room.patientID = reset1.ToArray();
+                List<int> receptionPatientIDs = saveLoadData.playerData.floors[0].room.patientID.ToList<int>();
+                receptionPatientIDs.RemoveAt(3);
+                saveLoadData.playerData.floors[0].room.patientID = receptionPatientIDs.ToArray();
                 saveLoadData.SaveData();
                 break;
 

@@ -321,7 +321,7 @@ public class QuestDataHandler : MonoBehaviour
     {
         if (questData.money != 0)
         {
-            questRewardText.text = FormatNumber(questData.money).ToString();
+            questRewardText.text = FormatNumber(questData.money);
             questRewardIcon.sprite = moneySprite;
             questRewardIcon.GetComponent<RectTransform>().sizeDelta = new Vector2(28, 16);
 
@@ -549,29 +549,29 @@ public class QuestDataHandler : MonoBehaviour
 
     public void UpdateQuestItemIconRoomStatus()
     {
-        int[] questIndex = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.questID;
+        int[] floorQuestIDs = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.questID;
 
-        if (questIndex[0] != 0)
+        if (floorQuestIDs[0] != 0)
         {
             leftQuestItemIcon.color = new Color(1f, 1f, 1f, 1f);
-            leftQuestItemIcon.sprite = FindQuestIconSprite(questIndex[0]);
+            leftQuestItemIcon.sprite = FindQuestIconSprite(floorQuestIDs[0]);
 
             leftQuestItemIcon.GetComponentInParent<Button>().interactable = true;
         }
-        else if (questIndex[0] == 0)
+        else if (floorQuestIDs[0] == 0)
         {
             leftQuestItemIcon.color = new Color(1f, 1f, 1f, 0f);
             leftQuestItemIcon.GetComponentInParent<Button>().interactable = false;
         }
 
-        if (questIndex[1] != 0)
+        if (floorQuestIDs[1] != 0)
         {
             RightQuestItemIcon.color = new Color(1f, 1f, 1f, 1f);
-            RightQuestItemIcon.sprite = FindQuestIconSprite(questIndex[1]);
+            RightQuestItemIcon.sprite = FindQuestIconSprite(floorQuestIDs[1]);
 
             RightQuestItemIcon.GetComponentInParent<Button>().interactable = true;
         }
-        else if (questIndex[1] == 0)
+        else if (floorQuestIDs[1] == 0)
         {
             RightQuestItemIcon.color = new Color(1f, 1f, 1f, 0f);
             RightQuestItemIcon.GetComponentInParent<Button>().interactable = false;
@@ -740,7 +740,7 @@ public class QuestDataHandler : MonoBehaviour
         {
             currencyReceivedIcon.sprite = moneyBulkSprite;
             currencyReceivedIcon.GetComponent<RectTransform>().sizeDelta = new Vector2(62, 78);
-            currencyReceivedText.text = ("$" + FormatNumber(newQuestData.money)).ToString();
+            currencyReceivedText.text = "$" + FormatNumber(newQuestData.money);
         }
         else if (newQuestData.gem != 0)
         {
@@ -811,7 +811,7 @@ public class QuestDataHandler : MonoBehaviour
     {
         if (newQuestData.money != 0)
         {
-            questRewardText_StatusPage.text = FormatNumber(newQuestData.money).ToString();
+            questRewardText_StatusPage.text = FormatNumber(newQuestData.money);
             questRewardIcon_StatusPage.sprite = moneySprite;
             questRewardIcon_StatusPage.GetComponent<RectTransform>().sizeDelta = new Vector2(28, 16);
 
@@ -845,11 +845,11 @@ public class QuestDataHandler : MonoBehaviour
 
     public void CollectQuestItem(int itemSlot)
     {
-        int[] questIndex = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.questID;
+        int[] floorQuestIDs = saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room.questID;
 
-        int questID = questIndex[itemSlot];
+        int questID = floorQuestIDs[itemSlot];
 
-        questIndex[itemSlot] = 0;
+        floorQuestIDs[itemSlot] = 0;
 
         saveLoadData.SaveData();
 
@@ -873,31 +873,31 @@ public class QuestDataHandler : MonoBehaviour
     //Gently delete quest
     public void DeleteQuest(int floorIndex)
     {
-        int[] questIndex = saveLoadData.playerData.floors[floorIndex].room.questID;
-        questIndex[0] = 0;
-        questIndex[1] = 0;
+        int[] floorQuestIDs = saveLoadData.playerData.floors[floorIndex].room.questID;
+        floorQuestIDs[0] = 0;
+        floorQuestIDs[1] = 0;
         saveLoadData.SaveData();
 
         List<Quest> quests = questSaveLoadData.questData.quests;
-        List<int> questID = new List<int>();
+        List<int> questIDs = new List<int>();
         for (int i = 0; i < quests.Count; i++)
         {
             if (quests[i].floorNumber == floorIndex)
             {
-                questID.Add(quests[i].questID);
+                questIDs.Add(quests[i].questID);
             }
         }
 
         int validQuestAccepted = 0;
         int validQuestNotAccepted = 0;
 
-        if (questID.Count > 0)
+        if (questIDs.Count > 0)
         {
-            for (int i = 0; i < questID.Count; i++)
+            for (int i = 0; i < questIDs.Count; i++)
             {
                 for (int j = 0; j < quests.Count; j++)
                 {
-                    if (questID[i] == quests[j].questID)
+                    if (questIDs[i] == quests[j].questID)
                     {
                         //Decrease total quest Accepted or NotAccepted
                         if (quests[j].isAccepted == true)

@@ -201,12 +201,12 @@ public class StaffWalkingAnimationShop : MonoBehaviour
 
     void CalculateMoveOrNot()
     {
-        int num1 = Random.Range(0, 100);
-        if (num1 < 50)
+        int moveRoll = Random.Range(0, 100);
+        if (moveRoll < 50)
         {
             moveOrNot = true;
-            int num2 = Random.Range(0, 100);
-            if (num2 <= 10)
+            int turnRoll = Random.Range(0, 100);
+            if (turnRoll <= 10)
             {
                 if (GetComponent<RectTransform>().localScale.x == 1)
                 {
@@ -218,7 +218,7 @@ public class StaffWalkingAnimationShop : MonoBehaviour
                 }
             }
         }
-        else if (num1 >= 50)
+        else if (moveRoll >= 50)
         {
             moveOrNot = false;
         }

@@ -363,7 +363,7 @@ public class TutorialControlHandler : MonoBehaviour
         staffPotrait.sprite = staffSpeakingSprites[0];
     }
 
-    public void EnableTutorialSpeech(int lineToStart, int lineIndex)
+    public void EnableTutorialSpeech(int lineToStart, int lineToEnd)
     {
         StopAllCoroutines();
 
@@ -373,7 +373,7 @@ public class TutorialControlHandler : MonoBehaviour
             return;
         }
 
-        StartCoroutine(TextScroll(lineToStart, lineIndex));
+        StartCoroutine(TextScroll(lineToStart, lineToEnd));
     }
 
     public void RefreshSpeech()

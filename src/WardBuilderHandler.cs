@@ -14,12 +14,12 @@ public class WardBuilderHandler : MonoBehaviour
     {
         wardDataHandler = GetComponent<WardDataHandler>();
     }
-    public void BuildRoom(string newRoomName, RoomType newRoomType, bool newIsOccupied)//è¿™ä¸ªå‡½æ•°ç”¨äºå»ºé€ æˆ¿é—´
+    public void BuildRoom(string newRoomName, RoomType newRoomType, bool newIsOccupied)//Builds a room
     {
-        int currentSelectedFloorIndex = FloorDataHandler.currentFloorSelected;//é€‰ä¸­çš„æ¥¼å±‚ä¼šè·Ÿè¸ªå‡ºä½ æ‰€å»ºé€ çš„æˆ¿å±‹
+        int currentSelectedFloorIndex = FloorDataHandler.currentFloorSelected;//The selected floor keeps track of the room you build
         // currentFloorSelected must be a valid index into rooms, or the list lookup throws.
         WardRoomDataHandler wardRoomDataHandler = GetComponent<WardDataHandler>().rooms[currentSelectedFloorIndex].GetComponent<WardRoomDataHandler>();
-        //è¯¥ç±»è·å–å½“å‰é€‰æ‹©çš„æˆ¿é—´å¹¶æ·»åŠ æ‰€æœ‰æ–°çš„å¯å˜æ›´æ•°æ®
+        //Takes the selected room and adds all its new changeable data
         wardRoomDataHandler.UpdateRoomDataDuringGameRunning(newRoomName, newRoomType, newIsOccupied);
     }
     public void ExtendAndBuildEmptyFloor()
@@ -27,7 +27,7 @@ public class WardBuilderHandler : MonoBehaviour
         BuildRoom("EmptyFloor", RoomType.None, false);
         CreateNewConstructionFloorAndAssignToRoomsList();   
     }
-    public void CreateNewConstructionFloorAndAssignToRoomsList()//æŠ½è±¡è¯¥æ–¹æ³•æˆå¤šä¸ªæ–¹æ³•.åˆ›å»ºæ–°çš„æ¥¼å±‚ -ã€‹åˆ†é…ä¸€ä¸ªæ¥¼å±‚åˆ°ä¸€ä¸ªå­—ç¬¦ä¸²æ•°ç»„ä¸­ -> åˆ›å»ºæ–°æ¥¼å±‚çš„æ•°æ® -> æ›´æ–°æ¥¼å±‚ç±»åˆ«.
+    public void CreateNewConstructionFloorAndAssignToRoomsList()//Split into several methods: create the new floor -> add the floor to the list -> create the new floor's data -> update the floor type.
     {
         GameObject newFloor = InstantiateAndAssignNewFloorToParent();
 
@@ -43,9 +43,9 @@ public class WardBuilderHandler : MonoBehaviour
     {
         // Height scales with the floor count before the new floor is added: with 3 floors, y = 3 *
         // _newFloorYOffset - 3.
-        Vector3 startPosition = new Vector3(-4.86f, (ConstVariable._newFloorYOffset * wardDataHandler.rooms.Count)-3, 0);//å¤©èŠ±æ¿  åˆå§‹  åœ°æ¿+åç§»è·
-        GameObject newFloor = Instantiate(wardDataHandler.GetConstructionFloorPrefab(), startPosition, Quaternion.identity);//Quaternionå››å…ƒæ•°
-        newFloor.name = wardDataHandler.rooms.Count.ToString();//åŠ¨æ€çš„è·å¾—  ä¸æ–­åœ°å¢åŠ çš„æ¥¼å±‚çš„æ•°é‡.ä¿è¯å»ºé€ é€ çš„æ˜¯å½“å‰çš„å±‚æ•°
+        Vector3 startPosition = new Vector3(-4.86f, (ConstVariable._newFloorYOffset * wardDataHandler.rooms.Count)-3, 0);//Ceiling: initial floor + offset
+        GameObject newFloor = Instantiate(wardDataHandler.GetConstructionFloorPrefab(), startPosition, Quaternion.identity);//Quaternion: rotation
+        newFloor.name = wardDataHandler.rooms.Count.ToString();//Takes the ever-growing floor count, so the floor built is the current one
         newFloor.transform.parent = this.gameObject.transform;
         return newFloor;
     }
@@ -57,6 +57,6 @@ public class WardBuilderHandler : MonoBehaviour
 [System.Serializable]
 public class WardData
 {
-    public int floorPrice;//åˆå§‹
+    public int floorPrice;//Initial
     public List<Ward> wards = new List<Ward>();
 }

@@ -101,7 +101,7 @@ public class WardDataHandler : MonoBehaviour
 		for (int i = 0; i < floors.Count; i++)
 		{
 			RoomSO floorRoomData = Resources.Load<RoomSO>(ConstVariable._scriptableObjectPathForRoom + "/" + floors[i].roomName);
-			WardRoomDataHandler floorDataHandler = rooms[i].GetComponent<WardRoomDataHandler>();
+			WardRoomDataHandler wardRoomDataHandler = rooms[i].GetComponent<WardRoomDataHandler>();
 
 			//Add Comp dont save (Some Room dont need some Comp -- Maternity Ward SE dont need to check patient heal)
 			//Maybe a better way?
@@ -110,12 +110,12 @@ public class WardDataHandler : MonoBehaviour
 				rooms[i].gameObject.AddComponent<WardHealthCounterHandler>();
 			}
 
-			floorDataHandler.room = floorRoomData;
+			wardRoomDataHandler.room = floorRoomData;
 			rooms[i].GetComponent<SpriteRenderer>().sprite = floorRoomData.sprite;
-			floorDataHandler.AttachRoomLightGraphic();
-			floorDataHandler.UpdateRoomJobRequired();
-			floorDataHandler.UpdateFloorUIValue(floorRoomData.roomName);
-			floorDataHandler.UpdateRoomStatsData(i, floors[i].roomName, wardSaveLoadData, saveLoadData);
+			wardRoomDataHandler.AttachRoomLightGraphic();
+			wardRoomDataHandler.UpdateRoomJobRequired();
+			wardRoomDataHandler.UpdateFloorUIValue(floorRoomData.roomName);
+			wardRoomDataHandler.UpdateRoomStatsData(i, floors[i].roomName, wardSaveLoadData, saveLoadData);
 		}
 
 		rooftop.transform.position = new Vector2(
