@@ -1,6 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
-namespace SimpleJson2
+namespace SimpleJson
 {
 	[GeneratedCode("simple-json", "1.0.0")]
 	public interface IJsonSerializerStrategy
