@@ -176,9 +176,9 @@ public class BlueprintCollectionSaveLoadData : MonoBehaviour
     {
         // The data is nested under a blueprintCollectionData key, which
         // LoadBlueprintCollectionData expects when reading back; true gives indented output.
-        string str = JsonUtility.ToJson(new BlueprintCollectionJsonWrapper() { blueprintCollectionData = blueprintCollectionData}, true);
+        string json = JsonUtility.ToJson(new BlueprintCollectionJsonWrapper() { blueprintCollectionData = blueprintCollectionData}, true);
 
-        File.WriteAllText(newPath, str);
+        File.WriteAllText(newPath, json);
     }
 
     public void LoadBlueprintCollectionData()

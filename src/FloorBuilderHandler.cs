@@ -76,15 +76,15 @@ public class FloorBuilderHandler : MonoBehaviour
         Vector3 position = new Vector3(ConstVariable._newFloorXCoord,
                                        ConstVariable._newFloorYOffset * floorDataHandler.rooms.Count - 3f,
                                        0f);
-        GameObject newMap = Instantiate(floorDataHandler.GetConstructionFloorPrefab(), position, Quaternion.identity);
+        GameObject newFloor = Instantiate(floorDataHandler.GetConstructionFloorPrefab(), position, Quaternion.identity);
 
         // Name the new game object with the floor number
-        newMap.name = floorDataHandler.rooms.Count.ToString();
+        newFloor.name = floorDataHandler.rooms.Count.ToString();
 
         // Assign the new game object become child of floor layout object
-        newMap.transform.parent = this.gameObject.transform;
+        newFloor.transform.parent = this.gameObject.transform;
 
-        return newMap;
+        return newFloor;
     }
 
     public void BuildRoom(string newRoomName, RoomType newRoomType, bool newIsOccupied)

@@ -154,7 +154,7 @@ public class FloorDataHandler : MonoBehaviour
 
         for (int i = 0; i < floors.Count; i++)
         {
-            RoomSO value = Resources.Load<RoomSO>(ConstVariable._scriptableObjectPathForRoom + "/" + floors[i].room.roomName);
+            RoomSO roomSO = Resources.Load<RoomSO>(ConstVariable._scriptableObjectPathForRoom + "/" + floors[i].room.roomName);
             RoomDataHandler roomDataHandler = rooms[i].GetComponent<RoomDataHandler>();
 
             string roomName = floors[i].room.roomName;
@@ -168,12 +168,12 @@ public class FloorDataHandler : MonoBehaviour
                 rooms[i].gameObject.AddComponent<TeachingRoomDataHandler>();
             }
 
-            roomDataHandler.room = value;
-            rooms[i].GetComponent<SpriteRenderer>().sprite = value.sprite;
+            roomDataHandler.room = roomSO;
+            rooms[i].GetComponent<SpriteRenderer>().sprite = roomSO.sprite;
             roomDataHandler.AttachRoomLightGraphic();
             roomDataHandler.UpdateRoomJobRequired();
 
-            roomDataHandler.UpdateFloorUIValue(value.roomName);
+            roomDataHandler.UpdateFloorUIValue(roomSO.roomName);
 
             if (i < floors.Count - 1)
             {

@@ -521,7 +521,6 @@ public class MailControlHandler : MonoBehaviour
             
             TextMeshProUGUI description = itemsPanel.transform.GetChild(i).transform.GetChild(2).GetComponent<TextMeshProUGUI>();
             Image image = itemsPanel.transform.GetChild(i).transform.GetChild(3).GetComponent<Image>();
-            RectTransform imgRectTransform = itemsPanel.transform.GetChild(i).transform.GetChild(3).GetComponent<RectTransform>();
 
             // Each Mail is shown as one reward, picked by the first nonzero amount in this order:
             // money, gems, blueprints, blueprint tickets, staff tickets. ProcessReward uses the

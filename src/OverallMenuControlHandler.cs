@@ -699,8 +699,7 @@ public class OverallMenuControlHandler : MonoBehaviour
 
     private bool CheckIfBasicTutorialFinished()
     {
-        bool basicTutorialDone = milestoneSaveLoadData.milestoneData.isBasicTutorialDone;
-        if (basicTutorialDone) {
+        if (milestoneSaveLoadData.milestoneData.isBasicTutorialDone) {
             return true;
         }
         return false;

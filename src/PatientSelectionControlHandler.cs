@@ -125,7 +125,6 @@ public class PatientSelectionControlHandler : MonoBehaviour
 
     private void AddPatientSpriteToSlot(string patientName, int slotIndex)
     {
-        List<AdmittedPatient> newPatients = admittedPatientSaveLoadData.admittedPatientData.patients;
         patientPanelSlots[slotIndex].SetActive(true);
         patientPanelSlots[slotIndex].transform.GetChild(0).GetComponent<Image>().color = new Color(1, 1, 1, 1);
         patientPanelSlots[slotIndex].transform.GetChild(0).GetComponent<Image>().sprite = GetPatientSprite(patientName);
@@ -271,14 +270,14 @@ public class PatientSelectionControlHandler : MonoBehaviour
     }
     public void ProcessTotalKnowledgeValueUI()
     {
-        List<Staff> newStaff = staffSaveLoadData.staffData.staff;
+        List<Staff> staffList = staffSaveLoadData.staffData.staff;
 
         totalKnowledge = 0;
-        for (int i = 0; i < newStaff.Count; i++)
+        for (int i = 0; i < staffList.Count; i++)
         {
-            if (newStaff[i].floorNumber == FloorDataHandler.currentFloorSelected && newStaff[i].hospitalType == HospitalType.PatientsWard)
+            if (staffList[i].floorNumber == FloorDataHandler.currentFloorSelected && staffList[i].hospitalType == HospitalType.PatientsWard)
             {
-                totalKnowledge += newStaff[i].staffStats.knowledge;
+                totalKnowledge += staffList[i].staffStats.knowledge;
             }
         }
         if (totalKnowledge != 0)

@@ -58,23 +58,23 @@ public class PerksControlHandler : MonoBehaviour
     private void InitPerkPanelSlots()
     {
         int perkSlotIndex = 0;
-        for (int floorLoopInt = 0; floorLoopInt < perkSlotPanel.transform.childCount; floorLoopInt++)
+        for (int perkRowIndex = 0; perkRowIndex < perkSlotPanel.transform.childCount; perkRowIndex++)
         {
-            GameObject leftSlot = perkSlotPanel.transform.GetChild(floorLoopInt).transform.GetChild(1).gameObject;
+            GameObject leftSlot = perkSlotPanel.transform.GetChild(perkRowIndex).transform.GetChild(1).gameObject;
             perkPanelSlots.Add(leftSlot);
             int i = perkSlotIndex;
             perkPanelSlots[perkSlotIndex].GetComponent<Button>().onClick.AddListener(() => { TaskOnClick(i); });
             perkSlotIndex += 1;
 
-            GameObject rightSlot = perkSlotPanel.transform.GetChild(floorLoopInt).transform.GetChild(2).gameObject;
+            GameObject rightSlot = perkSlotPanel.transform.GetChild(perkRowIndex).transform.GetChild(2).gameObject;
             perkPanelSlots.Add(rightSlot);
             int j = perkSlotIndex;
             perkPanelSlots[perkSlotIndex].GetComponent<Button>().onClick.AddListener(() => { TaskOnClick(j); });
             perkSlotIndex += 1;
 
 
-            int k = floorLoopInt;
-            perkSlotPanel.transform.GetChild(floorLoopInt).transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() => { ResetOnClick(k); });
+            int k = perkRowIndex;
+            perkSlotPanel.transform.GetChild(perkRowIndex).transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() => { ResetOnClick(k); });
         }
     }
 

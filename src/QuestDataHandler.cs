@@ -148,19 +148,19 @@ public class QuestDataHandler : MonoBehaviour
             string randomRoomName = string.Empty;
             QuestSO questRewardSO = soCacheLoader.questSoCache[0];
 
-            List<Floor> floor = saveLoadData.playerData.floors;
+            List<Floor> floors = saveLoadData.playerData.floors;
 
-            int randomFloorNumber = UnityEngine.Random.Range(0, floor.Count - 1);
+            int randomFloorNumber = UnityEngine.Random.Range(0, floors.Count - 1);
 
             List<int> validQuestFloor = new List<int>();
             List<int> validQuestIndex = new List<int>();
 
-            if (floor[randomFloorNumber].room.roomName != "EmptyFloor" && floor[randomFloorNumber].room.roomName != "Construction")
+            if (floors[randomFloorNumber].room.roomName != "EmptyFloor" && floors[randomFloorNumber].room.roomName != "Construction")
             {
                 //Added valid index to list -> makesure there are a quest for the generated room below
                 for (int i = 0; i < soCacheLoader.questSoCache.Length; i++)
                 { 
-                    if (soCacheLoader.questSoCache[i].roomName == floor[randomFloorNumber].room.roomName)
+                    if (soCacheLoader.questSoCache[i].roomName == floors[randomFloorNumber].room.roomName)
                     {
                         validQuestIndex.Add(i);
                     }
@@ -168,14 +168,14 @@ public class QuestDataHandler : MonoBehaviour
 
                 for (int i = 0; i < soCacheLoader.questSoCache.Length; i++)
                 {
-                    if (soCacheLoader.questSoCache[i].roomName == floor[randomFloorNumber].room.roomName)
+                    if (soCacheLoader.questSoCache[i].roomName == floors[randomFloorNumber].room.roomName)
                     {
-                        if (floor[randomFloorNumber].room.staffID[0] != 0 || floor[randomFloorNumber].room.staffID[1] != 0)
+                        if (floors[randomFloorNumber].room.staffID[0] != 0 || floors[randomFloorNumber].room.staffID[1] != 0)
                         { 
                             if (saveLoadData.playerData.floors.Count >= 9 && patientSaveLoadData.patientData.patients.Count > 0 
                                 && overallMenuControlHandler.GetBottomMenuState() != BottomMenuState.Shop && overallMenuControlHandler.GetBottomMenuState() != BottomMenuState.Lift && systemMenuControlHandler.GetIsInSystemMenu() == false)
                             {
-                                randomRoomName = floor[randomFloorNumber].room.roomName;
+                                randomRoomName = floors[randomFloorNumber].room.roomName;
                                 int randomQuestIndex = UnityEngine.Random.Range(0, validQuestIndex.Count);
                                 questRewardSO = soCacheLoader.questSoCache[validQuestIndex[randomQuestIndex]];
                                 validQuestFloor.Add(randomFloorNumber);

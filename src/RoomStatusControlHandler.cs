@@ -628,9 +628,9 @@ public class RoomStatusControlHandler : MonoBehaviour
             if (floorRoom.roomType == RoomType.UtilityRoom)
             {
                 var roomDescSO = Resources.Load<RoomSO>(ConstVariable._scriptableObjectPathForRoom + "/" + floorRoom.roomName);
-                var findAndReplace = roomDescSO.description;
-                findAndReplace = findAndReplace.Replace("7FFF00FF", "006400");
-                descriptionText_roomInfo.text = findAndReplace;
+                var description = roomDescSO.description;
+                description = description.Replace("7FFF00FF", "006400");
+                descriptionText_roomInfo.text = description;
             }
         }
 

@@ -1117,10 +1117,10 @@ staffOneStarIcon;
     {
         staffStaminaHolder.SetActive(true);
 
-        var newValue = (staffStaminaHolder.GetComponent<RectTransform>().sizeDelta.x) / maxStaffStamina;
-        var value = newValue * (maxStaffStamina - staffStamina);
+        var stepSize = (staffStaminaHolder.GetComponent<RectTransform>().sizeDelta.x) / maxStaffStamina;
+        var emptyWidth = stepSize * (maxStaffStamina - staffStamina);
 
-        staffStaminaBar.offsetMax = new Vector2(-value, leftStaffStaminaBar.offsetMax.y);
+        staffStaminaBar.offsetMax = new Vector2(-emptyWidth, leftStaffStaminaBar.offsetMax.y);
         staminaValue.text = staffStamina + "/" + maxStaffStamina;
     }
 

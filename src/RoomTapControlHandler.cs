@@ -33,14 +33,13 @@ public class RoomTapControlHandler : MonoBehaviour, IPointerClickHandler
         FloorDataHandler.currentFloorSelected = int.Parse(gameObject.name);
         FloorDataHandler.currentHospitalTypeSelected = HospitalType.MiniHospital;
         Room roomData = floorDataHandler.saveLoadData.playerData.floors[FloorDataHandler.currentFloorSelected].room;
-        var getIsOccupied = roomData.isOccupied;
 
         //If Clicking To Build New Floor
         if (room.roomName == "Construction")
         {
             floorDataHandler.OpenBuildFloorPopupCanvas();
         }
-        else if (getIsOccupied)
+        else if (roomData.isOccupied)
         {
             var buildingCount = floorBuilderHandler.GetRoomBuildingHolder().transform.childCount;
             if (buildingCount > 0)

@@ -320,13 +320,13 @@ public class ShopMenuControlHandler : MonoBehaviour
         staffDataHandler.GenerateSecurityGuard();
 
         //providing 15 security rooms for the daily deal
-        List<RoomBlueprint> newRoomBluePrint = saveLoadData.playerData.roomBlueprint;
+        List<RoomBlueprint> roomBlueprints = saveLoadData.playerData.roomBlueprint;
 
-        for(int i = 0; i < newRoomBluePrint.Count; ++i)
+        for(int i = 0; i < roomBlueprints.Count; ++i)
         {
-            if(newRoomBluePrint[i].blueprintName == "Security Room")
+            if(roomBlueprints[i].blueprintName == "Security Room")
             {
-                newRoomBluePrint[i].blueprintAmount += 15;
+                roomBlueprints[i].blueprintAmount += 15;
             }
         }
 

@@ -115,17 +115,17 @@ public class StaffDataHandler : MonoBehaviour
         List<Staff> staffList = staffSaveLoadData.staffData.staff;
 
 
-        int indexCount = staffList.Count - 9;
+        int staffListIndex = staffList.Count - 9;
 
         for (int i = 0; i < staffHolder.childCount; i++)
         {
             Transform iconParentObject = staffHolder.transform.GetChild(i);
 
-            iconParentObject.transform.GetChild(1).GetComponent<Image>().sprite = SearchStaffIcon(staffList[indexCount].jobType, staffList[indexCount].staffName);
+            iconParentObject.transform.GetChild(1).GetComponent<Image>().sprite = SearchStaffIcon(staffList[staffListIndex].jobType, staffList[staffListIndex].staffName);
 
-            iconParentObject.transform.GetChild(2).GetComponent<TextMeshProUGUI>().text = staffList[indexCount].staffName;
+            iconParentObject.transform.GetChild(2).GetComponent<TextMeshProUGUI>().text = staffList[staffListIndex].staffName;
 
-            switch (GetStaffStar(staffList[indexCount]))
+            switch (GetStaffStar(staffList[staffListIndex]))
             {
                 case 1:
                     iconParentObject.transform.GetChild(3).GetComponent<Image>().sprite = oneStar;
@@ -138,11 +138,11 @@ public class StaffDataHandler : MonoBehaviour
                     break;
             }
 
-            iconParentObject.transform.GetChild(4).GetComponent<TextMeshProUGUI>().text = "Knowledge : " + staffList[indexCount].staffStats.knowledge;
-            iconParentObject.transform.GetChild(5).GetComponent<TextMeshProUGUI>().text = "Fame : " + staffList[indexCount].staffStats.fame;
-            iconParentObject.transform.GetChild(6).GetComponent<TextMeshProUGUI>().text = "Max stamina : " + staffList[indexCount].staffStats.maxStamina;
+            iconParentObject.transform.GetChild(4).GetComponent<TextMeshProUGUI>().text = "Knowledge : " + staffList[staffListIndex].staffStats.knowledge;
+            iconParentObject.transform.GetChild(5).GetComponent<TextMeshProUGUI>().text = "Fame : " + staffList[staffListIndex].staffStats.fame;
+            iconParentObject.transform.GetChild(6).GetComponent<TextMeshProUGUI>().text = "Max stamina : " + staffList[staffListIndex].staffStats.maxStamina;
 
-            indexCount++;
+            staffListIndex++;
 
         }
     }
@@ -193,7 +193,7 @@ public class StaffDataHandler : MonoBehaviour
 
 
     #region Generate Staff
-    public void GenerateStaff(int currencyToDeduct, string isGemOrMoney, int starsToGetRan)
+    public void GenerateStaff(int currencyToDeduct, string currencyName, int starsToGetRan)
     {
         List<Staff> staffList = staffSaveLoadData.staffData.staff;
 
@@ -208,11 +208,11 @@ public class StaffDataHandler : MonoBehaviour
             staffObtainedAnimationCanvas.SetActive(true);
             shopMenuControlHandler.staffObtainedCanvas.SetActive(true);
 
-            if (isGemOrMoney == "Money")
+            if (currencyName == "Money")
             {
                 currencyManager.DeductMoney(currencyToDeduct);
             }
-            else if (isGemOrMoney == "Gem")
+            else if (currencyName == "Gem")
             {
                 currencyManager.DeductGem(currencyToDeduct);
             }
@@ -814,19 +814,19 @@ public class StaffDataHandler : MonoBehaviour
     #region Staff Collection Data
     private void UpdateStaffCollectionData(string staffName)
     {
-        List<StaffCollection> newStaffCollection = staffCollectionSaveLoadData.staffCollectionData.staffCollections;
+        List<StaffCollection> staffCollections = staffCollectionSaveLoadData.staffCollectionData.staffCollections;
 
-        for (int i = 0; i < newStaffCollection.Count; i++)
+        for (int i = 0; i < staffCollections.Count; i++)
         {
-            if (newStaffCollection[i].staffName == staffName)
+            if (staffCollections[i].staffName == staffName)
             {
-                if (newStaffCollection[i].isUnlocked is true)
+                if (staffCollections[i].isUnlocked is true)
                 {
                     return;
                 }
-                else if (newStaffCollection[i].isUnlocked is false)
+                else if (staffCollections[i].isUnlocked is false)
                 {
-                    newStaffCollection[i].isUnlocked = true;
+                    staffCollections[i].isUnlocked = true;
                     staffCollectionSaveLoadData.SaveStaffCollectionData();
                     return;
                 }

@@ -94,7 +94,6 @@ public class StaffStatusHandler : MonoBehaviour
     private void UpdateStaffUI(int staffIndex)
     {
         List<Staff> newStaffList = staffSaveLoadData.staffData.staff;
-        List<Floor> newFloor = saveLoadData.playerData.floors;
 
         // Updating the value of staff main stats
         staffStatusNameText.text = newStaffList[staffIndex].staffName;

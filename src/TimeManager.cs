@@ -187,12 +187,11 @@ public class TimeManager : MonoBehaviour
         // =======================================
         //Search floor 1 by 1, and reduce the stamina of the staff on every floor that is not a utility room.
         // =======================================
-        List<Floor> floor = saveLoadData.playerData.floors;
-        List<int> floorAlreadyProcessed = new List<int>();
+        List<Floor> floors = saveLoadData.playerData.floors;
 
-        for(int j = 0; j < floor.Count; j++)
+        for(int j = 0; j < floors.Count; j++)
         {
-            if(floor[j].room.roomType != RoomType.UtilityRoom)
+            if(floors[j].room.roomType != RoomType.UtilityRoom)
             {
                 MinusStaffStaminaFromFloor(j, staminaToMinus);
             }

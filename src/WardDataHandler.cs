@@ -133,9 +133,9 @@ public class WardDataHandler : MonoBehaviour
 	//Apply Lighting to all rooms
 	private void UpdateRoomAndFurnitureSpriteLighting()
 	{
-		List<Ward> floor = wardSaveLoadData.wardData.wards;
+		List<Ward> wards = wardSaveLoadData.wardData.wards;
 
-		for (int i = 0; i < floor.Count; i++)
+		for (int i = 0; i < wards.Count; i++)
 		{
 			CheckRoomOccupancyForLightingSwitches(i);
 		}

@@ -94,9 +94,9 @@ public class WardSaveLoadData : MonoBehaviour
             if (File.Exists(newPath))
             {
                 string rawData = File.ReadAllText(newPath);
-                WardJsonWrapper tempWard = JsonUtility.FromJson<WardJsonWrapper>(rawData);
+                WardJsonWrapper wrapper = JsonUtility.FromJson<WardJsonWrapper>(rawData);
 
-                wardData = tempWard.wardData;
+                wardData = wrapper.wardData;
             }
         }
         catch (Exception e)
