@@ -522,7 +522,7 @@ namespace Game.Tests
             });
             var stats = JObject.FromObject(new { knowledge, fame = 9, maxStamina = 50 });
             EditSave(".Shader14", s => s["staffData"]["staff"] = new JArray(JObject.FromObject(new { staffID = 77, staffName = "Amelia", staffLevel = 1,
-                stamina = 50, roomName = "Male Ward", hospitalType = (int)HospitalType.PatientsWard, jobType = 4, jobTitle = 5,
+                stamina = 50, roomName = "Male Ward", hospitalType = (int)HospitalType.PatientsWard, jobType = (int)SoCacheloader.Misc, jobTitle = (int)JobTitle.Assistants,
                 staffStats = stats, staffMainStats = stats, staffPassives = new int[0], floorMaintained = new int[0], floorNumber = 0 })));
             Restart();
         }

@@ -12,7 +12,7 @@ namespace Game.Tests
     // perks, hire staff, blueprints, exchange and daily deal, real-money purchases, skins, library; the shop's prices and affordability checks
     public class ShopTests
     {
-        static JToken Player15 => Save(".Shader15")["playerData"];
+        static JToken SavedPlayer => Save(".Shader15")["playerData"];
         static JArray StaffSave => (JArray)Save(".Shader14")["staffData"]["staff"];
         static string Text(string path) => Scene.Find(path).GetComponent<TextMeshProUGUI>().text;
         static bool Shown(string path) => Scene.Find(path).activeSelf;
@@ -55,7 +55,7 @@ namespace Game.Tests
             var perks = Save(".Shader17")["perkData"]["perks"];
             Assert.False((bool)perks[3]["isUnlocked"]);
             Assert.True((bool)perks[0]["isUnlocked"]);
-            Assert.Equal(gems - 100, (int)Player15["gem"]);
+            Assert.Equal(gems - 100, (int)SavedPlayer["gem"]);
         }
 
         // a reset undoes only the perks that were unlocked: with Lift II alone of the row of Reception II, the reception
@@ -67,7 +67,7 @@ namespace Game.Tests
             Rich();
             Do("click perkSlotPanel/6/1", "tap PerksControlHandler.PerkConfirmButton", "click perkSlotPanel/6/4", "tap PerksControlHandler.PerkResetConfirmButton");
             Assert.False((bool)Save(".Shader17")["perkData"]["perks"][12]["isUnlocked"]);
-            Assert.Equal(3, ((JArray)Player15["floors"][0]["room"]["patientID"]).Count);
+            Assert.Equal(3, ((JArray)SavedPlayer["floors"][0]["room"]["patientID"]).Count);
             Assert.False(Shown("perkSlotPanel/6/4"));
         }
 
@@ -79,9 +79,9 @@ namespace Game.Tests
             NewGame();
             int slots = Player.floors[0].room.patientID.Length;
             Do("click perkSlotPanel/6/2", "tap PerksControlHandler.PerkConfirmButton");
-            Assert.Equal(slots + 1, ((JArray)Player15["floors"][0]["room"]["patientID"]).Count);
+            Assert.Equal(slots + 1, ((JArray)SavedPlayer["floors"][0]["room"]["patientID"]).Count);
             Do("tap PerksControlHandler.UnlockAllPerksButton", "tap PerksControlHandler.ConfirmAllPerksUnlockButton", "wait 1");
-            Assert.Equal(slots + 1, ((JArray)Player15["floors"][0]["room"]["patientID"]).Count);
+            Assert.Equal(slots + 1, ((JArray)SavedPlayer["floors"][0]["room"]["patientID"]).Count);
         }
 
         // unlock-all unlocks every perk and runs each perk's effect (P014: a fourth reception patient slot)
@@ -94,7 +94,7 @@ namespace Game.Tests
             var data = Save(".Shader17")["perkData"];
             Assert.True((bool)data["isAllUnlocked"]);
             Assert.All(data["perks"], p => Assert.True((bool)p["isUnlocked"]));
-            Assert.Equal(slots + 1, ((JArray)Player15["floors"][0]["room"]["patientID"]).Count);
+            Assert.Equal(slots + 1, ((JArray)SavedPlayer["floors"][0]["room"]["patientID"]).Count);
         }
 
         // ---------- hire staff ----------
@@ -112,7 +112,7 @@ namespace Game.Tests
             var staff = Assert.Single(StaffSave);
             Assert.Equal("Amelia", (string)staff["staffName"]);
             Assert.InRange((int)staff["staffStats"]["knowledge"], 30, 39);
-            Assert.Equal(money - 10000, (int)Player15["money"]);
+            Assert.Equal(money - 10000, (int)SavedPlayer["money"]);
         }
 
         // a gem hire takes 100 gems, a ticket hire 5 staff tickets and gives the job whose ticket was chosen
@@ -124,12 +124,12 @@ namespace Game.Tests
             NewGame();
             Rich();
             Debugger("Add1000StaffTickets");
-            int money = Player.money, before = (int)Player15[currency];
+            int money = Player.money, before = (int)SavedPlayer[currency];
             Shop(buy, confirm);
             var staff = Assert.Single(StaffSave);
             Assert.Equal((int)job, (int)staff["jobType"]);
-            Assert.Equal(before - price, (int)Player15[currency]);
-            Assert.Equal(money, (int)Player15["money"]);
+            Assert.Equal(before - price, (int)SavedPlayer[currency]);
+            Assert.Equal(money, (int)SavedPlayer["money"]);
         }
 
         // the 9-pull takes 1000 gems and saves nine staff with their collection entries unlocked
@@ -145,7 +145,7 @@ namespace Game.Tests
             Assert.Equal(9, staff.Count);
             var collection = Save(".Shader18")["staffCollectionData"]["staffCollections"];
             Assert.All(staff, s => Assert.True((bool)collection.First(c => (string)c["staffName"] == (string)s["staffName"])["isUnlocked"]));
-            Assert.Equal(gems - 1000, (int)Player15["gem"]);
+            Assert.Equal(gems - 1000, (int)SavedPlayer["gem"]);
         }
 
         // with too few free staff slots the 9-pull and the single hire are refused with the error, nothing charged
@@ -158,13 +158,13 @@ namespace Game.Tests
             int gems = Player.gem;
             Shop("Buy9StaffGemsButton", "Confirm9StaffGemsButton");
             Assert.Equal("Staff slot full! Please expand", Text("errorText"));
-            Assert.Equal((45, gems), (StaffSave.Count, (int)Player15["gem"]));
+            Assert.Equal((45, gems), (StaffSave.Count, (int)SavedPlayer["gem"]));
             while (StaffSave.Count < Player.staffSlots) Shop("Buy1StaffGemButton", "Confirm1StaffGemButton");
             Do("tap OverallMenuControlHandler.CloseErrorStatusButton");
             int money = Player.money;
             Shop("Buy1StaffMoneyButton", "Confirm1StaffMoneyButton");
             Assert.True(Shown("errorStatusCanvas"));
-            Assert.Equal((52, money), (StaffSave.Count, (int)Player15["money"]));
+            Assert.Equal((52, money), (StaffSave.Count, (int)SavedPlayer["money"]));
         }
 
         // Affordability: each shop purchase checks its balance first; with none, it shows its message and opens nothing
@@ -202,10 +202,10 @@ namespace Game.Tests
         {
             NewGame();
             Rich();
-            var before = Player15;
+            var before = SavedPlayer;
             Shop("BlueprintTabButton", "Buy9BlueprintButton", "Confirm9BlueprintGemsButton");
             Do("wait 2");
-            var after = Player15;
+            var after = SavedPlayer;
             var gained = Gained(before, after);
             Assert.Equal(9, gained.Values.Sum());
             Assert.DoesNotContain(gained.Keys, n => n == "Reception" || n == "Ultimate Break Room" || n == "Computer Room");
@@ -222,10 +222,10 @@ namespace Game.Tests
         {
             NewGame();
             Rich();
-            var before = Player15;
+            var before = SavedPlayer;
             Shop(buy);
             Do("tap BlueprintDataHandler." + confirm);
-            var after = Player15;
+            var after = SavedPlayer;
             var drawn = Assert.Single(Gained(before, after));
             Assert.Equal(1, drawn.Value);
             Assert.Equal("1x " + drawn.Key + " blueprint", Text("currencyReceivedText"));
@@ -241,9 +241,9 @@ namespace Game.Tests
         {
             NewGame();
             Debugger("Add1000BlueprintTickets");
-            var before = Player15;
+            var before = SavedPlayer;
             for (int i = 0; i < 12; i++) Do("tap ShopMenuControlHandler." + ticket, "tap BlueprintDataHandler.ConfirmBlueprintTicketButton");
-            var after = Player15;
+            var after = SavedPlayer;
             var gained = Gained(before, after);
             Assert.Equal(12, gained.Values.Sum());
             Assert.All(gained.Keys, n => Assert.Contains(n, rooms.Split(',')));
@@ -261,9 +261,9 @@ namespace Game.Tests
             NewGame();
             Rich();
             Debugger("AddVIPCard");
-            var before = Player15;
+            var before = SavedPlayer;
             Shop("VipDealButton", open, confirm);
-            var after = Player15;
+            var after = SavedPlayer;
             Assert.Equal((int)before[pay] - price, (int)after[pay]);
             Assert.Equal((int)before[get] + amount, (int)after[get]);
             Assert.True(Shown("moneyGemPopupConfirmationCanvas"));
@@ -274,9 +274,9 @@ namespace Game.Tests
         public void DailyDealGivesTwoGuardsAndFifteenSecurityRooms()
         {
             NewGame();
-            var before = Player15;
+            var before = SavedPlayer;
             Shop("DailyDealButton", "ConfirmDailyDeal");
-            var after = Player15;
+            var after = SavedPlayer;
             Assert.Equal(Blueprints(before, "Security Room") + 15, Blueprints(after, "Security Room"));
             Assert.Equal(new[] { "SGA", "SGA" }, Save(".Shader14")["staffData"]["staff"].Select(s => (string)s["staffName"]));
             Assert.Equal(((int)before["money"], (int)before["gem"]), ((int)after["money"], (int)after["gem"]));
@@ -317,7 +317,7 @@ namespace Game.Tests
             PaidStore.Open();
             int gems = Player.gem;
             Shop("GemTabButton", "Purchase250GemsButton", "ConfirmPurchase250Gems");
-            Assert.Equal(gems + 250, (int)Player15["gem"]);
+            Assert.Equal(gems + 250, (int)SavedPlayer["gem"]);
             Assert.Equal("250 gems", Text("moneyGemText"));
             Assert.DoesNotContain("Purchase failed", Text("popupErrorBoxText"));
             Assert.False(Shown("iapLoadingBG"));
@@ -357,10 +357,10 @@ namespace Game.Tests
             int gems = Player.gem;
             Do("click roofPanelHolder/Dino", "tap SkinsControlHandler.ConfirmPurchaseRoofButton");
             Assert.Equal((true, false), ((bool)Skin("Dino")["isUnlocked"], (bool)Skin("Dino")["isEquipped"]));
-            Assert.Equal(gems - 500, (int)Player15["gem"]);
+            Assert.Equal(gems - 500, (int)SavedPlayer["gem"]);
             Do("click roofPanelHolder/Dino");
             Assert.Equal((true, false), ((bool)Skin("Dino")["isEquipped"], (bool)Skin("Helicopter")["isEquipped"]));
-            Assert.Equal(gems - 500, (int)Player15["gem"]);
+            Assert.Equal(gems - 500, (int)SavedPlayer["gem"]);
         }
 
         // escalator and lift skins are charged in their own currency
@@ -372,11 +372,11 @@ namespace Game.Tests
             NewGame();
             Rich();
             Debugger("AddVIPCard");
-            var before = Player15;
+            var before = SavedPlayer;
             Do("click " + slot, "tap SkinsControlHandler." + confirm);
             Assert.True((bool)Skin(slot.Split('/')[1])["isUnlocked"]);
             var wallet = new[] { "money", "gem", "vipCard" };
-            Assert.Equal(wallet.Select(c => (int)before[c] - (c == currency ? price : 0)), wallet.Select(c => (int)Player15[c]));
+            Assert.Equal(wallet.Select(c => (int)before[c] - (c == currency ? price : 0)), wallet.Select(c => (int)SavedPlayer[c]));
         }
 
         // Affordability: a skin its owner cannot pay for is refused with its price and stays locked
@@ -405,11 +405,11 @@ namespace Game.Tests
         {
             NewGame();
             Debugger("Add100Blueprints");
-            var before = Player15;
+            var before = SavedPlayer;
             Do("tap OverallMenuControlHandler.OpenLibraryCanvasButton", "tap LibraryMenuControlHandler.BlueprintTabButton",
                 "click blueprintHolder/Holder/" + name, "tap LibraryMenuControlHandler.OpenSellBlueprintButton",
                 "tap LibraryMenuControlHandler.RightSellBlueprintButton", "tap LibraryMenuControlHandler.ConfirmSellBlueprintButton");
-            var after = Player15;
+            var after = SavedPlayer;
             Assert.Equal(Blueprints(before, name) - 2, Blueprints(after, name));
             Assert.Equal((int)before["blueprintTicket"] + 2 * ticketsEach, (int)after["blueprintTicket"]);
         }
@@ -423,7 +423,7 @@ namespace Game.Tests
                 "click blueprintHolder/Holder/Reception", "tap LibraryMenuControlHandler.OpenSellBlueprintButton");
             for (int i = 0; i < 5; i++) Do("tap LibraryMenuControlHandler.RightSellBlueprintButton");
             Do("tap LibraryMenuControlHandler.ConfirmSellBlueprintButton");
-            Assert.Equal((0, 3), (Blueprints(Player15, "Reception"), (int)Player15["blueprintTicket"]));
+            Assert.Equal((0, 3), (Blueprints(SavedPlayer, "Reception"), (int)SavedPlayer["blueprintTicket"]));
             Do("tap LibraryMenuControlHandler.OpenSellBlueprintButton");
             Assert.Equal("Need at least 1 Reception blueprint", Text("errorText"));
             Assert.False(Shown("sellBlueprintCanvas"));
