@@ -188,13 +188,13 @@ public class FloorLiftHandler : MonoBehaviour {
     IEnumerator AlphaFadeToClear() {
         List<GameObject> theFloors = floorDataHandler.rooms;
         float liftAlpha = 0f;
-        float alphaDelta = 1f;
-        float minAlphaDelta = 0f;
-        while (alphaDelta > minAlphaDelta) {
-            alphaDelta -= Time.smoothDeltaTime * 10f;
+        float alpha = 1f;
+        float targetAlpha = 0f;
+        while (alpha > targetAlpha) {
+            alpha -= Time.smoothDeltaTime * 10f;
             liftAlpha += Time.smoothDeltaTime * 10f;
             for (int i = 0; i < theFloors.Count; i++) {
-                var shadowAlpha = new Color(1.0f, 1.0f, 1.0f, alphaDelta);
+                var shadowAlpha = new Color(1.0f, 1.0f, 1.0f, alpha);
                 theFloors[i].transform.GetChild(4).transform.GetChild(0).GetComponent<TextMeshProUGUI>().color = shadowAlpha;
                 theFloors[i].transform.GetChild(5).transform.GetChild(0).GetComponent<SpriteRenderer>().color = shadowAlpha;
             }
@@ -206,13 +206,13 @@ public class FloorLiftHandler : MonoBehaviour {
     IEnumerator ClearToSolidAlpha() {
         List<GameObject> theFloors = floorDataHandler.rooms;
         float liftAlpha = 1f;
-        float alphaDelta = 0f;
-        float maxAlphaDelta = 1f;
-        while (alphaDelta < maxAlphaDelta) {
-            alphaDelta += Time.smoothDeltaTime * 10f;
+        float alpha = 0f;
+        float targetAlpha = 1f;
+        while (alpha < targetAlpha) {
+            alpha += Time.smoothDeltaTime * 10f;
             liftAlpha -= Time.smoothDeltaTime * 10f;
             for (int i = 0; i < theFloors.Count; i++) {
-                var shadowAlpha = new Color(1.0f, 1.0f, 1.0f, alphaDelta);
+                var shadowAlpha = new Color(1.0f, 1.0f, 1.0f, alpha);
                 theFloors[i].transform.GetChild(4).transform.GetChild(0).GetComponent<TextMeshProUGUI>().color = shadowAlpha;
                 theFloors[i].transform.GetChild(5).transform.GetChild(0).GetComponent<SpriteRenderer>().color = shadowAlpha;
             }
