@@ -602,7 +602,7 @@ public class RoomStatusControlHandler : MonoBehaviour
         averageIncomeRegister += saveLoadData.playerData.miniHospitalIncome;
         miniHospitalIncomeText_roomInfo.text = saveLoadData.playerData.miniHospitalIncome.ToString();
 
-        averageRoomIncome_roomInfo.text = (FormatNumber(averageIncomeRegister)).ToString();
+        averageRoomIncome_roomInfo.text = FormatNumber(averageIncomeRegister);
 
         roomFameNameText_roomInfo.text = floorRoom.roomName;
         roomFameText_roomInfo.text = floorRoom.roomStats.fame.ToString();

@@ -49,7 +49,7 @@ public class StaffMaintenanceRoomHandler : MonoBehaviour
         {
             GameObject newRoom = Instantiate(roomMaintenanceSlotPrefab);
             newRoom.transform.parent = roomSlotPanel.transform;
-            newRoom.name = floorData[i].room.roomName.ToString();
+            newRoom.name = floorData[i].room.roomName;
 
             newRoom.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
             if (floorData[i].room.roomType == RoomType.None || floorData[i].room.roomType == RoomType.UtilityRoom)
